@@ -1,0 +1,4 @@
+/// <summary>
+/// A button event
+/// </summary>
+public delegate void ButtonEvent(IEvtWidget sender);

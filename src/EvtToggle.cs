@@ -1,0 +1,4 @@
+/// <summary>
+/// Toggle event
+/// </summary>
+public delegate void ToggleEvent(IEvtWidget sender, bool value);

@@ -1,0 +1,4 @@
+/// <summary>
+/// A toolbar event
+/// </summary>
+public delegate void ToolbarEvent(EvtToolbar sender, int selected);

@@ -1,0 +1,25 @@
+using UnityEngine;
+
+public class EvtWidgetManagerComponent : MonoBehaviour
+{
+    void Awake()
+    {
+        EvtWidgetManager.Initialize();
+        EvtWidgetManager.RemoveAllWidgets();
+    }
+    
+    void Start ()
+    {
+	}
+    
+    void Update ()
+    {
+        EvtWidgetManager.Update();
+	}
+    
+    void OnGUI()
+    {
+        GUI.depth = 10;
+        EvtWidgetManager.UpdateGUI();
+    }
+}

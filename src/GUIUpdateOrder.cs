@@ -1,0 +1,6 @@
+public enum GUIUpdateOrder
+{
+	Cursor = int.MinValue,
+	TooltipRender = Cursor + 1,
+	WidgetManager = 10,
+}

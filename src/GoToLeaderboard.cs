@@ -1,0 +1,88 @@
+using UnityEngine;
+
+public class GoToLeaderboard : MonoBehaviour
+{
+    public Animation Animation;
+
+    private Vector3 mStartScale;
+    private Vector3 mGrowScale;
+    private bool mGrow;
+    private NewMainMenu mScript;
+    private bool changeScale;
+
+    public float mGrowSpeed = 1.1f;
+
+
+    void Update()
+    {
+        if (changeScale)
+        {
+            if (mGrow)
+            {
+                if (transform.localScale.magnitude < mGrowScale.magnitude)
+                {
+                    Vector3 pos = transform.localScale;
+
+                    pos.y += mGrowSpeed * Time.deltaTime;
+
+                    transform.localScale = pos;
+                }
+                else
+                {
+                    transform.localScale = mGrowScale;
+                    changeScale = false;
+                }
+            }
+            else
+            {
+                if (transform.localScale.magnitude > mStartScale.magnitude)
+                {
+                    Vector3 pos = transform.localScale;
+
+                    pos.y -= mGrowSpeed * Time.deltaTime;
+
+                    transform.localScale = pos;
+                }
+                else
+                {
+                    transform.localScale = mStartScale;
+                    changeScale = false;
+                }
+            }
+        }
+    }
+
+    void OnMouseDown()
+    {
+        if (mScript.CurrentState == NewMainMenu.MenuState.Main)
+        {
+            mScript.SetState(NewMainMenu.MenuState.Leaderboard);
+            mGrow = false;
+            mScript.AcceptSound.Play();
+        }
+    }
+
+    void OnMouseEnter()
+    {
+        if (mScript.CurrentState == NewMainMenu.MenuState.Main)
+        {
+            mGrow = true;
+        }
+    }
+
+    void OnMouseExit()
+    {
+        if (mScript.CurrentState == NewMainMenu.MenuState.Main)
+        {
+            mGrow = false;
+        }
+    }
+
+    void OnMouseOver()
+    {
+        if (mScript.CurrentState == NewMainMenu.MenuState.Main)
+        {
+            Animation.Play("BlackBoard");
+        }
+    }
+}

@@ -1,0 +1,7 @@
+using ManagedSteam;
+
+public interface IGlobalValues
+{
+    bool UsingSteam { get;  }
+    bool IsDemo { get;}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public interface ISelectionEffect
+{
+    bool Visible { get; set; }
+    void SetPosition(Rect position);
+}

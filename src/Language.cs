@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// Current language id
+/// </summary>
+public enum Language
+{
+	English,
+	German,
+};

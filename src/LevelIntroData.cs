@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class LevelIntroData : ScriptableObject
+{
+	public Texture Image = null;
+	
+	public string Text = null;
+}

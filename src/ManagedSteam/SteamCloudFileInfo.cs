@@ -1,0 +1,9 @@
+namespace ManagedSteam
+{
+	public struct SteamCloudFileInfo
+	{
+		public string FileName;
+
+		public int FileSize;
+	}
+}

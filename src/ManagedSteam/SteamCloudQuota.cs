@@ -1,0 +1,9 @@
+namespace ManagedSteam
+{
+	public struct SteamCloudQuota
+	{
+		public int TotalBytes;
+
+		public int AvailableBytes;
+	}
+}

@@ -1,0 +1,4 @@
+/// <summary>
+/// A module got selected
+/// </summary>
+public delegate void ModuleSelected(string moduleName);

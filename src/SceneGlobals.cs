@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class SceneGlobals : MonoBehaviour
+{
+    void Awake() {
+        Utility.EnsureOneInstance<SceneGlobals>();
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEditor;
+using UnityEngine;
+
+internal sealed class ShipBuilderGuiCodeBehind
+{
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// The kind of a ship part
+/// </summary>
+public enum ShipPart
+{
+	Cabin,
+	Module,
+	Tool,
+}

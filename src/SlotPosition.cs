@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public enum SlotPosition
+{
+    RightTop, TopRight, TopLeft,
+    LeftTop, LeftBottom, BottomLeft,
+    BottomRight, RightBottom, 
+};

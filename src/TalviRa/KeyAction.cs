@@ -1,0 +1,12 @@
+namespace TalviRa
+{
+    /// <summary>
+    /// Key action
+    /// </summary>
+    public enum KeyAction
+    {
+        None,
+        Pressed,
+        Released,
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[AddComponentMenu("Miscellaneous/Transformers/Test Transformer")]
+public class TestTransformer : ScriptableObject
+{
+	public int hej;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// Marks an object that blocks the wind of a wind area.
+[AddComponentMenu("Gameplay/Wind Blocker")]
+public class WindBlocker : MonoBehaviour
+{
+}
