@@ -71,7 +71,7 @@ public class EvtToolGrid : BaseWidget
 
             GUI.BeginGroup(itemRc);
             item.position = new Rect(0, 0, ItemWidth, ItemHeight);
-            item.Enabled = !Profiles.ModuleTracker.Widget.IsModuleRestricted(item.Module.ShipModule.TechName);
+            item.Enabled = Profiles.ModuleTracker.GetExpectedCount(item.Module.ShipModule) > 0;
             item.UpdateGUI();
             GUI.EndGroup();
 

@@ -129,7 +129,7 @@ public class EvtToolItem : EvtRepeatButton
 
         guiCamera.Render();//render the camera to the externally provided texture
 
-        if (Profiles.ModuleTracker.Mode == ShipBuilderModuleTracker.EditMode.Unlimited)
+        if (Profiles.ModuleTracker.Mode == ShipParts.Unlimited)
         {//no count needed in unlimited mode
             allowEvents = true;
             base.UpdateGUI();

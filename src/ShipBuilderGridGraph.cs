@@ -79,7 +79,7 @@ public class ShipBuilderGridGraph : MonoBehaviour
 
             if (removeModulesFromGrid)
             {
-                foreach (var node in collection)
+                foreach (ShipModuleCollection.Node node in collection)
                 {
                     var nodeGridPosition = gridPosition + node.Offset;
                     var module = Grid.RemoveModule(nodeGridPosition, false);

@@ -47,7 +47,7 @@ public class Tutorial3 : ITutorialScript
     {
         var ship = ShipBlueprint.LoadTutorialShip("Tutorial3");
 
-        controller.ReplaceCurrentShip(ship);
+        controller.ReplaceCurrentShip(ship, false);
     }
 
     public override void Update()

@@ -1,0 +1,178 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Text;
+using UnityEngine;
+
+namespace Player
+{
+    /// <summary>
+    /// Does the Unity player's part: registers the levels, the assets and the input settings with the
+    /// engine stand-in, loads the first level and runs frames as the input script says.
+    /// </summary>
+    public sealed class GamePlayer
+    {
+        readonly TextWriter output;
+
+        public bool Stopped { get; private set; }
+
+        public GamePlayer(string dataDir, TextWriter output)
+        {
+            this.output = output;
+            Engine.Initialize(dataDir);
+            Engine.SetInputSettings(InputSettings.Table());
+            Levels.Register();
+            Assets.Register();
+            Engine.LevelLoaded += (index, name) => output.WriteLine("level " + index + " " + name);
+        }
+
+        /// <summary>Loads the level given by index or name.</summary>
+        public void Start(string scene)
+        {
+            int index;
+            if (!int.TryParse(scene, NumberStyles.Integer, CultureInfo.InvariantCulture, out index))
+            {
+                index = Engine.LevelIndex(scene);
+            }
+            if (Engine.LevelName(index) == null)
+            {
+                throw new ArgumentException("No level '" + scene + "'");
+            }
+            Engine.Start(index);
+        }
+
+        /// <summary>Runs the commands of an input script until its end, `quit`, or the game quits.</summary>
+        public void Run(TextReader input)
+        {
+            string line;
+            while (!Stopped && (line = input.ReadLine()) != null)
+            {
+                Execute(line);
+            }
+        }
+
+        public void Run(string script)
+        {
+            Run(new StringReader(script));
+        }
+
+        public void Frames(int count)
+        {
+            for (int i = 0; i < count && !Stopped; i++)
+            {
+                Engine.RunFrame();
+                if (Engine.QuitRequested)
+                {
+                    output.WriteLine("quit");
+                    Stopped = true;
+                }
+            }
+        }
+
+        /// <summary>Executes one command of the input script.</summary>
+        public void Execute(string line)
+        {
+            int hash = line.IndexOf('#');
+            List<string> words = Split(hash >= 0 ? line.Substring(0, hash) : line);
+            if (words.Count == 0 || Stopped)
+            {
+                return;
+            }
+            string rest = words.Count > 1 ? string.Join(" ", words.GetRange(1, words.Count - 1)) : string.Empty;
+            float x, y;
+            switch (words[0])
+            {
+                case "frames":
+                    Frames(words.Count > 1 ? int.Parse(words[1], CultureInfo.InvariantCulture) : 1);
+                    break;
+                case "key":
+                    Engine.Press(Key(rest));
+                    break;
+                case "hold":
+                    Engine.Hold(Key(rest));
+                    break;
+                case "release":
+                    Engine.Release(Key(rest));
+                    break;
+                case "click":
+                    if (words.Count == 3 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out x) && float.TryParse(words[2], NumberStyles.Float, CultureInfo.InvariantCulture, out y))
+                    {
+                        Engine.Click(new Vector2(x, y));
+                    }
+                    else
+                    {
+                        GUIRecord control = GUIHost.Find(rest);
+                        if (control == null)
+                        {
+                            output.WriteLine("no control '" + rest + "'");
+                        }
+                        else
+                        {
+                            Engine.Click(control.Center);
+                        }
+                    }
+                    break;
+                case "type":
+                    Engine.Type(rest);
+                    break;
+                case "send":
+                    if (!Engine.Send(words[1], words[2], words.Count > 3 ? words[3] : null))
+                    {
+                        output.WriteLine("no receiver for " + words[2] + " on " + words[1]);
+                    }
+                    break;
+                case "screen":
+                    foreach (GUIRecord record in GUIHost.LastFrame)
+                    {
+                        output.WriteLine(record);
+                    }
+                    break;
+                case "quit":
+                    Stopped = true;
+                    break;
+                default:
+                    output.WriteLine("unknown command '" + words[0] + "'");
+                    break;
+            }
+        }
+
+        static KeyCode Key(string name)
+        {
+            return (KeyCode)Enum.Parse(typeof(KeyCode), name.Trim(), true);
+        }
+
+        /// <summary>Words split on blanks; "double quotes" keep blanks inside a word.</summary>
+        static List<string> Split(string line)
+        {
+            List<string> words = new List<string>();
+            StringBuilder word = null;
+            bool quoted = false;
+            foreach (char c in line)
+            {
+                if (c == '"')
+                {
+                    quoted = !quoted;
+                    word = word ?? new StringBuilder();
+                }
+                else if (char.IsWhiteSpace(c) && !quoted)
+                {
+                    if (word != null)
+                    {
+                        words.Add(word.ToString());
+                        word = null;
+                    }
+                }
+                else
+                {
+                    (word = word ?? new StringBuilder()).Append(c);
+                }
+            }
+            if (word != null)
+            {
+                words.Add(word.ToString());
+            }
+            return words;
+        }
+    }
+}

@@ -1,0 +1,50 @@
+using UnityEngine;
+
+namespace Player
+{
+    /// <summary>
+    /// The levels of the build with their setups: each creates the level's GameObjects with the game's
+    /// own components and sets the fields the Unity inspector would have set. No geometry and no art:
+    /// a texture is a blank placeholder.
+    /// </summary>
+    public static class Levels
+    {
+        public const int Splash = 0;
+        public const int MainMenu = 1;
+
+        public static void Register()
+        {
+            Engine.RegisterLevel(Splash, "Splash", SetupSplash);
+            Engine.RegisterLevel(MainMenu, "MainMenu", null);
+        }
+
+        /// <summary>A blank placeholder texture standing for a piece of art.</summary>
+        public static Texture2D Art(string name, int width = 256, int height = 256)
+        {
+            Texture2D texture = new Texture2D(width, height);
+            texture.name = name;
+            return texture;
+        }
+
+        static void SetupSplash()
+        {
+            Camera();
+            SplashMenu splash = new GameObject("SplashMenu").AddComponent<SplashMenu>();
+            splash.AutoTransitionTime = 3.0f;
+            splash.SkipDelay = 0.5f;
+            splash.FadeInTime = 1.0f;
+            splash.FadeOutTime = 1.0f;
+            splash.Logo = Art("Logo", 512, 256);
+            splash.LogoGerman = Art("LogoGerman", 512, 256);
+        }
+
+        /// <summary>The scene's main camera.</summary>
+        public static Camera Camera()
+        {
+            GameObject go = new GameObject("Main Camera");
+            go.tag = "MainCamera";
+            go.AddComponent<AudioListener>();
+            return go.AddComponent<Camera>();
+        }
+    }
+}

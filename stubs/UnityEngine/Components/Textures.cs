@@ -1,0 +1,59 @@
+// Stand-in for the Unity engine (UnityEngine): RenderTexture and MovieTexture, data only (nothing is drawn or played; a movie is zero seconds long); see README.
+namespace UnityEngine
+{
+    public enum RenderTextureFormat { ARGB32 = 0, Depth = 1, ARGBHalf = 2, RGB565 = 4, ARGB4444 = 5, ARGB1555 = 6, Default = 7 }
+
+    /// <summary>A texture a camera renders into: only its size is kept.</summary>
+    public class RenderTexture : Texture
+    {
+        internal int depthBits;
+
+        public RenderTexture(int width, int height, int depth)
+        {
+            textureWidth = width;
+            textureHeight = height;
+            depthBits = depth;
+        }
+
+        public static RenderTexture active { get; set; }
+
+        public static RenderTexture GetTemporary(int width, int height, int depthBuffer = 0, RenderTextureFormat format = RenderTextureFormat.Default)
+        {
+            return new RenderTexture(width, height, depthBuffer);
+        }
+
+        public static void ReleaseTemporary(RenderTexture temp) { }
+        public bool Create() { return true; }
+        public void Release() { }
+    }
+
+    /// <summary>A movie: zero seconds long, so it is playing after Play only while it loops.</summary>
+    public class MovieTexture : Texture
+    {
+        [System.NonSerialized]
+        bool playing;
+        AudioClip clip;
+
+        public bool loop { get; set; }
+        public float duration { get { return 0.0f; } }
+        public bool isPlaying { get { return playing && loop; } }
+
+        /// <summary>The movie's sound track: a zero-length clip named after the movie.</summary>
+        public AudioClip audioClip
+        {
+            get
+            {
+                if (clip == null)
+                {
+                    clip = new AudioClip();
+                    clip.name = name;
+                }
+                return clip;
+            }
+        }
+
+        public void Play() { playing = true; }
+        public void Stop() { playing = false; }
+        public void Pause() { playing = false; }
+    }
+}

@@ -1,0 +1,57 @@
+// Stand-in for the Unity engine (UnityEngine): Plane, plain and working; see README.
+using System;
+
+namespace UnityEngine
+{
+    /// <summary>A plane given by a unit normal and a distance from the origin, as Unity's Plane.</summary>
+    [Serializable]
+    public struct Plane
+    {
+        private Vector3 m_Normal;
+        private float m_Distance;
+
+        public Plane(Vector3 inNormal, Vector3 inPoint)
+        {
+            m_Normal = Vector3.Normalize(inNormal);
+            m_Distance = -Vector3.Dot(m_Normal, inPoint);
+        }
+
+        public Plane(Vector3 inNormal, float d)
+        {
+            m_Normal = Vector3.Normalize(inNormal);
+            m_Distance = d;
+        }
+
+        public Plane(Vector3 a, Vector3 b, Vector3 c)
+        {
+            m_Normal = Vector3.Normalize(Vector3.Cross(b - a, c - a));
+            m_Distance = -Vector3.Dot(m_Normal, a);
+        }
+
+        public Vector3 normal { get { return m_Normal; } set { m_Normal = value; } }
+        public float distance { get { return m_Distance; } set { m_Distance = value; } }
+
+        public float GetDistanceToPoint(Vector3 inPt)
+        {
+            return Vector3.Dot(m_Normal, inPt) + m_Distance;
+        }
+
+        public bool GetSide(Vector3 inPt)
+        {
+            return Vector3.Dot(m_Normal, inPt) + m_Distance > 0f;
+        }
+
+        public bool Raycast(Ray ray, out float enter)
+        {
+            float a = Vector3.Dot(ray.direction, m_Normal);
+            float num = -Vector3.Dot(ray.origin, m_Normal) - m_Distance;
+            if (Mathf.Approximately(a, 0f))
+            {
+                enter = 0f;
+                return false;
+            }
+            enter = num / a;
+            return enter > 0f;
+        }
+    }
+}
