@@ -1,3 +1,4 @@
+using System.Reflection;
 using UnityEngine;
 
 namespace Player
@@ -7,6 +8,22 @@ namespace Player
     {
         public static void Register()
         {
+            Engine.RegisterResource("GlobalValues", DemoEdition);
+        }
+
+        /// <summary>The GlobalValues asset: the Player ships the demo edition, without Steam.</summary>
+        static Object DemoEdition()
+        {
+            GlobalValues values = new GlobalValues();
+            SetSerialized(values, "isDemo", true);
+            SetSerialized(values, "usingSteam", false);
+            return values;
+        }
+
+        /// <summary>Sets a private serialized field, as the Unity inspector does.</summary>
+        public static void SetSerialized(object target, string field, object value)
+        {
+            target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
         }
     }
 }

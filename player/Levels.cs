@@ -11,6 +11,20 @@ namespace Player
     {
         public const int Splash = 0;
         public const int MainMenu = 1;
+        /// <summary>The adventure levels are scene indices 2 to 15 ("Level1" to "Level14").</summary>
+        public const int FirstAdventureLevel = 2;
+        public const int LastAdventureLevel = 15;
+        public const int MenuLoader = 16;
+        public const int Level1Movie = 17;
+        public const int LevelIntroText = 18;
+        public const int ResultsScreen = 19;
+        public const int VRLoadingScreen = 20;
+        public const int EdLoader = 21;
+        public const int Ed = 22;
+        public const int LevelEndMovie = 23;
+        public const int DemoEndMovie = 24;
+        /// <summary>The VR mission scenes follow, in the order of their data assets.</summary>
+        public const int FirstVRMission = 25;
 
         public static void Register()
         {

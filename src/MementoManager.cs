@@ -54,7 +54,7 @@ public class MementoManager : MonoBehaviour
         ApplyMemento(typeof(Trigger_Physicalize), typeof(Trigger_PhysicalizeMemento));
         ApplyMemento(typeof(Trigger_PlaySound), typeof(Trigger_PlaySoundMemento));
         ApplyMemento(typeof(Trigger_SetImpactForceThreshold), typeof(Trigger_SetImpactForceThresholdMemento));
-        ApplyMemento(typeof(Trigger_SetLightColor), typeof(Trigger_SetLightColor));
+        ApplyMemento(typeof(Trigger_SetLightColor), typeof(Trigger_SetLightColorMemento));
         ApplyMemento(typeof(Trigger_SetPositionAndRotation), typeof(Trigger_SetPositionAndRotationMemento));
         ApplyMemento(typeof(Trigger_ShowLargeText), typeof(Trigger_ShowLargeTextMemento));
         ApplyMemento(typeof(Trigger_SpawnCannonAmmo), typeof(Trigger_SpawnCannonAmmoMemento));
@@ -105,7 +105,7 @@ public class MementoManager : MonoBehaviour
 		ApplyMementoToObject(typeof(Trigger_Physicalize), typeof(Trigger_PhysicalizeMemento), gameObject);
 		ApplyMementoToObject(typeof(Trigger_PlaySound), typeof(Trigger_PlaySoundMemento), gameObject);
 		ApplyMementoToObject(typeof(Trigger_SetImpactForceThreshold), typeof(Trigger_SetImpactForceThresholdMemento), gameObject);
-		ApplyMementoToObject(typeof(Trigger_SetLightColor), typeof(Trigger_SetLightColor), gameObject);
+		ApplyMementoToObject(typeof(Trigger_SetLightColor), typeof(Trigger_SetLightColorMemento), gameObject);
 		ApplyMementoToObject(typeof(Trigger_SetPositionAndRotation), typeof(Trigger_SetPositionAndRotationMemento), gameObject);
 		ApplyMementoToObject(typeof(Trigger_ShowLargeText), typeof(Trigger_ShowLargeTextMemento), gameObject);
 		ApplyMementoToObject(typeof(Trigger_SpawnCannonAmmo), typeof(Trigger_SpawnCannonAmmoMemento), gameObject);

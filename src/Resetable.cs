@@ -37,6 +37,11 @@ public class Resetable : MonoBehaviour {
         RepairPod.ConsumedInput = false;
     }
 
+    public void SetResetPoint(ResetPoint point, float offsetY) {
+        resetPosition = point.transform.position + point.Offset + new Vector3(0, offsetY, 0);
+        resetRotation = point.transform.rotation;
+    }
+
     private void ResetToLastPoint() {
         MementoManager.LoadMemento();
         nextFrameUpdate = true;

@@ -35,7 +35,7 @@ public class SplashMenu : MonoBehaviour {
 			firstStartup = false;
 		}
 		
-		CloudFile.Initialize();
+		CloudFile.UsingSteam = ((IGlobalValues)Resources.Load("GlobalValues")).UsingSteam;
 		
 		StartCoroutine(ShowLogo());
 	}

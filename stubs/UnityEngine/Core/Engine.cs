@@ -175,9 +175,13 @@ namespace UnityEngine
                 {
                     argument = new Collision(other);
                 }
-                else
+                else if (message.StartsWith("OnTrigger", StringComparison.Ordinal))
                 {
                     argument = other.collider ?? (Collider)other.GetComponentInChildren(typeof(Collider));
+                }
+                else
+                {
+                    argument = other;
                 }
             }
             bool received = false;
@@ -356,6 +360,10 @@ namespace UnityEngine
             catch (TargetInvocationException e)
             {
                 Report(e.InnerException ?? e);
+            }
+            catch (ArgumentException e)
+            {
+                Report(e);
             }
             return true;
         }

@@ -560,12 +560,12 @@ namespace UnityEngine
             {
                 return null;
             }
-            for (int level = 0; level < 4; level++)
+            for (int level = 0; level < 8; level++)
             {
                 GUIRecord best = null;
                 foreach (GUIRecord r in lastFrame)
                 {
-                    if (Matches(r, text, level) && (best == null || Above(r, best)))
+                    if (Clickable(r) == level < 4 && Matches(r, text, level % 4) && (best == null || Above(r, best)))
                     {
                         best = r;
                     }
@@ -576,6 +576,18 @@ namespace UnityEngine
                 }
             }
             return null;
+        }
+
+        /// <summary>Controls that answer a click come before what only shows text (labels, boxes, tooltips).</summary>
+        static bool Clickable(GUIRecord r)
+        {
+            switch (r.Kind)
+            {
+                case "Button": case "RepeatButton": case "Toggle": case "Toolbar": case "TextField": case "HorizontalSlider": case "VerticalSlider":
+                    return true;
+                default:
+                    return false;
+            }
         }
 
         static bool Matches(GUIRecord r, string text, int level)
