@@ -9,6 +9,7 @@ namespace Player
         public static void Register()
         {
             Engine.RegisterResource("GlobalValues", DemoEdition);
+            DialogAssets.Register();
         }
 
         /// <summary>The GlobalValues asset: the Player ships the demo edition, without Steam.</summary>
