@@ -82,7 +82,7 @@ namespace Game.Tests
 
         static GameRun Editor()
         {
-            return new GameRun("Ed", null, ShipModules);
+            return new GameRun("Ed");
         }
 
         static void SaveThree(GameRun run)
@@ -98,30 +98,6 @@ namespace Game.Tests
         static string[] Entities()
         {
             return World().Select(e => e.PrefabName + " " + e.transform.position).ToArray();
-        }
-
-        /// <summary>
-        /// The ship builder modules the profiles load when a GUI screen starts (EvtWidgetManager → GUIDialogs →
-        /// Profiles.Initialize) are the ship modules' own assets: until the Player registers them, plain ones.
-        /// </summary>
-        static void ShipModules()
-        {
-            foreach (string name in Profiles.ModuleNames)
-            {
-                string path = "ShipModules/Standard/Shipbuilder/" + name;
-                if (Resources.Load(path) == null)
-                {
-                    Engine.RegisterResource(path, () =>
-                    {
-                        GameObject module = new GameObject(name);
-                        new GameObject("Model").transform.parent = module.transform;
-                        ShipModuleSB builderModule = module.AddComponent<ShipModuleSB>();
-                        builderModule.SnapDirections = new SnapDirection[0];
-                        builderModule.ExtraConnectionsSlots = new SlotPosition[0];
-                        return module;
-                    });
-                }
-            }
         }
     }
 }
