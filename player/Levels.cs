@@ -29,7 +29,7 @@ namespace Player
         public static void Register()
         {
             Engine.RegisterLevel(Splash, "Splash", SetupSplash);
-            Engine.RegisterLevel(MainMenu, "MainMenu", null);
+            MenuLevels.Register();
         }
 
         /// <summary>A blank placeholder texture standing for a piece of art.</summary>

@@ -12,6 +12,10 @@ public class GoToLeaderboard : MonoBehaviour
 
     public float mGrowSpeed = 1.1f;
 
+    void Start()
+    {
+        mScript = (NewMainMenu)GameObject.Find("MainMenu").GetComponent(typeof(NewMainMenu));
+    }
 
     void Update()
     {

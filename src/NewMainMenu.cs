@@ -175,7 +175,7 @@ public class NewMainMenu : MonoBehaviour
         creditsScreen = creditsScreenLS;
         mainScreen = mainScreenLS;
         settingsScreen = settingsScreenLS;
-        shipOMaticScreen = leaderboardScreenLS;
+        shipOMaticScreen = shipOMaticScreenLS;
         leaderboardScreen = leaderboardScreenLS;
         welcomeScreen = welcomeScreenLS;
         quitScreen = quitScreenLS;
@@ -971,7 +971,8 @@ public class NewMainMenu : MonoBehaviour
         else
         {
             string steamDemoStore = "http://studio.example/games/store";
-            System.Diagnostics.Process.Start(steamDemoStore);
+            try { System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(steamDemoStore) { UseShellExecute = true }); }
+            catch (Exception e) { Debug.LogError("Can't open " + steamDemoStore + ": " + e.Message); }
         }
         SetState(MenuState.Main);
     }

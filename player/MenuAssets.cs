@@ -1,0 +1,120 @@
+using System;
+using UnityEngine;
+
+namespace Player
+{
+    /// <summary>
+    /// The data assets of the main menu's screens, english and german (GuiData fills them; the texts and
+    /// values the jobs go by are set here).
+    /// </summary>
+    public static class MenuAssets
+    {
+        public static void Register()
+        {
+        }
+
+        /// <summary>Sets every screen's data of the menu.</summary>
+        public static void Fill(NewMainMenu menu)
+        {
+            menu.mainMenuSettingsLS = GuiData.Switcher<GUISMainMenu_LanguageSwitcher, GUISMainMenu>();
+            menu.mainScreenLS = GuiData.Switcher<GUISScreen_LanguageSwitcher, GUISScreen>();
+            menu.creditsScreenLS = GuiData.Switcher<GUISCredits_LanguageSwitcher, GUISCredits>();
+
+            GUISWelcome_LanguageSwitcher welcome = GuiData.Switcher<GUISWelcome_LanguageSwitcher, GUISWelcome>();
+            Say(welcome.english, welcome.german, s => s.Logo.Content, "Bob Came in Pieces");
+            Say(welcome.english, welcome.german, s => s.Button.Content, "Welcome");
+            menu.welcomeScreenLS = welcome;
+
+            menu.settingsScreenLS = GuiData.Switcher<GUISSettings_LanguageSwitcher, GUISSettings>();
+            foreach (GUISSettings settings in new[] { menu.settingsScreenLS.english, menu.settingsScreenLS.german })
+            {
+                settings.SoundSlider.End = 1.0f;
+                settings.MusicSlider.End = 1.0f;
+                settings.GraphicsSlider.End = 6;
+                settings.FullscreenCheckbox.Content.text = string.Empty;
+            }
+
+            menu.shipOMaticScreenLS = ShipOMatic("Ship-O-Matic", "Build", "Browse");
+            menu.leaderboardScreenLS = ShipOMatic("Leaderboards", "Show achievements", "Show leaderboards");
+            menu.quitScreenLS = Quit("Quit", "Do you really want to quit?");
+            menu.buyScreenLS = Quit("Buy the full game", "Get all 14 chapters and the VR missions in the full game.");
+            menu.adventureScreenLS = Adventure();
+
+            menu.vrScreenDataLS = GuiData.Switcher<GUISVR_LanguageSwitcher, GUISVR>();
+            Say(menu.vrScreenDataLS.english, menu.vrScreenDataLS.german, s => s.Window.Content, "VR missions");
+        }
+
+        static GUISShipOMatic_LanguageSwitcher ShipOMatic(string title, string build, string browse)
+        {
+            GUISShipOMatic_LanguageSwitcher data = GuiData.Switcher<GUISShipOMatic_LanguageSwitcher, GUISShipOMatic>();
+            Say(data.english, data.german, s => s.WindowLabel.Content, title);
+            Say(data.english, data.german, s => s.BuildButton.Content, build);
+            Say(data.english, data.german, s => s.BrowseButton.Content, browse);
+            return data;
+        }
+
+        static GUISQuit_LanguageSwitcher Quit(string title, string text)
+        {
+            GUISQuit_LanguageSwitcher data = GuiData.Switcher<GUISQuit_LanguageSwitcher, GUISQuit>();
+            Say(data.english, data.german, s => s.Window.Content, title);
+            Say(data.english, data.german, s => s.Text.Content, text);
+            return data;
+        }
+
+        static GUISAdventure_LanguageSwitcher Adventure()
+        {
+            GUISAdventure_LanguageSwitcher data = GuiData.Switcher<GUISAdventure_LanguageSwitcher, GUISAdventure>();
+            foreach (GUISAdventure adventure in new[] { data.english, data.german })
+            {
+                string mark = adventure == data.german ? " (de)" : string.Empty;
+                for (int i = 0; i < adventure.LevelInfo.Length; i++)
+                {
+                    adventure.LevelInfo[i] = new GUILevelInfo();
+                    adventure.LevelInfo[i].Name = "Chapter " + (i + 1) + mark;
+                    adventure.LevelInfo[i].Description = "The story of chapter " + (i + 1) + "." + mark;
+                    adventure.LevelInfo[i].Preview = Levels.Art("Chapter" + (i + 1));
+                }
+            }
+            Say(data.english, data.german, s => s.Window.Content, "Adventure");
+            Say(data.english, data.german, s => s.RightPanel.TimerCheckbox.Content, "Use timer");
+            return data;
+        }
+
+        public static GUISShipSelectionScreen_LanguageSwitcher ShipSelection()
+        {
+            GUISShipSelectionScreen_LanguageSwitcher data = GuiData.Switcher<GUISShipSelectionScreen_LanguageSwitcher, GUISShipSelectionScreen>();
+            foreach (GUISShipSelectionScreen screen in new[] { data.english, data.german })
+            {
+                screen.ShipMargin = 10;
+                screen.PartsSize = 48;
+                screen.PartsColumns = 4;
+                screen.PartsOffset = 4;
+            }
+            Say(data.english, data.german, s => s.Title.Content, "Select your ship");
+            return data;
+        }
+
+        public static VRMissions Missions()
+        {
+            VRMissions missions = new VRMissions();
+            missions.missionsTextLS = GuiData.Switcher<GUISVRMissions_LanguageSwitcher, GUISVRMissions>();
+            return missions;
+        }
+
+        public static GUISVRNotice_LanguageSwitcher VRNotice()
+        {
+            GUISVRNotice_LanguageSwitcher data = GuiData.Switcher<GUISVRNotice_LanguageSwitcher, GUISVRNotice>();
+            Say(data.english, data.german, s => s.Window.Content, "VR missions");
+            Say(data.english, data.german, s => s.DemoVersionMessage.Content, "The VR missions are not in the demo. Get the full game to play them.");
+            Say(data.english, data.german, s => s.FullVersionMessage.Content, "Complete chapter 3 to unlock the VR missions.");
+            return data;
+        }
+
+        /// <summary>Sets a text of the english asset and, marked "(de)", the german one's.</summary>
+        static void Say<T>(T english, T german, Func<T, GUIContent> content, string text)
+        {
+            content(english).text = text;
+            content(german).text = text + " (de)";
+        }
+    }
+}

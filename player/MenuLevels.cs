@@ -1,0 +1,155 @@
+using System;
+using UnityEngine;
+
+namespace Player
+{
+    /// <summary>
+    /// Level 1 "MainMenu": the menu's state machine (NewMainMenu) with its screens and the 3D props that lead
+    /// to them, the camera locators it flies between, the music, the cursor and the version label; and
+    /// "MenuLoader", which leads back to it.
+    /// </summary>
+    public static class MenuLevels
+    {
+        /// <summary>The version the label in the bottom right corner shows.</summary>
+        public const string Version = "1.0 Demo";
+
+        public static void Register()
+        {
+            Engine.RegisterLevel(Levels.MainMenu, "MainMenu", SetupMainMenu);
+            Engine.RegisterLevel(Levels.MenuLoader, "MenuLoader", () => Application.LoadLevel(Levels.MainMenu));
+        }
+
+        static void SetupMainMenu()
+        {
+            Camera camera = Levels.Camera();
+            camera.transform.position = new Vector3(0, 2, -10);
+            string[] locators = { "Splash", "Main", "Adventure", "ShipBuilder", "Credits", "BrowseShips", "Settings", "Quit", "Leaderboard", "VR" };
+            for (int i = 0; i < locators.Length; i++)
+            {
+                new GameObject("Locator" + locators[i]).transform.position = new Vector3(i * 10, 2, -10);
+            }
+
+            NewMainMenu menu = new GameObject("MainMenu").AddComponent<NewMainMenu>();
+            menu.mTransitionTime = 1.0f;
+            menu.mTransitionSlowTime = 1.5f;
+            menu.MusicFadeTime = 1.0f;
+            menu.DoubleClickTime = 0.3f;
+            menu.PickupCount = new[] { 0, 3, 4, 4, 5, 5, 5, 5, 5, 5, 5, 5, 5, 4 };
+            menu.AcceptSound = NewSound("AcceptSound", 0.3f);
+            menu.BackSound = NewSound("BackSound", 0.3f);
+            menu.SelectSound = NewSound("SelectSound", 0.3f);
+            MenuAssets.Fill(menu);
+
+            Sound music = NewSound("Music", 120.0f);
+            music.AudioSource.loop = true;
+            music.gameObject.AddComponent<MusicHandler>();
+            menu.Music = music;
+
+            //TODO menu.ShipBuilder = BuilderSetup.Create();
+            ShipSelectionScreen selection = new GameObject("ShipSelectionScreen").AddComponent<ShipSelectionScreen>();
+            selection.settingsLS = MenuAssets.ShipSelection();
+            selection.shipBuilder = menu.ShipBuilder;
+            selection.shipRenderPosition = new GameObject("ShipRenderPosition").transform;
+            selection.moduleRenderPosition = new GameObject("ModuleRenderPosition").transform;
+            selection.acceptSound = menu.AcceptSound;
+            selection.backSound = menu.BackSound;
+            menu.shipSelectionScreen = selection;
+
+            VRScreen vr = new GameObject("VRScreen").AddComponent<VRScreen>();
+            vr.mainMenu = menu;
+            vr.missions = MenuAssets.Missions();
+            vr.shipSelectionScreen = selection;
+            vr.acceptSound = menu.AcceptSound;
+            vr.backSound = menu.BackSound;
+            vr.selectSound = menu.SelectSound;
+            vr.DisabledNoticeSettingsLS = MenuAssets.VRNotice();
+            menu.VRScreen = vr;
+
+            Props(menu);
+
+            Cursor cursor = new GameObject("Cursor").AddComponent<Cursor>();
+            cursor.CursorStyle = new GUIStyle("label");
+            cursor.NormalCursor = Levels.Art("NormalCursor", 32, 32);
+            cursor.CloneCursor = Levels.Art("CloneCursor", 32, 32);
+            cursor.GroupCursor = Levels.Art("GroupCursor", 32, 32);
+            cursor.GroupCloneCursor = Levels.Art("GroupCloneCursor", 32, 32);
+
+            ShowVersion version = new GameObject("Version").AddComponent<ShowVersion>();
+            version.Version = Version;
+            version.Style = new GUIStyle("label");
+        }
+
+        /// <summary>The clickable props of the menu room: signpost, Ship-O-Matic, credits screen, blackboard, VR door.</summary>
+        static void Props(NewMainMenu menu)
+        {
+            GameObject signpost = new GameObject("Signpost");
+            signpost.AddComponent<Animation>();
+            GoToAdventure adventure = signpost.AddComponent<GoToAdventure>();
+            adventure.FadeStyle = new GUIStyle("box");
+            menu.AdventureObject = adventure;
+
+            GameObject machine = new GameObject("ShipOMatic");
+            GoToShipBuilder builder = machine.AddComponent<GoToShipBuilder>();
+            builder.Particles = new GameObject("ShipOMaticParticles").AddComponent<ParticleEmitter>();
+            builder.Particles.transform.parent = machine.transform;
+            builder.SpinningLight = new GameObject("ShipOMaticLight").AddComponent<MeshRenderer>();
+            builder.SpinningLight.transform.parent = machine.transform;
+
+            GameObject screen = new GameObject("Screen1");
+            screen.AddComponent<MeshRenderer>();
+            GoToCredits credits = screen.AddComponent<GoToCredits>();
+            credits.BlackScreen = Levels.Art("BlackScreen");
+            credits.FadeInMovie = Movie("CreditsFadeIn");
+            credits.CreditsMovie = new MovieSwitcher();
+            credits.CreditsMovie.english = Movie("Credits");
+            credits.CreditsMovie.german = Movie("CreditsGerman");
+            credits.LogoLoop = Movie("LogoLoop");
+            credits.DemoTrailer = Movie("DemoTrailer");
+            credits.LogoLoopSound = NewSound("LogoLoopSound", 5.0f);
+            credits.CreditsSound = NewSound("CreditsSound", 120.0f);
+            credits.FadeInSound = NewSound("FadeInSound", 2.0f);
+            credits.EnterSound = NewSound("CreditsEnterSound", 0.3f).AudioSource;
+            credits.ExitSound = NewSound("CreditsExitSound", 0.3f).AudioSource;
+
+            GameObject blackboard = new GameObject("Blackboard");
+            blackboard.AddComponent<GoToLeaderboard>().Animation = blackboard.AddComponent<Animation>();
+
+            GameObject door = new GameObject("VRDoor");
+            GoToVR vr = door.AddComponent<GoToVR>();
+            vr.cubes = new Transform[3];
+            for (int i = 0; i < vr.cubes.Length; i++)
+            {
+                GameObject cube = new GameObject("VRCube" + (i + 1));
+                cube.AddComponent<MeshRenderer>();
+                cube.transform.parent = door.transform;
+                vr.cubes[i] = cube.transform;
+            }
+            vr.growthFactor = 1.2f;
+            vr.highlightColor = Color.white;
+        }
+
+        /// <summary>A Sound with its AudioSource and a clip of the given length, silent until played.</summary>
+        public static Sound NewSound(string name, float length)
+        {
+            Sound sound = new GameObject(name).AddComponent<Sound>();
+            sound.AudioSource = sound.audio;
+            sound.AudioSource.playOnAwake = false;
+            AudioClip clip = new AudioClip();
+            clip.name = name;
+            clip.length = length;
+            sound.AudioSource.clip = clip;
+            sound.ClipList = new ClipList();
+            sound.ClipList.Clips = new[] { clip };
+            sound.ignoreDistance = true;
+            return sound;
+        }
+
+        /// <summary>A blank placeholder movie.</summary>
+        public static MovieTexture Movie(string name)
+        {
+            MovieTexture movie = new MovieTexture();
+            movie.name = name;
+            return movie;
+        }
+    }
+}
