@@ -5,8 +5,7 @@ namespace Player
 {
     /// <summary>
     /// Level 1 "MainMenu": the menu's state machine (NewMainMenu) with its screens and the 3D props that lead
-    /// to them, the camera locators it flies between, the music, the cursor and the version label; and
-    /// "MenuLoader", which leads back to it.
+    /// to them, the camera locators it flies between, the music, the cursor and the version label.
     /// </summary>
     public static class MenuLevels
     {
@@ -16,13 +15,13 @@ namespace Player
         public static void Register()
         {
             Engine.RegisterLevel(Levels.MainMenu, "MainMenu", SetupMainMenu);
-            Engine.RegisterLevel(Levels.MenuLoader, "MenuLoader", () => Application.LoadLevel(Levels.MainMenu));
         }
 
         static void SetupMainMenu()
         {
             Camera camera = Levels.Camera();
             camera.transform.position = new Vector3(0, 2, -10);
+            new GameObject("AudioManager").AddComponent<AudioEffectManagerComponent>();
             string[] locators = { "Splash", "Main", "Adventure", "ShipBuilder", "Credits", "BrowseShips", "Settings", "Quit", "Leaderboard", "VR" };
             for (int i = 0; i < locators.Length; i++)
             {
@@ -45,7 +44,7 @@ namespace Player
             music.gameObject.AddComponent<MusicHandler>();
             menu.Music = music;
 
-            //TODO menu.ShipBuilder = BuilderSetup.Create();
+            menu.ShipBuilder = BuilderSetup.Create();
             ShipSelectionScreen selection = new GameObject("ShipSelectionScreen").AddComponent<ShipSelectionScreen>();
             selection.settingsLS = MenuAssets.ShipSelection();
             selection.shipBuilder = menu.ShipBuilder;
