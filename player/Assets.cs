@@ -12,6 +12,7 @@ namespace Player
             DialogAssets.Register();
             MenuAssets.Register();
             BuilderAssets.Register();
+            ShipAssets.Register();
         }
 
         /// <summary>The GlobalValues asset: the Player ships the demo edition, without Steam.</summary>
