@@ -10,6 +10,7 @@ namespace Player
         {
             Engine.RegisterResource("GlobalValues", DemoEdition);
             DialogAssets.Register();
+            AdventureAssets.Register();
         }
 
         /// <summary>The GlobalValues asset: the Player ships the demo edition, without Steam.</summary>

@@ -30,6 +30,7 @@ namespace Player
         {
             Engine.RegisterLevel(Splash, "Splash", SetupSplash);
             Engine.RegisterLevel(MainMenu, "MainMenu", null);
+            AdventureLevels.Register();
         }
 
         /// <summary>A blank placeholder texture standing for a piece of art.</summary>
