@@ -13,6 +13,7 @@ namespace Player
             MenuAssets.Register();
             BuilderAssets.Register();
             ShipAssets.Register();
+            AdventureAssets.Register();
         }
 
         /// <summary>The GlobalValues asset: the Player ships the demo edition, without Steam.</summary>
