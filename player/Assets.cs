@@ -10,7 +10,10 @@ namespace Player
         {
             Engine.RegisterResource("GlobalValues", DemoEdition);
             DialogAssets.Register();
+            MenuAssets.Register();
+            BuilderAssets.Register();
             ShipAssets.Register();
+            AdventureAssets.Register();
         }
 
         /// <summary>The GlobalValues asset: the Player ships the demo edition, without Steam.</summary>

@@ -29,7 +29,8 @@ namespace Player
         public static void Register()
         {
             Engine.RegisterLevel(Splash, "Splash", SetupSplash);
-            Engine.RegisterLevel(MainMenu, "MainMenu", null);
+            MenuLevels.Register();
+            AdventureLevels.Register();
             EditorLevels.Register();
         }
 
