@@ -14,6 +14,7 @@ namespace Player
             BuilderAssets.Register();
             ShipAssets.Register();
             AdventureAssets.Register();
+            VRAssets.Register();
         }
 
         /// <summary>The GlobalValues asset: the Player ships the demo edition, without Steam.</summary>

@@ -32,6 +32,7 @@ namespace Player
             MenuLevels.Register();
             AdventureLevels.Register();
             EditorLevels.Register();
+            VRLevels.Register();
         }
 
         /// <summary>A blank placeholder texture standing for a piece of art.</summary>

@@ -129,7 +129,7 @@ namespace Player
         /// A ship asset: the cabin and the modules given as (name, x, y, rotation), in the bytes the game's own
         /// ship writer makes (ShipBlueprint.SaveToFile, as the special ships were exported).
         /// </summary>
-        static ShipAsset Ship(string name, params object[] modules)
+        public static ShipAsset Ship(string name, params object[] modules)
         {
             ShipBlueprint ship = ShipBlueprint.CreateFromScratch(new ShipModuleBlueprint(Theme, CabinName));
             ship.Name = name;

@@ -53,6 +53,15 @@ public class VRLoadingScreen : MonoBehaviour
 		Application.LoadLevel("VRLoadingScreen");
 	}
 
+	void Start()
+	{
+		VRLoadingData strings = Strings;
+		completeString = strings.VRMission + " " + LevelMetaData.CurrentMissionData.DisplayName + "\n" + strings.Loading;
+		content.text = completeString;
+		stringSize = textStyle.CalcSize(content);
+		stringPosition = new Rect((Screen.width - stringSize.x) / 2, (Screen.height - stringSize.y) / 2, stringSize.x, stringSize.y);
+	}
+
 	void Update()
 	{
 		stepCounter -= Time.deltaTime;

@@ -88,6 +88,9 @@ public class VRScreen : MonoBehaviour
     /// <summary> The use timer toggle. </summary>
     EvtToggle guiUseTimer;
 
+    /// <summary> The editor button. </summary>
+    EvtButton guiEditorButton;
+
     /// <summary> The missions levels. </summary>
     List<EvtToggle> guiMissionItems;
     
@@ -314,6 +317,7 @@ public class VRScreen : MonoBehaviour
 
         guiBackButton          = NewMainMenu.Button(settings.BackButton);
         guiPlayButton          = NewMainMenu.Button(settings.PlayButton);
+        guiEditorButton        = NewMainMenu.Button(settings.EditorButton);
 
         guiUseTimer            = NewMainMenu.Toggle(settings.UseTimer);
 
@@ -326,6 +330,7 @@ public class VRScreen : MonoBehaviour
 
         guiBackButton.Pressed          += BackButtonPressed;
         guiPlayButton.Pressed          += PlayButtonPressed;
+        guiEditorButton.Pressed        += EditorButtonPressed;
         guiUseTimer.ValueChanged       += OnUseTimerValueChanged;
 
         guiSilverMedal.content.image    = settings.SmallSilverMedal;
@@ -353,6 +358,7 @@ public class VRScreen : MonoBehaviour
 
         guiWindow.AddWidget(guiBackButton);
         guiWindow.AddWidget(guiPlayButton);
+        guiWindow.AddWidget(guiEditorButton);
         guiWindow.AddWidget(guiUseTimer);
 
         guiUseTimer.toggleValue = Profiles.UseTimer();
@@ -424,6 +430,7 @@ public class VRScreen : MonoBehaviour
 
         UpdateButton(guiBackButton, settings.BackButton);
         UpdateButton(guiPlayButton, settings.PlayButton);
+        UpdateButton(guiEditorButton, settings.EditorButton);
         UpdateToggle(guiUseTimer, settings.UseTimer);
     }
 
@@ -532,6 +539,7 @@ public class VRScreen : MonoBehaviour
 
         VRMissionComparer comparer = new VRMissionComparer();
         guiMissionItems.Sort(comparer);
+        LoadCustomLevels();
 
         for (int i = 0; i < guiMissionItems.Count; i++)
         {
