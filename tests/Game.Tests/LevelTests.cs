@@ -1,0 +1,364 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>J7, J10 to J16: the adventure from the intro movie through a level's frame to its goal.</summary>
+    public class LevelTests
+    {
+        /// <summary>A level started with a profile (the first-run dialog's part); the ship is active after the start effect.</summary>
+        static GameRun Play(string scene, bool timer = false, Action before = null)
+        {
+            GameRun run = new GameRun(scene, Shared(), () =>
+            {
+                if (before != null)
+                {
+                    before();
+                }
+                Profiles.Initialize();
+                if (Profiles.SelectedProfile == null)
+                {
+                    Profiles.CreateProfile("Bob", true);
+                }
+                Profiles.UseTimer(timer);
+                Profiles.SelectProfile("Bob");
+            });
+            return run;
+        }
+
+        /// <summary>The data folder the bodies of one test share (AppContext data outlives each fresh copy of the game).</summary>
+        static string Shared()
+        {
+            return AppContext.GetData("LevelTests.Data") as string ?? GameRun.NewDataFolder();
+        }
+
+        static void Share(params string[] bodies)
+        {
+            AppContext.SetData("LevelTests.Data", GameRun.NewDataFolder());
+            try
+            {
+                foreach (string body in bodies)
+                {
+                    Fresh.Run(typeof(LevelTests), body);
+                }
+            }
+            finally
+            {
+                AppContext.SetData("LevelTests.Data", null);
+            }
+        }
+
+        static GameObject Ship
+        {
+            get { return Engine.FindAny("Ship(Clone)"); }
+        }
+
+        /// <summary>The pictures the HUD drew, in order ("Time", digits, ":", "Part", digits, "/", ...).</summary>
+        static string Hud(GameRun run)
+        {
+            return string.Join(" ", GUIHost.LastFrame.Where(r => r.Kind == "Label" && r.Image != null).Select(r => r.Image));
+        }
+
+        [Fact]
+        public void J7_MovieThenChapterTextThenTheFirstLevel() => Fresh.Run(typeof(LevelTests), nameof(MovieThenChapterText));
+
+        static void MovieThenChapterText()
+        {
+            GameRun run = Play("Level1Movie");
+            Assert.Contains("level 18 LevelIntroText", run.Do("frames 3"));
+            string typing = run.Do("frames 10\nscreen");
+            Assert.Contains("Label \"Chapter 1\"", typing);
+            Assert.Contains("Label \"The st", typing);
+            Assert.DoesNotContain("Press any key", typing);
+            string done = run.Do("key Space\nframes 2\nscreen");
+            Assert.Contains("The story of chapter 1.\\nBob flies on.\"", done);
+            Assert.Contains("Press any key", done);
+            Assert.Contains("level 2 Level1", run.Do("key A\nframes 3"));
+            run.AssertNoErrors();
+        }
+
+        [Fact]
+        public void J10_StartEffectThenHudAndThrusters() => Fresh.Run(typeof(LevelTests), nameof(StartEffectThenHud));
+
+        static void StartEffectThenHud()
+        {
+            GameRun run = Play("Level2", timer: true);
+            run.Do("frames 10");
+            Assert.Equal("", Hud(run));
+            Assert.False(Ship.active);
+            Assert.Null(Ship.GetComponent<ShipIdentifier>());
+            run.Do("frames 140");
+            Assert.True(Ship.active);
+            Assert.False(Ship.rigidbody.isKinematic);
+            Assert.NotNull(Ship.GetComponent<ShipIdentifier>());
+            run.Do("frames 100\nscreen");
+            Assert.Equal("Time 0 0 : 0 2 Part 0 0 / 0 1 Multiplier", Hud(run));
+
+            Thruster thruster = (Thruster)UnityEngine.Object.FindObjectOfType(typeof(Thruster));
+            KeyCode key = Bound(thruster);
+            run.Do("hold " + key + "\nframes 2");
+            Assert.True(thruster.Effect.emit);
+            run.Do("release " + key + "\nframes 2");
+            Assert.False(thruster.Effect.emit);
+            run.AssertNoErrors();
+        }
+
+        /// <summary>The key the thruster's module is bound to in the ship blueprint.</summary>
+        static KeyCode Bound(Thruster thruster)
+        {
+            KeyBinding binding = thruster.GetComponent<ShipModule>().KeyBinding;
+            Array bindings = (Array)typeof(KeyBinding).GetField("bindings", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(binding);
+            object first = bindings.GetValue(0);
+            return (KeyCode)first.GetType().GetField("Key").GetValue(first);
+        }
+
+        [Fact]
+        public void J11_PickupIsCountedSavedAndThenAGhost() => Share(nameof(PickUp), nameof(PickedUpBefore));
+
+        static void PickUp()
+        {
+            GameRun run = Play("Level1");
+            run.Do("frames 150\nsend Pickup OnTriggerEnter Ship\nframes 2\nscreen");
+            Assert.Equal("Part 0 1 / 0 1 Multiplier", Hud(run));
+            Assert.Null(GameObject.Find("Pickup"));
+            run.AssertNoErrors();
+        }
+
+        static void PickedUpBefore()
+        {
+            GameRun run = Play("Level1");
+            Assert.True(Profiles.HasCollectedModule("Standard:ModuleI", 54));
+            run.Do("frames 150\nscreen");
+            Assert.Equal("Part 0 1 / 0 1 Multiplier", Hud(run));
+            Assert.NotNull(GameObject.Find("PickupGhost(Clone)"));
+            run.AssertNoErrors();
+        }
+
+        [Fact]
+        public void J13_ResetReturnsMovedObjectsAndTheShipToTheLastResetPoint() => Fresh.Run(typeof(LevelTests), nameof(Reset));
+
+        static void Reset()
+        {
+            GameRun run = Play("Level2");
+            run.Do("frames 150");
+            GameObject pickup = GameObject.Find("Pickup");
+            GameObject resetPoint = GameObject.Find("ResetPoint");
+            run.Do("send ResetPoint OnTriggerEnter Ship\nframes 1");
+            pickup.transform.position = new Vector3(99, 99, 0);
+            Ship.transform.position = new Vector3(70, 5, 0);
+            Ship.rigidbody.velocity = Vector3.one;
+            run.Do("key R\nframes 2");
+            Assert.Equal(new Vector3(10, 0, 0), pickup.transform.position);
+            float offsetY = Ship.GetComponent<ShipIdentifier>().OffsetY;
+            Assert.Equal(resetPoint.transform.position + new Vector3(0, 1 + offsetY, 0), Ship.transform.position);
+            Assert.Equal(Vector3.zero, Ship.rigidbody.velocity);
+            run.AssertNoErrors();
+        }
+
+        [Fact]
+        public void ResetIsRefusedDuringTheStartEffectAndWhilePaused() => Fresh.Run(typeof(LevelTests), nameof(ResetRefused));
+
+        static void ResetRefused()
+        {
+            GameRun run = Play("Level1");
+            GameObject pickup = GameObject.Find("Pickup");
+            run.Do("frames 20");
+            pickup.transform.position = new Vector3(99, 99, 0);
+            run.Do("key R\nframes 2");
+            Assert.Equal(new Vector3(99, 99, 0), pickup.transform.position);
+            run.Do("frames 130\nkey Escape\nframes 2\nkey R\nframes 2");
+            Assert.True(PauseMenu.Paused);
+            Assert.Equal(new Vector3(99, 99, 0), pickup.transform.position);
+            run.Do("key Escape\nframes 2\nkey R\nframes 2");
+            Assert.Equal(new Vector3(10, 0, 0), pickup.transform.position);
+            run.AssertNoErrors();
+        }
+
+        /// <summary>The pause menu's picture buttons carry no text: they are found by their place, top to bottom.</summary>
+        static string Press(GameRun run, int row)
+        {
+            GUIRecord[] buttons = GUIHost.LastFrame.Where(r => r.Kind == "Button").OrderBy(r => r.Rect.y).ToArray();
+            Vector2 center = buttons[row].Center;
+            return run.Do("click " + center.x + " " + center.y + "\nframes 2");
+        }
+
+        const int Resume = 0, Restart = 1, Settings = 2, MainMenu = 3, Quit = 4;
+
+        [Fact]
+        public void J14_PauseMenu()
+        {
+            Fresh.Run(typeof(LevelTests), nameof(PauseResumeRestartSettings));
+            Fresh.Run(typeof(LevelTests), nameof(PauseMainMenuAndQuit));
+        }
+
+        static void PauseResumeRestartSettings()
+        {
+            GameRun run = Play("Level2");
+            run.Do("frames 10\nkey Escape\nframes 2");
+            Assert.False(PauseMenu.Paused);
+            run.Do("frames 140\nkey Escape\nframes 2");
+            Assert.True(PauseMenu.Paused);
+            Assert.Equal(0.0f, Time.timeScale);
+            Assert.NotNull(Camera.main.GetComponent<BlurEffect>());
+            Press(run, Resume);
+            Assert.False(PauseMenu.Paused);
+            Assert.Equal(1.0f, Time.timeScale);
+
+            run.Do("key Escape\nframes 2");
+            Press(run, Restart);
+            Assert.Contains("Restart the level?", run.Do("screen"));
+            Assert.DoesNotContain("level 3", run.Do("click Cancel\nframes 2"));
+            Assert.True(PauseMenu.Paused);
+            Press(run, Settings);
+            Assert.Contains("Button \"Save\"", run.Do("screen"));
+            run.Do("click Back\nframes 2");
+            Press(run, Restart);
+            Assert.Contains("level 3 Level2", run.Do("click Ok\nframes 2"));
+            Assert.False(PauseMenu.Paused);
+            Assert.Equal(1.0f, Time.timeScale);
+
+            // The restart key restarts at once while paused.
+            Assert.Contains("level 3 Level2", run.Do("frames 150\nkey Escape\nframes 2\nkey F5\nframes 2"));
+            run.AssertNoErrors();
+        }
+
+        static void PauseMainMenuAndQuit()
+        {
+            GameRun run = Play("Level2");
+            run.Do("frames 150\nkey Escape\nframes 2");
+            Press(run, MainMenu);
+            Assert.Contains("Back to the main menu?", run.Do("screen"));
+            string menu = run.Do("click Ok\nframes 3");
+            Assert.Contains("level 16 MenuLoader", menu);
+            Assert.Contains("level 1 MainMenu", menu);
+
+            run = Play("Level2");
+            run.Do("frames 150\nkey Escape\nframes 2");
+            Press(run, Quit);
+            Assert.Contains("Quit the game?", run.Do("screen"));
+            Assert.Contains("quit", run.Do("click Ok\nframes 2"));
+            run.AssertNoErrors();
+        }
+
+        [Fact]
+        public void J15_GoalSavesUnlocksAndShowsTheResults()
+        {
+            Fresh.Run(typeof(LevelTests), nameof(GoalThenNext));
+            Fresh.Run(typeof(LevelTests), nameof(GoalThenMenu));
+        }
+
+        static string Finish(GameRun run, int framesAfterStart = 10)
+        {
+            run.Do("frames " + (150 + framesAfterStart));
+            return run.Do("send Goal OnTriggerEnter Ship\nframes 300");
+        }
+
+        static void GoalThenNext()
+        {
+            GameRun run = Play("Level1");
+            Assert.Contains("level 19 ResultsScreen", Finish(run));
+            Assert.True(Profiles.IsCampainLevelCompleted(2));
+            Assert.True(Profiles.IsLevelUnlocked(3));
+            string results = run.Do("screen");
+            Assert.Contains("Label \"Chapter 1 complete\"", results);
+            Assert.Contains("Label \"0/1\\n0:00.", results);
+            Assert.Contains("Toggle \"Gold medal\" (132, 498, 230, 30) on", results);
+            Assert.Contains("Toggle \"Silver medal\" (132, 430, 230, 30) on", results);
+            Assert.Contains("tip=\"~Gold medal under 1:00.00\" image=SmallGoldMedal", results);
+
+            run.Do("click Use timer\nframes 2");
+            Assert.True(Profiles.UseTimer());
+            Assert.True(GameTimer.Visible);
+            Assert.Contains("level 18 LevelIntroText", run.Do("click Next\nframes 3"));
+            Assert.Contains("Chapter 2", run.Do("screen"));
+            Assert.Contains("level 3 Level2", run.Do("key Space\nframes 2\nkey Space\nframes 3"));
+            run.AssertNoErrors();
+        }
+
+        static void GoalThenMenu()
+        {
+            GameRun run = Play("Level2");
+            Finish(run, 4000);
+            string results = run.Do("screen");
+            Assert.Contains("Label \"Chapter 2 complete\"", results);
+            Assert.Contains("Toggle \"Gold medal\" (132, 498, 230, 30)\n", results);
+            Assert.Contains("Toggle \"Silver medal\" (132, 430, 230, 30) on", results);
+            Assert.Contains("level 1 MainMenu", run.Do("click Menu\nframes 2"));
+            run.AssertNoErrors();
+        }
+
+        [Fact]
+        public void TheGoalFiresOnce() => Fresh.Run(typeof(LevelTests), nameof(GoalOnce));
+
+        static void GoalOnce()
+        {
+            GameRun run = Play("Level1");
+            run.Do("frames 160\nsend Goal OnTriggerEnter Ship\nframes 10\nsend Goal OnTriggerEnter Ship\nframes 10");
+            Assert.Single(Camera.main.GetComponents(typeof(FullscreenOverlay)));
+            TimeSpan time = Profiles.GetBestTimeCampain(2);
+            string output = run.Do("frames 300");
+            Assert.Single(output.Split('\n').Where(l => l.Contains("ResultsScreen")));
+            Assert.Equal(time, Profiles.GetBestTimeCampain(2));
+            run.AssertNoErrors();
+        }
+
+        [Fact]
+        public void ABestTimeIsKeptOnlyWhenBeaten() => Share(nameof(FirstIn50), nameof(SlowerIn100), nameof(FasterIn20));
+
+        static void FinishIn(int frames, bool kept)
+        {
+            GameRun run = Play("Level1");
+            TimeSpan before = Profiles.IsCampainLevelCompleted(2) ? Profiles.GetBestTimeCampain(2) : TimeSpan.MaxValue;
+            Finish(run, frames);
+            TimeSpan time = GameTimer.ToTimeSpan();
+            Assert.Equal(kept, time > before);
+            Assert.Equal(kept ? before : time, Profiles.GetBestTimeCampain(2));
+            run.AssertNoErrors();
+        }
+
+        static void FirstIn50() => FinishIn(50, false);
+        static void SlowerIn100() => FinishIn(100, true);
+        static void FasterIn20() => FinishIn(20, false);
+
+        [Fact]
+        public void J16_TheLastGoalEndsTheCampaignAndTheDemoEndsAfterLevel4()
+        {
+            Fresh.Run(typeof(LevelTests), nameof(LastGoal));
+            Fresh.Run(typeof(LevelTests), nameof(DemoEnd));
+            Fresh.Run(typeof(LevelTests), nameof(FullEditionGoesOn));
+        }
+
+        static void LastGoal()
+        {
+            GameRun run = Play("Level14");
+            Assert.Contains("level 23 LevelEndMovie\nlevel 1 MainMenu", Finish(run));
+            Assert.True(Profiles.IsCampainLevelCompleted(15));
+            Assert.False(Profiles.IsLevelUnlocked(16));
+            run.AssertNoErrors();
+        }
+
+        static void DemoEnd()
+        {
+            GameRun run = Play("Level3");
+            Assert.Contains("level 24 DemoEndMovie", Finish(run));
+            Assert.True(Profiles.IsCampainLevelCompleted(4));
+            run.AssertNoErrors();
+        }
+
+        static void FullEditionGoesOn()
+        {
+            GameRun run = Play("Level3", before: () => Engine.RegisterResource("GlobalValues", () =>
+            {
+                GlobalValues values = new GlobalValues();
+                Player.Assets.SetSerialized(values, "isDemo", false);
+                return values;
+            }));
+            Assert.Contains("level 19 ResultsScreen", Finish(run));
+            Assert.Contains("Chapter 3 complete", run.Do("screen"));
+            run.AssertNoErrors();
+        }
+    }
+}
