@@ -12,6 +12,7 @@ namespace Player
             DialogAssets.Register();
             AdventureAssets.Register();
             ShipAssets.Register();
+            BuilderAssets.Register();
         }
 
         /// <summary>The GlobalValues asset: the Player ships the demo edition, without Steam.</summary>
