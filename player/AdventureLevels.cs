@@ -34,13 +34,15 @@ namespace Player
             public PauseMenu PauseMenu;
             public Pickup Pickup;
             public ResetPoint ResetPoint;
+            public RepairPod RepairPod;
             public Goal Goal;
             public GoalEnd GoalEnd;
         }
 
         /// <summary>
         /// The frame every level has: the ship spawn with its start effect, the cameras, the music, the HUD,
-        /// the pause menu, the memento manager, a pickup (not in a VR mission), a reset point and a goal
+        /// the pause menu, the memento manager, the ship builder with a repair pod, a pickup (not in a VR
+        /// mission), a reset point and a goal
         /// (a VR goal if vr, or the campaign's last goal, GoalEnd, if goalEnd).
         /// </summary>
         public static LevelFrame Frame(bool vr, bool goalEnd)
@@ -49,6 +51,7 @@ namespace Player
             typeof(NewMainMenu).GetMethod("SetDefaultSettings", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
             LevelFrame frame = new LevelFrame();
             Widgets();
+            Audio();
 
             Camera main = Levels.Camera();
             frame.MainCamera = main.gameObject.AddComponent<SmoothCameraFollow>();
@@ -83,6 +86,8 @@ namespace Player
             }
             frame.ResetPoint = Trigger("ResetPoint", new Vector3(30, 0, 0)).AddComponent<ResetPoint>();
             frame.ResetPoint.Offset = new Vector3(0, 1, 0);
+            BuilderSetup.Create();
+            frame.RepairPod = RepairPod();
             return frame;
         }
 
@@ -118,6 +123,21 @@ namespace Player
             events.Add(1.5f, "OnStopParticles", "Spawn", null);
             events.Add(2.0f, "OnActivateShip", string.Empty, null);
             return effect;
+        }
+
+        /// <summary>A repair pod without a tutorial: entering it lights it up, EnterShipBuilder opens the builder.</summary>
+        static RepairPod RepairPod()
+        {
+            GameObject go = Trigger("RepairPod", new Vector3(20, 0, 0));
+            go.AddComponent<AudioSource>().playOnAwake = false;
+            go.audio.clip = Clip("RepairPodActivation");
+            RepairPod pod = go.AddComponent<RepairPod>();
+            pod.GetComponent<ResetPoint>().Offset = new Vector3(0, 1, 0);
+            pod.anim = go.AddComponent<Animation>();
+            pod.ParticleEffectEmitter = Child("Particles", go.transform, Vector3.zero).gameObject.AddComponent<ParticleEmitter>();
+            pod.SpinningLight = Child("SpinningLight", go.transform, Vector3.zero).gameObject.AddComponent<MeshRenderer>();
+            pod.TutorialScriptLS = new ITutorialScript_LanguageSwitcher();
+            return pod;
         }
 
         /// <summary>The HUD: timer and parts count drawn with digit pictures named "0" to "9".</summary>
@@ -287,6 +307,7 @@ namespace Player
         {
             Camera camera = Levels.Camera();
             Widgets();
+            Audio();
             Sound("Music", null, true).gameObject.AddComponent<MusicHandler>();
             GameObject go = new GameObject("ResultsScreen");
             VRResultsScreen results = go.AddComponent<VRResultsScreen>();
@@ -308,7 +329,7 @@ namespace Player
             results.acceptSound = Sound("AcceptSound", go.transform);
             results.backSound = Sound("BackSound", go.transform);
             results.selectSound = Sound("SelectSound", go.transform);
-            results.shipSelectionScreen = ShipSelection(null);
+            results.shipSelectionScreen = ShipSelection(BuilderSetup.Create());
         }
 
         /// <summary>The ship selection window before a level (results screen, menus), showing the ship of the builder.</summary>
@@ -345,6 +366,12 @@ namespace Player
         public static void Widgets()
         {
             new GameObject("EvtWidgetManager").AddComponent<EvtWidgetManagerComponent>();
+        }
+
+        /// <summary>The audio manager that plays the scene's effect sounds (and a Sound that plays on awake).</summary>
+        public static void Audio()
+        {
+            new GameObject("AudioManager").AddComponent<AudioEffectManagerComponent>();
         }
 
         /// <summary>A Sound on its own object: a music track, or a sound with a clip list of one blank clip.</summary>

@@ -10,7 +10,7 @@ namespace Game.Tests
     public class LevelTests
     {
         /// <summary>A level started with a profile (the first-run dialog's part); the ship is active after the start effect.</summary>
-        static GameRun Play(string scene, bool timer = false, Action before = null)
+        static GameRun Play(string scene, bool timer = false, Action before = null, Func<ShipBlueprint> ship = null)
         {
             GameRun run = new GameRun(scene, Shared(), () =>
             {
@@ -25,6 +25,7 @@ namespace Game.Tests
                 }
                 Profiles.UseTimer(timer);
                 Profiles.SelectProfile("Bob");
+                ShipBlueprint.CurrentCampainShip = ship != null ? ship() : null;
             });
             return run;
         }
@@ -85,7 +86,7 @@ namespace Game.Tests
 
         static void StartEffectThenHud()
         {
-            GameRun run = Play("Level2", timer: true);
+            GameRun run = Play("Level2", timer: true, ship: TwoRockets);
             run.Do("frames 10");
             Assert.Equal("", Hud(run));
             Assert.False(Ship.active);
@@ -97,22 +98,26 @@ namespace Game.Tests
             run.Do("frames 100\nscreen");
             Assert.Equal("Time 0 0 : 0 2 Part 0 0 / 0 1 Multiplier", Hud(run));
 
-            Thruster thruster = (Thruster)UnityEngine.Object.FindObjectOfType(typeof(Thruster));
-            KeyCode key = Bound(thruster);
-            run.Do("hold " + key + "\nframes 2");
-            Assert.True(thruster.Effect.emit);
-            run.Do("release " + key + "\nframes 2");
-            Assert.False(thruster.Effect.emit);
+            Thruster[] thrusters = Ship.GetComponentsInChildren<Thruster>();
+            Thruster w = thrusters.Single(t => t.transform.localPosition.y < 0);
+            Thruster up = thrusters.Single(t => t != w);
+            run.Do("hold W\nframes 2");
+            Assert.True(w.Effect.emit);
+            Assert.True(w.audio.isPlaying);
+            Assert.False(up.Effect.emit);
+            run.Do("release W\nhold UpArrow\nframes 2");
+            Assert.False(w.Effect.emit);
+            Assert.True(up.Effect.emit);
             run.AssertNoErrors();
         }
 
-        /// <summary>The key the thruster's module is bound to in the ship blueprint.</summary>
-        static KeyCode Bound(Thruster thruster)
+        /// <summary>The ship the player chose: the cabin with a rocket bound to W below it and one bound to Up above it.</summary>
+        static ShipBlueprint TwoRockets()
         {
-            KeyBinding binding = thruster.GetComponent<ShipModule>().KeyBinding;
-            Array bindings = (Array)typeof(KeyBinding).GetField("bindings", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(binding);
-            object first = bindings.GetValue(0);
-            return (KeyCode)first.GetType().GetField("Key").GetValue(first);
+            ShipBlueprint ship = ShipBlueprint.CreateFromScratch(new ShipModuleBlueprint("Standard", "Cabin"));
+            ship.AddModule(new ShipModuleBlueprint("Standard", "RocketSmall", "w", Rotation45._0), new Point(0, -1));
+            ship.AddModule(new ShipModuleBlueprint("Standard", "RocketSmall", "up", Rotation45._180), new Point(0, 1));
+            return ship;
         }
 
         [Fact]
