@@ -32,7 +32,6 @@ namespace Player
                 settings.MusicSlider.End = 1.0f;
                 settings.GraphicsSlider.End = 6;
                 settings.FullscreenCheckbox.Content.text = string.Empty;
-                Frame(settings.Window);
                 settings.Window.Content.text = settings == menu.settingsScreenLS.german ? "Settings (de)" : "Settings";
             }
 
@@ -46,7 +45,6 @@ namespace Player
             Say(menu.vrScreenDataLS.english, menu.vrScreenDataLS.german, s => s.Window.Content, "VR missions");
             foreach (GUISVR vr in new[] { menu.vrScreenDataLS.english, menu.vrScreenDataLS.german })
             {
-                Frame(vr.Window);
                 vr.PlayButton.Style.Skin = BuilderSetup.Skin("VRSkin", "ButtonPlayDisabled");
             }
         }
@@ -65,8 +63,6 @@ namespace Player
             GUISQuit_LanguageSwitcher data = GuiData.Switcher<GUISQuit_LanguageSwitcher, GUISQuit>();
             Say(data.english, data.german, s => s.Window.Content, title);
             Say(data.english, data.german, s => s.Text.Content, text);
-            Frame(data.english.Window);
-            Frame(data.german.Window);
             return data;
         }
 
@@ -76,7 +72,6 @@ namespace Player
             foreach (GUISAdventure adventure in new[] { data.english, data.german })
             {
                 string mark = adventure == data.german ? " (de)" : string.Empty;
-                Frame(adventure.Window);
                 for (int i = 0; i < adventure.LevelInfo.Length; i++)
                 {
                     adventure.LevelInfo[i] = new GUILevelInfo();
@@ -99,7 +94,6 @@ namespace Player
                 screen.PartsSize = 48;
                 screen.PartsColumns = 4;
                 screen.PartsOffset = 4;
-                Frame(screen.Window);
             }
             Say(data.english, data.german, s => s.Title.Content, "Select your ship");
             return data;
@@ -118,15 +112,7 @@ namespace Player
             Say(data.english, data.german, s => s.Window.Content, "VR missions");
             Say(data.english, data.german, s => s.DemoVersionMessage.Content, "The VR missions are not in the demo. Get the full game to play them.");
             Say(data.english, data.german, s => s.FullVersionMessage.Content, "Complete chapter 3 to unlock the VR missions.");
-            Frame(data.english.Window);
-            Frame(data.german.Window);
             return data;
-        }
-
-        /// <summary>Places a window in the middle of the screen, in each aspect ratio.</summary>
-        static void Frame(GUIWindowSetup window)
-        {
-            window.Position.Position_4_3 = window.Position.Position_16_10 = window.Position.Position_16_9 = new Rect(112, 84, 800, 600);
         }
 
         /// <summary>Sets a text of the english asset and, marked "(de)", the german one's.</summary>

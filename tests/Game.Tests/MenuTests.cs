@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -77,8 +78,9 @@ namespace Game.Tests
         static void J5_()
         {
             GameRun run = Main();
-            // Quality to Fantastic, the third resolution, sound half, music low, fullscreen on; then Save.
-            run.Do("click Settings\nframes 60\nclick 361 513\nframes 1\nclick 224 615\nframes 1\nclick 247 377\nframes 1\nclick 132 445\nframes 1\nclick 497 173\nframes 1\nclick Save\nframes 2");
+            // Quality to Fantastic, the third resolution, sound half, music off, fullscreen on; then Save.
+            run.Do("click Settings\nframes 60");
+            run.Do(Slide(0, 0.99f) + Slide(1, 0.4f) + Slide(2, 0.5f) + Slide(3, 0.0f) + "click " + Center("Toggle") + "\nframes 1\nclick Save\nframes 2");
             Assert.Equal("Fantastic", PlayerPrefs.GetString("Quality"));
             Assert.Equal(1280, PlayerPrefs.GetInt("ScreenWidth"));
             Assert.Equal(0.5f, PlayerPrefs.GetFloat("SoundLevel"), 3);
@@ -87,11 +89,24 @@ namespace Game.Tests
             Assert.Equal(0.0f, Sound.MusicVolume);
             Assert.True(Screen.fullScreen);
             // Changed again, then Cancel: the saved values come back.
-            string shown = run.Do("click 132 513\nframes 1\nclick 132 377\nframes 1\nclick Cancel\nframes 5\nclick Settings\nframes 5\nscreen");
+            string shown = run.Do(Slide(0, 0.0f) + Slide(2, 0.0f) + "click Cancel\nframes 5\nclick Settings\nframes 5\nscreen");
             Assert.Contains("Label \"Fantastic\"", shown);
             Assert.Contains("value=0.5", shown);
             Assert.Equal("Fantastic", PlayerPrefs.GetString("Quality"));
             run.AssertNoErrors();
+        }
+
+        /// <summary>A click on the n-th slider of the screen (graphics, resolution, sound, music) at that fraction of its length.</summary>
+        static string Slide(int n, float fraction)
+        {
+            Rect rect = GUIHost.LastFrame.Where(r => r.Kind == "HorizontalSlider").ElementAt(n).Rect;
+            return "click " + (rect.x + fraction * rect.width) + " " + rect.center.y + "\nframes 1\n";
+        }
+
+        static string Center(string kind)
+        {
+            Vector2 center = GUIHost.LastFrame.First(r => r.Kind == kind).Center;
+            return center.x + " " + center.y;
         }
 
         [Fact]
