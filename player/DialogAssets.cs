@@ -9,8 +9,8 @@ namespace Player
         {
             Engine.RegisterResource("Data/ConfirmDialogData", () => GuiData.Asset<GUIData_ConfirmDialog>());
             Engine.RegisterResource("Data/MessageDialogData", () => GuiData.Asset<GUIData_MessageDialog>());
-            Engine.RegisterResource("Data/CreateProfile", () => GuiData.Switcher<GUIData_CreateProfile_LanguageSwitcher, GUIData_CreateProfile>());
-            Engine.RegisterResource("Data/ManageProfiles", () => GuiData.Switcher<GUIData_ManageProfiles_LanguageSwitcher, GUIData_ManageProfiles>());
+            Engine.RegisterResource("Data/CreateProfile", ProfileAssets.CreateProfile);
+            Engine.RegisterResource("Data/ManageProfiles", ProfileAssets.ManageProfiles);
             Engine.RegisterResource("Data/GlobalGUIData", () => GuiData.Asset<GlobalGUIData>());
         }
     }
