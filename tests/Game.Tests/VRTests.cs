@@ -9,9 +9,16 @@ namespace Game.Tests
     public class VRTests
     {
         const string ToVR = "key Space\nframes 110\nclick Welcome\nframes 5\nsend VRDoor OnMouseDown\nframes 100\n";
+        /// <summary>From the VR list: Play, the ship selection's Accept, the loading text typed out, the mission level.</summary>
+        const string Play = "click Play\nframes 5\nclick Accept\nframes 40\n";
+        /// <summary>In a mission: the ship spawns, reaches the goal, and the results screen follows.</summary>
+        const string Finish = "frames 150\nsend Goal OnTriggerEnter Ship\nframes 300\n";
 
-        /// <summary>The game from the splash with a profile "Ann" that completed these campaign levels; the full edition if full.</summary>
-        static GameRun Start(bool full, params int[] completed)
+        /// <summary>
+        /// The game from the splash with a profile "Ann" that completed these campaign levels and these VR missions
+        /// (mission ID, seconds); the full edition if full.
+        /// </summary>
+        static GameRun Start(bool full, int[] levels, params int[] missions)
         {
             return new GameRun("0", null, () =>
             {
@@ -23,17 +30,118 @@ namespace Game.Tests
                 }
                 Profiles.Initialize();
                 Profiles.CreateProfile("Ann", true);
-                Array.ForEach(completed, level => Profiles.CompletedCampainLevel(level, TimeSpan.FromMinutes(1)));
+                Array.ForEach(levels, level => Profiles.CompletedCampainLevel(level, TimeSpan.FromMinutes(1)));
+                for (int i = 0; i < missions.Length; i += 2)
+                {
+                    Profiles.CompletedVRLevel(missions[i], TimeSpan.FromSeconds(missions[i + 1]));
+                }
             });
         }
 
-        [Fact]
-        public void Explore() => Fresh.Run(typeof(VRTests), nameof(Explore_));
+        static readonly int[] Level4 = { 2, 3, 4 };
 
-        static void Explore_()
+        [Fact]
+        public void J22_DemoDoorShowsTheNoticeAndNothingOpens() => Fresh.Run(typeof(VRTests), nameof(Demo_));
+
+        static void Demo_()
         {
-            GameRun run = Start(true, 4);
-            File.WriteAllText("/tmp/vr/explore.txt", run.Do(ToVR + "click Editor\nframes 5\nkey Alpha4\nclick 560 500\nframes 2\nkey S\nframes 2\ntype mine\nframes 2\nclick Save\nframes 2\nclick Exit\nframes 5\nscreen\nkey UpArrow\nframes 3\nclick Play\nframes 5\nclick Accept\nframes 100\n") + string.Join("\n", Engine.Exceptions));
+            GameRun run = Start(false, Level4);
+            string shown = run.Do(ToVR + "screen");
+            Assert.Contains("Label \"The VR missions are not in the demo. Get the full game to play them.\"", shown);
+            Assert.Contains("Button \"Play\" (382, 226, 230, 30) disabled", shown);
+            string after = run.Do("key Return\nframes 5\nclick Play\nframes 5\nclick OK\nframes 3\nscreen");
+            Assert.DoesNotContain("Select your ship", after);
+            Assert.DoesNotContain("not in the demo", after);
+            Assert.DoesNotContain("level", after);
+            run.AssertNoErrors();
+        }
+
+        [Fact]
+        public void J22_MissionListPlayGoalResultsReplayAndMenu() => Fresh.Run(typeof(VRTests), nameof(Full_));
+
+        static void Full_()
+        {
+            GameRun run = Start(true, Level4);
+            string list = run.Do(ToVR + "screen");
+            // Sorted by sortID, not by the order of the assets; the first selected, with its details.
+            Assert.Matches("Toggle \"Test flight\".* on\n.*Toggle \"Scrapyard\".*\n.*Toggle \"Lean build\"", list);
+            Assert.Contains("Label \"Fly Bob through the gate.\"", list);
+            Assert.Contains("Label \"Available parts unlimited\"", list);
+            Assert.Contains("Label \"Not completed\"", list);
+            Assert.Contains("Toggle \"Scrapyard\" (132, 192, 48.4, 0) on", run.Do("key DownArrow\nframes 3\nscreen"));
+            Assert.Contains("Toggle \"Lean build\" (132, 192, 55.5, 0) on", run.Do("key UpArrow\nframes 3\nkey UpArrow\nframes 3\nscreen"));
+            Assert.Contains("Toggle \"Test flight\" (132, 192, 62.6, 0) on", run.Do("key DownArrow\nframes 3\nscreen"));
+
+            Assert.Contains("Label \"Select your ship\"", run.Do("click Play\nframes 5\nscreen"));
+            string loading = run.Do("click Accept\nframes 20\nscreen");
+            Assert.Contains("level 20 VRLoadingScreen", loading);
+            Assert.Contains("Label \"VR mission: Test fl", loading);
+            Assert.Contains("level 25 VRTestFlight", run.Do("frames 20"));
+            string results = run.Do(Finish + "screen");
+            Assert.Contains("level 19 ResultsScreen", results);
+            Assert.Contains("Label \"Mission 1 complete\"", results);
+            Assert.True(Profiles.IsVRLevelCompleted(0));
+            string time = Utility.FormatTime(Profiles.GetBestTimeVR(0));
+            Assert.Contains("Label \"" + time + "\\n\"", results);
+
+            string replay = run.Do("click Replay\nframes 5\n" + "click Accept\nframes 40\n" + Finish + "screen");
+            Assert.Contains("level 20 VRLoadingScreen\nlevel 25 VRTestFlight\nlevel 19 ResultsScreen", replay);
+            Assert.Contains("Time\\nBest time\\n", replay);
+            string menu = run.Do("click Menu\nframes 5\nscreen");
+            Assert.Contains("level 1 MainMenu", menu);
+            Assert.Contains("Window \"VR missions\"", menu);
+            Assert.Contains("Label \"" + Utility.FormatTime(Profiles.GetBestTimeVR(0)) + "\"", menu);
+            run.AssertNoErrors();
+        }
+
+        [Fact]
+        public void MissionNotYetCompletedShowsNoBestTime() => Fresh.Run(typeof(VRTests), nameof(BestTime_));
+
+        static void BestTime_()
+        {
+            // Test flight done in 45 s: silver (under 1:00), not gold (under 0:30); Scrapyard never done.
+            GameRun run = Start(true, Level4, 0, 45);
+            string done = run.Do(ToVR + "screen");
+            Assert.Contains("Label \"0:45.00\"", done);
+            Assert.Contains("Label \"Awarded medal\" image=SmallSilverMedal", done);
+            string notDone = run.Do("key DownArrow\nframes 3\nscreen");
+            Assert.Contains("Label \"Not completed\"", notDone);
+            Assert.DoesNotContain("0:45.00", notDone);
+            Assert.Contains("Label \"Awarded medal\" (", notDone);
+            run.AssertNoErrors();
+        }
+
+        [Fact]
+        public void FullEditionLockedUntilLevel4IsCompleted() => Fresh.Run(typeof(VRTests), nameof(Locked_));
+
+        static void Locked_()
+        {
+            GameRun run = Start(true, new[] { 2, 3 });
+            string shown = run.Do(ToVR + "screen");
+            Assert.Contains("Label \"Complete chapter 3 to unlock the VR missions.\"", shown);
+            Assert.Contains("Button \"Play\" (382, 226, 230, 30) disabled", shown);
+            Assert.DoesNotContain("Select your ship", run.Do("key Return\nframes 5\nclick Play\nframes 5\nscreen"));
+            run.AssertNoErrors();
+        }
+
+        [Fact]
+        public void J30_LevelSavedInTheEditorIsListedAndPlaysInEdLoader() => Fresh.Run(typeof(VRTests), nameof(Custom_));
+
+        static void Custom_()
+        {
+            GameRun run = Start(true, Level4);
+            // From the VR screen into the editor: a goal placed, the level saved as "mine", back to the VR screen.
+            Assert.Contains("level 22 Ed", run.Do(ToVR + "click Editor\nframes 5"));
+            run.Do("key Alpha4\nclick 560 500\nframes 2\nkey S\nframes 2\ntype mine\nframes 2\nclick Save\nframes 2");
+            Assert.True(File.Exists(Path.Combine(run.Data, "Levels", "mine.BobEd")));
+            string list = run.Do("click Exit\nframes 5\nscreen");
+            Assert.Contains("Toggle \"mine\"", list);
+            Assert.Contains("Window \"VR missions\"", list);
+            // Up from the first item wraps to the last, the custom level.
+            Assert.Contains("Toggle \"mine\" (132, 192, 12.6, 0) on", run.Do("key UpArrow\nframes 3\nscreen"));
+            Assert.Contains("level 20 VRLoadingScreen\nlevel 21 EdLoader", run.Do(Play));
+            Assert.NotNull(Engine.FindAny("Goal(Clone)").GetComponent<Goal>());
+            run.AssertNoErrors();
         }
     }
 }
