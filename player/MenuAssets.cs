@@ -80,6 +80,29 @@ namespace Player
                     adventure.LevelInfo[i].Preview = Levels.Art("Chapter" + (i + 1));
                 }
             }
+            foreach (GUISAdventure adventure in new[] { data.english, data.german })
+            {
+                // The chapter list on the left, the chosen chapter's panel on the right.
+                At(adventure.Title.Position, 20, 20, 760, 30);
+                At(adventure.ScrollView.Position, 20, 60, 300, 470);
+                At(adventure.BackgroundLeft.Position, 20, 60, 300, 470);
+                At(adventure.ScrollView.ContentPosition, 0, 0, 280, 462);
+                At(adventure.ScrollViewItem.Position, 3, 0, 280, 30);
+                At(adventure.BackButton.Position, 20, 545, 200, 40);
+                GUILevelSetup panel = adventure.RightPanel;
+                At(panel.Rect, 340, 60, 440, 525);
+                At(adventure.BackgroundRight.Position, 340, 60, 440, 525);
+                At(panel.NameLabel.Position, 10, 10, 420, 30);
+                At(panel.DescriptionLabel.Position, 10, 44, 420, 60);
+                At(panel.PreviewImage.Position, 10, 108, 200, 150);
+                At(panel.PartsLabel.Position, 10, 262, 420, 30);
+                At(panel.TimeLabelText.Position, 10, 296, 200, 30);
+                At(panel.TimeLabelNumbers.Position, 220, 296, 200, 30);
+                panel.Medals.GoldMedal = Levels.Art("GoldMedal", 24, 24);
+                panel.Medals.SilverMedal = Levels.Art("SilverMedal", 24, 24);
+                At(panel.TimerCheckbox.Position, 10, 420, 200, 30);
+                At(panel.PlayButton.Position, 230, 470, 200, 40);
+            }
             Say(data.english, data.german, s => s.Window.Content, "Adventure");
             Say(data.english, data.german, s => s.RightPanel.TimerCheckbox.Content, "Use timer");
             return data;
@@ -113,6 +136,12 @@ namespace Player
             Say(data.english, data.german, s => s.DemoVersionMessage.Content, "The VR missions are not in the demo. Get the full game to play them.");
             Say(data.english, data.german, s => s.FullVersionMessage.Content, "Complete chapter 3 to unlock the VR missions.");
             return data;
+        }
+
+        /// <summary>The same place in each aspect ratio.</summary>
+        static void At(AspectRatioPosition position, float x, float y, float width, float height)
+        {
+            position.Position_4_3 = position.Position_16_10 = position.Position_16_9 = new Rect(x, y, width, height);
         }
 
         /// <summary>Sets a text of the english asset and, marked "(de)", the german one's.</summary>
