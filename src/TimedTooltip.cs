@@ -84,10 +84,12 @@ public static class TimedTooltip
                 restStart = Time.realtimeSinceStartup;
                 dismissed = false;
             }
-            if (Input.GetMouseButtonDown(0))
-            {
-                dismissed = true;
-            }
+        }
+
+        //a click hides the tooltip from the frame's first pass on, so its window never takes the click
+        if (Input.GetMouseButtonDown(0))
+        {
+            dismissed = true;
         }
 
         if (current.Length > 0 && !dismissed && Time.realtimeSinceStartup - restStart >= settings.TolltipDelay)
