@@ -18,31 +18,10 @@ namespace Game.Tests
         [Fact] public void TextFieldKeepsToMaxLengthAndReadOnlyTakesNoTyping() => Fresh.Run(typeof(WidgetTests), nameof(TextField_));
         [Fact] public void DelayedTooltipShowsBesideTheCursorAndLeavesTheClick() => Fresh.Run(typeof(WidgetTests), nameof(Tooltip_));
 
-        /// <summary>
-        /// The level: the widget manager alone, whose Awake initializes GUIDialogs (and so the profiles). Until
-        /// the Player has the ship-builder module prefabs that the profiles' module tracker makes, bare ones.
-        /// </summary>
+        /// <summary>The level: the widget manager alone, whose Awake initializes GUIDialogs (and so the profiles).</summary>
         static GameRun Level()
         {
-            return new GameRun("Widgets", null, () =>
-            {
-                Engine.RegisterLevel(90, "Widgets", () => new GameObject("GUI").AddComponent<EvtWidgetManagerComponent>());
-                foreach (string module in Profiles.ModuleNames)
-                {
-                    string path = "ShipModules/Standard/Shipbuilder/" + module;
-                    if (Resources.Load(path) == null)
-                    {
-                        Engine.RegisterResource(path, () =>
-                        {
-                            ShipModuleSB sb = new GameObject(module).AddComponent<ShipModuleSB>();
-                            new GameObject("Model").transform.parent = sb.transform;
-                            sb.SnapDirections = new SnapDirection[0];
-                            sb.ExtraConnectionsSlots = new SlotPosition[0];
-                            return sb.gameObject;
-                        });
-                    }
-                }
-            });
+            return new GameRun("Widgets", null, () => Engine.RegisterLevel(90, "Widgets", () => new GameObject("GUI").AddComponent<EvtWidgetManagerComponent>()));
         }
 
         /// <summary>A window of the test's own, as a screen puts one up, holding the widgets.</summary>
