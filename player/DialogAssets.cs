@@ -13,20 +13,8 @@ namespace Player
         {
             Engine.RegisterResource("Data/ConfirmDialogData", ConfirmDialogData);
             Engine.RegisterResource("Data/MessageDialogData", MessageDialogData);
-            Engine.RegisterResource("Data/CreateProfile", () =>
-            {
-                GUIData_CreateProfile_LanguageSwitcher s = GuiData.Switcher<GUIData_CreateProfile_LanguageSwitcher, GUIData_CreateProfile>();
-                CreateProfile(s.english, string.Empty);
-                CreateProfile(s.german, " (de)");
-                return s;
-            });
-            Engine.RegisterResource("Data/ManageProfiles", () =>
-            {
-                GUIData_ManageProfiles_LanguageSwitcher s = GuiData.Switcher<GUIData_ManageProfiles_LanguageSwitcher, GUIData_ManageProfiles>();
-                ManageProfiles(s.english, string.Empty);
-                ManageProfiles(s.german, " (de)");
-                return s;
-            });
+            Engine.RegisterResource("Data/CreateProfile", ProfileAssets.CreateProfile);
+            Engine.RegisterResource("Data/ManageProfiles", ProfileAssets.ManageProfiles);
             Engine.RegisterResource("Data/GlobalGUIData", () =>
             {
                 GlobalGUIData d = GuiData.Asset<GlobalGUIData>();
@@ -42,7 +30,7 @@ namespace Player
         static GUISkin skin;
 
         /// <summary>The game's skin: the built-in styles and the tooltip style.</summary>
-        static GUISkin Skin()
+        public static GUISkin Skin()
         {
             if (skin == null)
             {
@@ -102,53 +90,5 @@ namespace Player
             return d;
         }
 
-        /// <summary>400x200: header, name field, Create and Cancel.</summary>
-        static void CreateProfile(GUIData_CreateProfile d, string de)
-        {
-            d.SkinToUse = Skin();
-            d.Width = 400;
-            d.Height = 200;
-            d.Header = new Rect(20, 20, 360, 30);
-            d.TextField = new Rect(20, 70, 360, 30);
-            d.CreateButton = new Rect(60, 130, 120, 40);
-            d.CancelButton = new Rect(220, 130, 120, 40);
-            d.CreateProfile = "Enter the name of the new profile:" + de;
-            d.CopyProfile = "Enter the name for the copy of '{0}':" + de;
-            d.CreateEnabledTooltip = "Create" + de;
-            d.CopyEnabledTooltip = "Copy" + de;
-            d.CreateDisabledTooltip = d.CopyDisabledTooltip = "Enter a name first" + de;
-            d.CancelCreateTooltip = d.CancelCopyTooltip = "Cancel" + de;
-        }
-
-        /// <summary>600x400: header, the profile list left, the profile's values right, the buttons below.</summary>
-        static void ManageProfiles(GUIData_ManageProfiles d, string de)
-        {
-            d.window.Position = Centered(600, 400);
-            d.window.Content = new GUIContent();
-            d.header.Position = At(20, 20, 560, 30);
-            d.header.Content = new GUIContent("Profiles" + de);
-            d.profileListBackground.Position = At(20, 60, 270, 260);
-            d.profileListBackground.Content = new GUIContent();
-            d.profileList.Position = At(25, 65, 260, 250);
-            d.profileList.ContentPosition = At(0, 0, 240, 250);
-            d.profileList.AutoResize = true;
-            d.ListItemHeight = 30;
-            d.profileViewBackground.Position = At(310, 60, 270, 260);
-            d.profileViewBackground.Content = new GUIContent();
-            d.profileViewHeader.Position = At(320, 70, 250, 30);
-            d.profileViewLabels.Position = At(320, 110, 140, 60);
-            d.profileViewLabels.Content = new GUIContent("Completed levels:\nPickups found:" + de);
-            d.profileViewValues.Position = At(470, 110, 100, 60);
-            d.createNewButton.Position = At(20, 340, 100, 40);
-            d.loadButton.Position = At(130, 340, 100, 40);
-            d.copyButton.Position = At(240, 340, 100, 40);
-            d.deleteButton.Position = At(350, 340, 100, 40);
-            d.closeButton.Position = At(480, 340, 100, 40);
-            d.profileLimitReached = "You can't have more than 20 profiles." + de;
-            d.profileLimitReachedOK = "OK" + de;
-            d.confirmDelete = "Do you really want to delete the profile '{0}'?" + de;
-            d.confirmYes = "Yes" + de;
-            d.confirmNo = "No" + de;
-        }
     }
 }
