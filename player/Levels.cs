@@ -31,6 +31,7 @@ namespace Player
             Engine.RegisterLevel(Splash, "Splash", SetupSplash);
             MenuLevels.Register();
             AdventureLevels.Register();
+            EditorLevels.Register();
         }
 
         /// <summary>A blank placeholder texture standing for a piece of art.</summary>
