@@ -9,8 +9,33 @@ namespace Player
     /// </summary>
     public static class MenuAssets
     {
+        /// <summary>The number of VR missions; their scenes follow the adventure's (Levels.FirstVRMission).</summary>
+        public const int VRMissionCount = 10;
+
+        /// <summary>The VR missions' data the VR screen lists (Resources "VR").</summary>
         public static void Register()
         {
+            for (int i = 1; i <= VRMissionCount; i++)
+            {
+                int n = i;
+                Engine.RegisterResource("VR/Mission" + n.ToString("00"), () => VRMission(n));
+            }
+        }
+
+        /// <summary>VR mission n: scene "VRn", mission ID n - 1, the player's parts, gold and silver times growing with n.</summary>
+        static VRMetaData VRMission(int n)
+        {
+            VRMetaData mission = new VRMetaData();
+            mission.english = new VRLevelNameDescription { DisplayName = "VR mission " + n, Description = "Reach the goal of VR mission " + n + "." };
+            mission.german = new VRLevelNameDescription { DisplayName = "VR mission " + n + " (de)", Description = "Reach the goal of VR mission " + n + ". (de)" };
+            mission.sceneName = "VR" + n;
+            mission.availableParts = ShipParts.Unlocked;
+            mission.missionID = n - 1;
+            mission.sortID = n;
+            mission.customModules = new CustomModule[0];
+            mission.goldTime = new TimeEntry { Seconds = 20 + 5 * n };
+            mission.silverTime = new TimeEntry { Seconds = 30 + 8 * n };
+            return mission;
         }
 
         /// <summary>Sets every screen's data of the menu.</summary>
@@ -46,6 +71,27 @@ namespace Player
             foreach (GUISVR vr in new[] { menu.vrScreenDataLS.english, menu.vrScreenDataLS.german })
             {
                 vr.PlayButton.Style.Skin = BuilderSetup.Skin("VRSkin", "ButtonPlayDisabled");
+                // The mission list on the left, the chosen mission's panel (places inside it) on the right.
+                At(vr.Title.Position, 20, 20, 760, 30);
+                At(vr.LevelListBackground.Position, 20, 60, 300, 470);
+                At(vr.LevelList.Position, 20, 60, 300, 470);
+                At(vr.LevelList.ContentPosition, 0, 0, 280, 330);
+                vr.LevelListItemOffset = 3;
+                At(vr.LevelInfoBackground.Position, 340, 60, 440, 470);
+                At(vr.LevelInfoTitle.Position, 10, 10, 420, 30);
+                At(vr.LevelInfoDescription.Position, 10, 44, 420, 60);
+                At(vr.LevelInfoShipParts.Position, 10, 110, 200, 30);
+                At(vr.LevelInfoShipPartsValue.Position, 220, 110, 200, 30);
+                At(vr.LevelInfoBestTime.Position, 10, 144, 200, 30);
+                At(vr.LevelInfoBestTimeValue.Position, 220, 144, 200, 30);
+                At(vr.GoldMedal.Position, 350, 250, 24, 24);
+                At(vr.GoldMedalTime.Position, 380, 250, 100, 24);
+                At(vr.SilverMedal.Position, 350, 280, 24, 24);
+                At(vr.SilverMedalTime.Position, 380, 280, 100, 24);
+                At(vr.AwardedMedal.Position, 700, 250, 24, 24);
+                At(vr.UseTimer.Position, 340, 545, 200, 30);
+                At(vr.BackButton.Position, 20, 545, 200, 40);
+                At(vr.PlayButton.Position, 580, 545, 200, 40);
             }
         }
 

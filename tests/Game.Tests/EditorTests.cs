@@ -28,14 +28,14 @@ namespace Game.Tests
 
         static void Editor_()
         {
-            GameRun run = Editor();
+            GameRun run = new GameRun("Ed", null, () => { Profiles.Initialize(); Profiles.CreateProfile("Ann", true); });
             run.Do(PlaceThree + "\nclick 600 20\nframes 2");
             Assert.Equal(Three, Entities());
             run.Do("key C\nframes 2");
             Assert.Empty(Entities());
             Assert.Null(Engine.FindAny("CubeSmall(Clone)"));
             Assert.Contains("level 1 MainMenu", run.Do("click Exit\nframes 2"));
-            Assert.True(NewMainMenu.JumpToVRScreen);
+            Assert.Equal(NewMainMenu.MenuState.VR, ((NewMainMenu)UnityEngine.Object.FindObjectOfType(typeof(NewMainMenu))).CurrentState);
             run.AssertNoErrors();
         }
 

@@ -37,6 +37,8 @@ namespace Game.Tests
             get { return (NewMainMenu)UnityEngine.Object.FindObjectOfType(typeof(NewMainMenu)); }
         }
 
+        const string Signpost = "send Signpost OnMouseEnter\nsend Signpost OnMouseDown\nframes 60\n";
+
         [Fact]
         public void J2_WelcomeAndNavigation() => Fresh.Run(typeof(MenuTests), nameof(J2_));
 
@@ -62,11 +64,11 @@ namespace Game.Tests
         {
             GameRun run = Start(NoProfile);
             string dialog = run.Do(ToMenu + "click Welcome\nframes 5\ntype \"   \"\nframes 2\nscreen");
-            Assert.Contains("Label \"Create profile\"", dialog);
+            Assert.Contains("Label \"Create a new profile\"", dialog);
             Assert.Contains(dialog.Split('\n'), line => line.StartsWith("Button", StringComparison.Ordinal) && line.EndsWith(" disabled", StringComparison.Ordinal));
-            run.Do("click Create\nframes 2");
+            run.Do("click \"Type a name\"\nframes 2");
             Assert.Empty(Profiles.PlayerProfiles);
-            Assert.Contains("Button \"Exit\"", run.Do("type Ann\nframes 2\nclick Create\nframes 5\nscreen"));
+            Assert.Contains("Button \"Exit\"", run.Do("type Ann\nframes 2\nclick \"Create the profile\"\nframes 5\nscreen"));
             Assert.Equal("Ann", Profiles.SelectedProfile.Name);
             Assert.True(File.Exists(Path.Combine(run.Data, "Profiles", "DemoProfiles.data")));
             run.AssertNoErrors();
@@ -119,7 +121,7 @@ namespace Game.Tests
                 PlayerPrefs.SetInt("ScreenWidth", 1000);
                 PlayerPrefs.SetInt("ScreenHeight", 700);
             });
-            Assert.Contains("Label \"800x600 @ 60Hz\"", run.Do(ToMenu + "click Welcome\nframes 5\ntype Ann\nframes 1\nclick Create\nframes 5\nclick Settings\nframes 5\nscreen"));
+            Assert.Contains("Label \"800x600 @ 60Hz\"", run.Do(ToMenu + "click Welcome\nframes 5\ntype Ann\nframes 2\nclick \"Create the profile\"\nframes 5\nclick Settings\nframes 5\nscreen"));
             Assert.Equal(800, Screen.width);
             run.AssertNoErrors();
         }
@@ -207,6 +209,140 @@ namespace Game.Tests
                 Environment.SetEnvironmentVariable("LANG", lang);
                 Environment.SetEnvironmentVariable("LC_ALL", all);
             }
+        }
+
+        [Fact]
+        public void J4_ProfilesAreManagedFromTheSettings() => Fresh.Run(typeof(MenuTests), nameof(J4_));
+
+        static void J4_()
+        {
+            GameRun run = Main();
+            Assert.Contains("Toggle \"Ann\"", run.Do("click Settings\nframes 5\nclick Profile\nframes 5\nscreen"));
+            string list = run.Do("click \"Create New\"\nframes 5\ntype Bob\nframes 2\nclick \"Create the profile\"\nframes 5\nscreen");
+            Assert.Contains("Toggle \"Bob\"", list);
+            Assert.Equal(2, Profiles.PlayerProfiles.Count);
+            Assert.Contains("Window \"Settings\"", run.Do("click Close\nframes 5\nscreen"));
+            Assert.Equal(NewMainMenu.MenuState.Settings, Menu.CurrentState);
+            run.AssertNoErrors();
+        }
+
+        [Fact]
+        public void J7_TheSignpostStartsANewAdventureWithTheIntroMovie() => Fresh.Run(typeof(MenuTests), nameof(J7_));
+
+        static void J7_()
+        {
+            GameRun run = Main();
+            Assert.Contains("level 17 Level1Movie", run.Do(Signpost));
+            run.AssertNoErrors();
+        }
+
+        [Fact]
+        public void J8_TheAdventureListShowsLockedLevelsDetailsAndMedalsAndPlays() => Fresh.Run(typeof(MenuTests), nameof(J8_));
+
+        static void J8_()
+        {
+            GameRun run = Main(3);
+            Profiles.CompletedCampainLevel(2, TimeSpan.FromSeconds(50));
+            // The list is built when the main screen shows: back out and in again.
+            string chapter1 = run.Do("key Escape\nframes 5\nkey Escape\nframes 5\n" + Signpost + "click \"Chapter 1\"\nframes 2\nscreen");
+            Assert.Contains("Label \"Your best:\"", chapter1);
+            Assert.Contains("Label \"0:50.00\\n1:00.00\\n1:30.00\"", chapter1);
+            Assert.Equal(2, chapter1.Split('\n').Count(line => line.StartsWith("Box image=GoldMedal", StringComparison.Ordinal)));
+            Assert.Contains("Button \"Play\" (682, 614, 200, 40) disabled", run.Do("click \"Chapter 4\"\nframes 2\nscreen"));
+            string chapter2 = run.Do("click \"Chapter 2\"\nframes 2\nscreen");
+            Assert.Contains("Label \"Not yet completed!\"", chapter2);
+            Assert.Contains("Button \"Play\" (682, 614, 200, 40)\n", chapter2);
+            Assert.Contains("level 18 LevelIntroText", run.Do("click Play\nframes 60"));
+            run.AssertNoErrors();
+        }
+
+        [Fact]
+        public void J9_TheShipIsChosenBeforeALevelAndCanBeEdited() => Fresh.Run(typeof(MenuTests), nameof(J9_));
+
+        static void J9_()
+        {
+            GameRun run = Main(3, 4);
+            string selection = run.Do(Signpost + "click \"Chapter 3\"\nframes 2\nclick Play\nframes 5\nscreen");
+            Assert.Contains("Label \"Select your ship\"", selection);
+            Assert.Contains("Window \"Adventure\"", run.Do("click Cancel\nframes 5\nscreen"));
+            run.Do("click Play\nframes 5\nclick Edit\nframes 5");
+            Assert.True(ShipBuilder.InBuildMode);
+            Assert.Contains("Button \"Accept\"", run.Do("click Exit\nframes 5\nscreen"));
+            Assert.False(ShipBuilder.InBuildMode);
+            Assert.Contains("level 18 LevelIntroText", run.Do("click Accept\nframes 60"));
+            run.AssertNoErrors();
+        }
+
+        [Fact]
+        public void J17_TheShipOMaticOpensWithLevel4AndBuildsAShip()
+        {
+            Fresh.Run(typeof(MenuTests), nameof(J17Locked_));
+            Fresh.Run(typeof(MenuTests), nameof(J17_));
+        }
+
+        static void J17Locked_()
+        {
+            Main().Do("send ShipOMatic OnMouseEnter\nsend ShipOMatic OnMouseDown\nframes 5");
+            Assert.Equal(NewMainMenu.MenuState.Main, Menu.CurrentState);
+        }
+
+        static void J17_()
+        {
+            GameRun run = Main(4);
+            Assert.Contains("Button \"Build\"", run.Do("send ShipOMatic OnMouseDown\nframes 5\nscreen"));
+            ShipBuilder builder = (ShipBuilder)UnityEngine.Object.FindObjectOfType(typeof(ShipBuilder));
+            // A new ship, a straight beam above the cabin, then Exit without saving.
+            run.Do("click Build\nframes 5\nclick \"New ship\"\nframes 5\nclick \"Straight beam\"\nframes 3\nclick 512 352\nframes 3");
+            Assert.Equal(ShipParts.Unlimited, Profiles.ModuleTracker.Mode);
+            Assert.Equal(2, builder.Controller.GetCurrentBlueprint().Cast<object>().Count());
+            Assert.Contains("Button \"Build\"", run.Do("click Exit\nframes 3\nclick No\nframes 5\nscreen"));
+            Assert.Equal(NewMainMenu.MenuState.ShipBuilder, Menu.CurrentState);
+            Assert.Equal(ShipParts.Unlocked, Profiles.ModuleTracker.Mode);
+            run.AssertNoErrors();
+        }
+
+        [Fact]
+        public void J22_TheVRDoorInTheDemoShowsTheNoticeAndNothingPlays() => Fresh.Run(typeof(MenuTests), nameof(J22_));
+
+        static void J22_()
+        {
+            GameRun run = Main(3, 4);
+            string shown = run.Do("send VRDoor OnMouseEnter\nsend VRDoor OnMouseDown\nframes 5\nscreen");
+            Assert.Contains("The VR missions are not in the demo.", shown);
+            Assert.Contains("Button \"Play\" (692, 629, 200, 40) disabled", shown);
+            run.Do("key Return\nframes 5\nclick OK\nframes 5");
+            Assert.False(Menu.shipSelectionScreen.InUse);
+            Assert.DoesNotContain("not in the demo", run.Do("screen"));
+            Assert.Contains("Button \"Exit\"", run.Do("key Escape\nframes 5\nscreen"));
+            run.AssertNoErrors();
+        }
+
+        [Fact]
+        public void J24_TheBlackboardInTheDemoSaysLeaderboardsAreNotInTheDemo() => Fresh.Run(typeof(MenuTests), nameof(J24_));
+
+        static void J24_()
+        {
+            GameRun run = Main();
+            run.Do("send Blackboard OnMouseEnter\nsend Blackboard OnMouseOver\nsend Blackboard OnMouseDown\nframes 5");
+            string locked = run.Do("click \"Show leaderboards\"\nframes 5\nscreen");
+            Assert.Contains("not available in the Demo version", locked);
+            Assert.Contains("Button \"Back\" (20, 40, 230, 30) disabled", locked);
+            Assert.Contains("Button \"Back\" (20, 40, 230, 30)\n", run.Do("click Bummer...\nframes 5\nscreen"));
+            Assert.Contains("Button \"Exit\"", run.Do("click Back\nframes 5\nscreen"));
+            run.AssertNoErrors();
+        }
+
+        [Fact]
+        public void J26_TheTimerToggleIsKeptAndShowsTheTimerInTheLevel() => Fresh.Run(typeof(MenuTests), nameof(J26_));
+
+        static void J26_()
+        {
+            GameRun run = Main(3);
+            run.Do(Signpost + "click \"Use timer\"\nframes 2");
+            Assert.True(Profiles.UseTimer());
+            Assert.Contains("level 17 Level1Movie", run.Do("click \"Chapter 1\"\nframes 2\nclick Play\nframes 60"));
+            Assert.True(GameTimer.Visible);
+            run.AssertNoErrors();
         }
     }
 }
