@@ -226,7 +226,7 @@ namespace Player
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
                 {
                     object value = f.GetValue(data);
-                    if (value is string && ((string)value).Length > 0)
+                    if (value is string && ((string)value).Length > 0 && !(data is GUISkinStyle))
                     {
                         f.SetValue(data, value + " (de)");
                     }

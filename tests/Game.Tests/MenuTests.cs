@@ -202,6 +202,7 @@ namespace Game.Tests
                 GameRun run = Start();
                 Assert.Contains("Button \"Welcome (de)\"", run.Do(ToMenu + "screen"));
                 Assert.Contains("Button \"Settings (de)\"", run.Do("key Return\nframes 5\nscreen"));
+                Assert.DoesNotContain(Engine.Log, line => line.StartsWith("Error", StringComparison.Ordinal));
                 run.AssertNoErrors();
             }
             finally
