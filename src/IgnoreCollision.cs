@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Makes this object's colliders (and its children's) ignore the colliders in ignoreColliders.
-/// Reconnect() sets the ignores again, as they are lost when a collider is deactivated (a reset does that).
+/// Reconnect() sets the ignores again after a reset: they are lost when a collider is deactivated, and a reset may
+/// have deactivated and reactivated it.
 /// </summary>
 [AddComponentMenu("Physics/Ignore Collision")]
 public class IgnoreCollision : MonoBehaviour

@@ -2,15 +2,15 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// While any of TriggerObjects is inside the trigger, every one of TargetObjects is pushed by NewForce; when the last
-/// one has left, each target gets its own force (startForce) back.
+/// When all of TriggerObjects are inside the trigger together, every one of TargetObjects is pushed by NewForce; when
+/// one of them leaves again, each target gets its own force (startForce) back.
 /// </summary>
 [AddComponentMenu("Triggers/Change Constant Force Multi-Trigger")]
 public class Trigger_ChangeConstantForceMultiTrigger : MonoBehaviour
 {
-	public GameObject[]			TriggerObjects = new GameObject[0];	/// The objects that change the force.
+	public GameObject[]			TriggerObjects = new GameObject[0];	/// The objects that must all be inside.
 	public GameObject[]			TargetObjects = new GameObject[0];	/// The objects whose ConstantForce is changed.
-	public Vector3				NewForce;						/// The force while a trigger object is inside.
+	public Vector3				NewForce;						/// The force while all trigger objects are inside.
 
 	internal List<Collider>		colliders = new List<Collider>();	/// The trigger objects' colliders inside the trigger.
 	internal List<Vector3>		startForce = new List<Vector3>();	/// Each target's own force.
@@ -26,12 +26,13 @@ public class Trigger_ChangeConstantForceMultiTrigger : MonoBehaviour
 
 	private void OnTriggerEnter (Collider other)
 	{
-		if (!IsTriggerObject(other) || colliders.Contains(other))
+		if (colliders.Contains(other) || OwnerOf(other) == null)
 		{
 			return;
 		}
+		bool wasComplete = AllInside();
 		colliders.Add(other);
-		if (colliders.Count == 1)
+		if (!wasComplete && AllInside())
 		{
 			foreach (GameObject target in TargetObjects)
 			{
@@ -42,12 +43,8 @@ public class Trigger_ChangeConstantForceMultiTrigger : MonoBehaviour
 
 	private void OnTriggerExit (Collider other)
 	{
-		if (!colliders.Remove(other))
-		{
-			return;
-		}
-		colliders.RemoveAll(c => c == null);
-		if (colliders.Count == 0)
+		bool wasComplete = AllInside();
+		if (colliders.Remove(other) && wasComplete && !AllInside())
 		{
 			for (int i = 0; i < TargetObjects.Length; i++)
 			{
@@ -56,15 +53,30 @@ public class Trigger_ChangeConstantForceMultiTrigger : MonoBehaviour
 		}
 	}
 
-	private bool IsTriggerObject (Collider other)
+	/// Is every trigger object inside with at least one collider.
+	private bool AllInside ()
+	{
+		colliders.RemoveAll(c => c == null);
+		foreach (GameObject trigger in TriggerObjects)
+		{
+			if (!colliders.Exists(c => OwnerOf(c) == trigger))
+			{
+				return false;
+			}
+		}
+		return TriggerObjects.Length > 0;
+	}
+
+	/// The trigger object the collider belongs to, or null.
+	private GameObject OwnerOf (Collider other)
 	{
 		foreach (GameObject trigger in TriggerObjects)
 		{
 			if (other.gameObject == trigger || (other.attachedRigidbody != null && other.attachedRigidbody.gameObject == trigger))
 			{
-				return true;
+				return trigger;
 			}
 		}
-		return false;
+		return null;
 	}
 }
