@@ -143,6 +143,37 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void J12_RepairPodOpensTheBuilderAndSpawnsTheRebuiltShip() => Fresh.Run(typeof(LevelTests), nameof(RepairPod));
+
+        static void RepairPod()
+        {
+            GameRun run = Play("Level2");
+            run.Do("frames 150\nkey E\nframes 2");
+            Assert.False(ShipBuilder.InBuildMode);
+            GameObject old = Ship;
+            RepairPod pod = (RepairPod)UnityEngine.Object.FindObjectOfType(typeof(RepairPod));
+            run.Do("send RepairPod OnTriggerEnter Ship\nframes 2");
+            Assert.True(pod.SpinningLight.enabled);
+            Assert.True(pod.ParticleEffectEmitter.emit);
+            string builder = run.Do("key E\nframes 3\nscreen");
+            Assert.True(ShipBuilder.InBuildMode);
+            Assert.Contains("Button \"Exit\"", builder);
+            run.Do("key Escape\nframes 2");
+            Assert.False(PauseMenu.Paused);
+
+            run.Do("click Exit\nframes 3");
+            Assert.False(ShipBuilder.InBuildMode);
+            Assert.True(old == null);
+            ShipIdentifier ship = Ship.GetComponent<ShipIdentifier>();
+            Assert.Equal(pod.SpawnPosition + new Vector3(0, ship.OffsetY, 0), Ship.transform.position);
+            Assert.Same(Ship.transform, ship.FollowingCamera.target);
+            Assert.True(Camera.main.enabled);
+            run.Do("key Escape\nframes 2");
+            Assert.True(PauseMenu.Paused);
+            run.AssertNoErrors();
+        }
+
+        [Fact]
         public void J13_ResetReturnsMovedObjectsAndTheShipToTheLastResetPoint() => Fresh.Run(typeof(LevelTests), nameof(Reset));
 
         static void Reset()
@@ -252,6 +283,7 @@ namespace Game.Tests
         public void J15_GoalSavesUnlocksAndShowsTheResults()
         {
             Fresh.Run(typeof(LevelTests), nameof(GoalThenNext));
+            Fresh.Run(typeof(LevelTests), nameof(GoalThenReplay));
             Fresh.Run(typeof(LevelTests), nameof(GoalThenMenu));
         }
 
@@ -283,7 +315,7 @@ namespace Game.Tests
             run.AssertNoErrors();
         }
 
-        static void GoalThenMenu()
+        static void GoalThenReplay()
         {
             GameRun run = Play("Level2");
             Finish(run, 4000);
@@ -291,6 +323,20 @@ namespace Game.Tests
             Assert.Contains("Label \"Chapter 2 complete\"", results);
             Assert.Contains("Toggle \"Gold medal\" (132, 498, 230, 30)\n", results);
             Assert.Contains("Toggle \"Silver medal\" (132, 430, 230, 30) on", results);
+
+            // Replay opens the ship selection: MenuCancel returns to the results, Accept replays the level.
+            Assert.Contains("Button \"Accept\"", run.Do("click Replay\nframes 2\nscreen"));
+            Assert.Contains("Button \"Next\"", run.Do("key Escape\nframes 2\nscreen"));
+            run.Do("click Replay\nframes 2");
+            Assert.Contains("level 18 LevelIntroText", run.Do("click Accept\nframes 3"));
+            Assert.Contains("Chapter 2", run.Do("screen"));
+            run.AssertNoErrors();
+        }
+
+        static void GoalThenMenu()
+        {
+            GameRun run = Play("Level2");
+            Finish(run);
             Assert.Contains("level 1 MainMenu", run.Do("click Menu\nframes 2"));
             run.AssertNoErrors();
         }
