@@ -10,6 +10,7 @@ namespace Player
         {
             Engine.RegisterResource("GlobalValues", DemoEdition);
             DialogAssets.Register();
+            ShipAssets.Register();
             BuilderAssets.Register();
         }
 
