@@ -107,6 +107,7 @@ namespace Player
         {
             Sound sound = Child(parent, name, Vector3.zero).AddComponent<Sound>();
             sound.AudioSource = sound.audio;
+            sound.AudioSource.playOnAwake = false;
             sound.ignoreDistance = true;
             sound.ClipList = new ClipList();
             sound.ClipList.Clips = new[] { new AudioClip() };
