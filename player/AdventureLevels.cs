@@ -42,8 +42,7 @@ namespace Player
         /// <summary>
         /// The frame every level has: the ship spawn with its start effect, the cameras, the music, the HUD,
         /// the pause menu, the memento manager, the ship builder with a repair pod, a pickup (not in a VR
-        /// mission), a reset point and a goal
-        /// (a VR goal if vr, or the campaign's last goal, GoalEnd, if goalEnd).
+        /// mission), a reset point and a goal (a VR goal if vr, or the campaign's last goal, GoalEnd, if goalEnd).
         /// </summary>
         public static LevelFrame Frame(bool vr, bool goalEnd)
         {
