@@ -10,7 +10,9 @@ namespace Player
         {
             Engine.RegisterResource("GlobalValues", DemoEdition);
             DialogAssets.Register();
+            AdventureAssets.Register();
             ShipAssets.Register();
+            BuilderAssets.Register();
         }
 
         /// <summary>The GlobalValues asset: the Player ships the demo edition, without Steam.</summary>

@@ -30,6 +30,7 @@ namespace Player
         {
             Engine.RegisterLevel(Splash, "Splash", SetupSplash);
             Engine.RegisterLevel(MainMenu, "MainMenu", null);
+            AdventureLevels.Register();
             EditorLevels.Register();
         }
 
