@@ -30,8 +30,8 @@ namespace Player
         {
             Engine.RegisterLevel(Splash, "Splash", SetupSplash);
             Engine.RegisterLevel(MainMenu, "MainMenu", null);
-            EditorLevels.Register();
             AdventureLevels.Register();
+            EditorLevels.Register();
         }
 
         /// <summary>A blank placeholder texture standing for a piece of art.</summary>

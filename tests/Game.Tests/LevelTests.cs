@@ -10,7 +10,7 @@ namespace Game.Tests
     public class LevelTests
     {
         /// <summary>A level started with a profile (the first-run dialog's part); the ship is active after the start effect.</summary>
-        static GameRun Play(string scene, bool timer = false, Action before = null)
+        static GameRun Play(string scene, bool timer = false, Action before = null, Func<ShipBlueprint> ship = null)
         {
             GameRun run = new GameRun(scene, Shared(), () =>
             {
@@ -25,6 +25,7 @@ namespace Game.Tests
                 }
                 Profiles.UseTimer(timer);
                 Profiles.SelectProfile("Bob");
+                ShipBlueprint.CurrentCampainShip = ship != null ? ship() : null;
             });
             return run;
         }
@@ -85,7 +86,7 @@ namespace Game.Tests
 
         static void StartEffectThenHud()
         {
-            GameRun run = Play("Level2", timer: true);
+            GameRun run = Play("Level2", timer: true, ship: TwoRockets);
             run.Do("frames 10");
             Assert.Equal("", Hud(run));
             Assert.False(Ship.active);
@@ -97,22 +98,26 @@ namespace Game.Tests
             run.Do("frames 100\nscreen");
             Assert.Equal("Time 0 0 : 0 2 Part 0 0 / 0 1 Multiplier", Hud(run));
 
-            Thruster thruster = (Thruster)UnityEngine.Object.FindObjectOfType(typeof(Thruster));
-            KeyCode key = Bound(thruster);
-            run.Do("hold " + key + "\nframes 2");
-            Assert.True(thruster.Effect.emit);
-            run.Do("release " + key + "\nframes 2");
-            Assert.False(thruster.Effect.emit);
+            Thruster[] thrusters = Ship.GetComponentsInChildren<Thruster>();
+            Thruster w = thrusters.Single(t => t.transform.localPosition.y < 0);
+            Thruster up = thrusters.Single(t => t != w);
+            run.Do("hold W\nframes 2");
+            Assert.True(w.Effect.emit);
+            Assert.True(w.audio.isPlaying);
+            Assert.False(up.Effect.emit);
+            run.Do("release W\nhold UpArrow\nframes 2");
+            Assert.False(w.Effect.emit);
+            Assert.True(up.Effect.emit);
             run.AssertNoErrors();
         }
 
-        /// <summary>The key the thruster's module is bound to in the ship blueprint.</summary>
-        static KeyCode Bound(Thruster thruster)
+        /// <summary>The ship the player chose: the cabin with a rocket bound to W below it and one bound to Up above it.</summary>
+        static ShipBlueprint TwoRockets()
         {
-            KeyBinding binding = thruster.GetComponent<ShipModule>().KeyBinding;
-            Array bindings = (Array)typeof(KeyBinding).GetField("bindings", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(binding);
-            object first = bindings.GetValue(0);
-            return (KeyCode)first.GetType().GetField("Key").GetValue(first);
+            ShipBlueprint ship = ShipBlueprint.CreateFromScratch(new ShipModuleBlueprint("Standard", "Cabin"));
+            ship.AddModule(new ShipModuleBlueprint("Standard", "RocketSmall", "w", Rotation45._0), new Point(0, -1));
+            ship.AddModule(new ShipModuleBlueprint("Standard", "RocketSmall", "up", Rotation45._180), new Point(0, 1));
+            return ship;
         }
 
         [Fact]
@@ -134,6 +139,37 @@ namespace Game.Tests
             run.Do("frames 150\nscreen");
             Assert.Equal("Part 0 1 / 0 1 Multiplier", Hud(run));
             Assert.NotNull(GameObject.Find("PickupGhost(Clone)"));
+            run.AssertNoErrors();
+        }
+
+        [Fact]
+        public void J12_RepairPodOpensTheBuilderAndSpawnsTheRebuiltShip() => Fresh.Run(typeof(LevelTests), nameof(RepairPod));
+
+        static void RepairPod()
+        {
+            GameRun run = Play("Level2");
+            run.Do("frames 150\nkey E\nframes 2");
+            Assert.False(ShipBuilder.InBuildMode);
+            GameObject old = Ship;
+            RepairPod pod = (RepairPod)UnityEngine.Object.FindObjectOfType(typeof(RepairPod));
+            run.Do("send RepairPod OnTriggerEnter Ship\nframes 2");
+            Assert.True(pod.SpinningLight.enabled);
+            Assert.True(pod.ParticleEffectEmitter.emit);
+            string builder = run.Do("key E\nframes 3\nscreen");
+            Assert.True(ShipBuilder.InBuildMode);
+            Assert.Contains("Button \"Exit\"", builder);
+            run.Do("key Escape\nframes 2");
+            Assert.False(PauseMenu.Paused);
+
+            run.Do("click Exit\nframes 3");
+            Assert.False(ShipBuilder.InBuildMode);
+            Assert.True(old == null);
+            ShipIdentifier ship = Ship.GetComponent<ShipIdentifier>();
+            Assert.Equal(pod.SpawnPosition + new Vector3(0, ship.OffsetY, 0), Ship.transform.position);
+            Assert.Same(Ship.transform, ship.FollowingCamera.target);
+            Assert.True(Camera.main.enabled);
+            run.Do("key Escape\nframes 2");
+            Assert.True(PauseMenu.Paused);
             run.AssertNoErrors();
         }
 
@@ -247,6 +283,7 @@ namespace Game.Tests
         public void J15_GoalSavesUnlocksAndShowsTheResults()
         {
             Fresh.Run(typeof(LevelTests), nameof(GoalThenNext));
+            Fresh.Run(typeof(LevelTests), nameof(GoalThenReplay));
             Fresh.Run(typeof(LevelTests), nameof(GoalThenMenu));
         }
 
@@ -278,7 +315,7 @@ namespace Game.Tests
             run.AssertNoErrors();
         }
 
-        static void GoalThenMenu()
+        static void GoalThenReplay()
         {
             GameRun run = Play("Level2");
             Finish(run, 4000);
@@ -286,6 +323,20 @@ namespace Game.Tests
             Assert.Contains("Label \"Chapter 2 complete\"", results);
             Assert.Contains("Toggle \"Gold medal\" (132, 498, 230, 30)\n", results);
             Assert.Contains("Toggle \"Silver medal\" (132, 430, 230, 30) on", results);
+
+            // Replay opens the ship selection: MenuCancel returns to the results, Accept replays the level.
+            Assert.Contains("Button \"Accept\"", run.Do("click Replay\nframes 2\nscreen"));
+            Assert.Contains("Button \"Next\"", run.Do("key Escape\nframes 2\nscreen"));
+            run.Do("click Replay\nframes 2");
+            Assert.Contains("level 18 LevelIntroText", run.Do("click Accept\nframes 3"));
+            Assert.Contains("Chapter 2", run.Do("screen"));
+            run.AssertNoErrors();
+        }
+
+        static void GoalThenMenu()
+        {
+            GameRun run = Play("Level2");
+            Finish(run);
             Assert.Contains("level 1 MainMenu", run.Do("click Menu\nframes 2"));
             run.AssertNoErrors();
         }
