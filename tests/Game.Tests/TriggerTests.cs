@@ -277,7 +277,6 @@ namespace Game.Tests
             burnable.BurnDamage = 0;
             burnable.weedBurningSound = AdventureLevels.Sound("BurningSound", weed.transform);
             burnable.weedBurningSound.AudioSource.loop = true;
-            burnable.weedBurningSound.ignoreDistance = true;
             LightTriggerByFire torch = new GameObject("Torch").AddComponent<LightTriggerByFire>();
             torch.lightToTrigger = torch.gameObject.AddComponent<Light>();
             torch.lightToTrigger.enabled = false;
