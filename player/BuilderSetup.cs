@@ -167,9 +167,32 @@ namespace Player
             {
                 dialog.ConfirmOverwriteString = "Overwrite the ship '{0}'?" + de;
                 dialog.ConfirmDeleteString = "Delete the ship '{0}'?" + de;
+                dialog.SaveTitle = "Save your ship" + de;
+                dialog.LoadTitle = "Load a ship" + de;
+                dialog.SaveTooltip = "Save" + de;
+                dialog.SaveDisabledTooltip = "Type a new name to save" + de;
+                dialog.LoadTooltip = "Load" + de;
+                dialog.LoadDisabledTooltip = "Select a ship you can build" + de;
+                dialog.CancelSaveTooltip = dialog.CancelLoadTooltip = "Cancel" + de;
+                dialog.DeleteTooltip = "Delete" + de;
+                dialog.DeleteDisabledTooltip = "Select a ship of yours to delete" + de;
                 dialog.YesString = "Yes" + de;
                 dialog.NoString = "No" + de;
                 dialog.listButtonOffset = 4;
+                dialog.window.Position = At(112, 84, 800, 600);
+                dialog.titleOffset = 10;
+                dialog.shipListBackground.Position = dialog.shipList.Position = At(20, 50, 300, 520);
+                dialog.shipList.AutoResize = true;
+                dialog.shipList.ContentPosition = At(0, 0, 300, 520);
+                dialog.window.Content = dialog.shipListBackground.Content = new GUIContent();
+                dialog.previewArea.Position = At(340, 50, 440, 300);
+                dialog.shipNameLabel.Position = At(340, 370, 440, 30);
+                dialog.saveLoadLayout.shipNameField.Position = At(340, 410, 440, 30);
+                dialog.saveLoadLayout.shipNameField.Content = new GUIContent();
+                dialog.saveLoadLayout.saveLoadButton.Position = At(340, 530, 140, 40);
+                dialog.saveLoadLayout.saveLoadButton.Content = new GUIContent("OK" + de);
+                dialog.saveLoadLayout.cancelButton.Position = At(490, 530, 140, 40);
+                dialog.saveLoadLayout.deleteButton.Position = At(640, 530, 140, 40);
             });
         }
 
@@ -201,11 +224,12 @@ namespace Player
                 foreach (ModuleMapperSettingData mode in new[] { mapper.singleHoverMode, mapper.doubleHoverMode, mapper.singleMappingMode, mapper.doubleMappingMode })
                 {
                     mode.window.position = new Rect(0, 0, 300, 170);
-                    mode.window.content = new GUIContent("Key binding" + de);
+                    bool hover = mode == mapper.singleHoverMode || mode == mapper.doubleHoverMode;
+                    mode.window.content = mode.header.content = new GUIContent("Key binding" + de);
                     mode.header.position = new Rect(10, 5, 280, 25);
-                    mode.header.content = new GUIContent(mode == mapper.singleHoverMode || mode == mapper.doubleHoverMode ? "Bound to" + de : "Bind the module" + de);
                     mode.instructions.position = new Rect(10, 30, 280, 25);
-                    mode.instructionsText = "Press a key or a gamepad button" + de;
+                    mode.instructionsText = (hover ? "Bound to" : "Press a key or a gamepad button") + de;
+                    mode.image1.content = mode.image2.content = new GUIContent();
                     mode.image1.position = new Rect(10, 60, 30, 30);
                     mode.image2.position = new Rect(10, 95, 30, 30);
                     mode.mappingField1.position = new Rect(45, 60, 160, 30);
@@ -218,9 +242,17 @@ namespace Player
                     mode.closeButton.content = new GUIContent("Close" + de);
                 }
                 mapper.mappingAnimationFrames.Frames = new[] { Levels.Art("Mapping1", 30, 30), Levels.Art("Mapping2", 30, 30) };
+                mapper.mappingNames = ShipAssets.KeyNames();
                 mapper.fadeWaitTime = 0.5f;
                 mapper.fadeTime = 0.5f;
             });
+        }
+
+        /// <summary>The same rect on every aspect ratio.</summary>
+        static AspectRatioPosition At(float x, float y, float width, float height)
+        {
+            Rect rect = new Rect(x, y, width, height);
+            return new AspectRatioPosition { Position_4_3 = rect, Position_16_10 = rect, Position_16_9 = rect };
         }
 
         static TooltipSettings Tooltip()

@@ -71,7 +71,7 @@ namespace Player
             Type type = f.FieldType;
             object value = f.GetValue(data);
             string name = f.Name;
-            bool window = name.IndexOf("Window", StringComparison.OrdinalIgnoreCase) >= 0 || type == typeof(GUIWindowSetup);
+            bool window = name.IndexOf("Window", StringComparison.OrdinalIgnoreCase) >= 0 || type == typeof(GUIWindowSetup) || data is GUIWindowSetup;
             if (type == typeof(string) || type == typeof(UString))
             {
                 if (value == null || (value is string && ((string)value).Length == 0))
