@@ -292,11 +292,12 @@ namespace Game.Tests
             GameRun run = Main(4);
             Assert.Contains("Button \"Build\"", run.Do("send ShipOMatic OnMouseDown\nframes 5\nscreen"));
             ShipBuilder builder = (ShipBuilder)UnityEngine.Object.FindObjectOfType(typeof(ShipBuilder));
-            // A new ship, a straight beam above the cabin, then Exit without saving.
+            // A new ship, a straight beam above the cabin, then Exit, saving it as "Beam".
             run.Do("click Build\nframes 5\nclick \"New ship\"\nframes 5\nclick \"Straight beam\"\nframes 3\nclick 512 352\nframes 3");
             Assert.Equal(ShipParts.Unlimited, Profiles.ModuleTracker.Mode);
             Assert.Equal(2, builder.Controller.GetCurrentBlueprint().Cast<object>().Count());
-            Assert.Contains("Button \"Build\"", run.Do("click Exit\nframes 3\nclick No\nframes 5\nscreen"));
+            Assert.Contains("Button \"Build\"", run.Do("click Exit\nframes 3\nclick Yes\nframes 5\ntype Beam\nframes 2\nclick OK\nframes 5\nscreen"));
+            Assert.Equal(2, ShipBlueprint.LoadShips().Single(ship => ship.Name == "Beam").Cast<object>().Count());
             Assert.Equal(NewMainMenu.MenuState.ShipBuilder, Menu.CurrentState);
             Assert.Equal(ShipParts.Unlocked, Profiles.ModuleTracker.Mode);
             run.AssertNoErrors();
