@@ -57,8 +57,8 @@ namespace Player
                 settings.MusicSlider.End = 1.0f;
                 settings.GraphicsSlider.End = 6;
                 settings.FullscreenCheckbox.Content.text = string.Empty;
-                settings.Window.Content.text = settings == menu.settingsScreenLS.german ? "Settings (de)" : "Settings";
             }
+            Say(menu.settingsScreenLS.english, menu.settingsScreenLS.german, s => s.Window.Content, "Settings");
 
             menu.shipOMaticScreenLS = ShipOMatic("Ship-O-Matic", "Build", "Browse");
             menu.leaderboardScreenLS = ShipOMatic("Leaderboards", "Show achievements", "Show leaderboards");
@@ -125,9 +125,6 @@ namespace Player
                     adventure.LevelInfo[i].Description = "The story of chapter " + (i + 1) + "." + mark;
                     adventure.LevelInfo[i].Preview = Levels.Art("Chapter" + (i + 1));
                 }
-            }
-            foreach (GUISAdventure adventure in new[] { data.english, data.german })
-            {
                 // The chapter list on the left, the chosen chapter's panel on the right.
                 At(adventure.Title.Position, 20, 20, 760, 30);
                 At(adventure.ScrollView.Position, 20, 60, 300, 470);
@@ -164,6 +161,7 @@ namespace Player
                 screen.PartsColumns = 4;
                 screen.PartsOffset = 4;
             }
+            Say(data.english, data.german, s => s.Window.Content, "Ship selection");
             Say(data.english, data.german, s => s.Title.Content, "Select your ship");
             return data;
         }
