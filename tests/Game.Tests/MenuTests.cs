@@ -11,18 +11,16 @@ namespace Game.Tests
     {
         const string ToMenu = "key Space\nframes 110\n";
 
-        /// <summary>The game from the splash; with a profile "Ann" made beforehand with these levels unlocked, or none.</summary>
+        /// <summary>The game from the splash, with a profile "Ann" made beforehand with these levels unlocked.</summary>
         static GameRun Start(params int[] unlocked)
         {
-            return new GameRun("0", null, unlocked == NoProfile ? null : (Action)(() =>
+            return new GameRun("0", null, () =>
             {
                 Profiles.Initialize();
                 Profiles.CreateProfile("Ann", true);
                 Array.ForEach(unlocked, Profiles.UnlockLevel);
-            }));
+            });
         }
-
-        static readonly int[] NoProfile = new int[0];
 
         /// <summary>The main menu of a profile with these levels unlocked.</summary>
         static GameRun Main(params int[] unlocked)
@@ -44,8 +42,8 @@ namespace Game.Tests
 
         static void J2_()
         {
-            GameRun run = Main();
-            string shown = run.Do("screen");
+            GameRun run = Start();
+            string shown = run.Do(ToMenu + "key Return\nframes 5\nscreen");
             Assert.Contains("Button \"Settings\"", shown);
             Assert.Contains("Label \"1.0 Demo\" (959.8, 745,", shown);
             run.Do("frames 100");
@@ -58,11 +56,24 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J3_FirstRunCreatesTheProfile() => Fresh.Run(typeof(MenuTests), nameof(J3_));
+        public void J3_FirstRunCreatesTheProfileTheNextRunGoesStraightToTheMenu()
+        {
+            Environment.SetEnvironmentVariable("MENU_TESTS_DATA", GameRun.NewDataFolder());
+            Fresh.Run(typeof(MenuTests), nameof(J3_));
+            Fresh.Run(typeof(MenuTests), nameof(J3Again_));
+        }
+
+        static void J3Again_()
+        {
+            GameRun run = new GameRun("0", Environment.GetEnvironmentVariable("MENU_TESTS_DATA"));
+            Assert.Contains("Button \"Exit\"", run.Do(ToMenu + "click Welcome\nframes 5\nscreen"));
+            Assert.Equal("Ann", Profiles.SelectedProfile.Name);
+            run.AssertNoErrors();
+        }
 
         static void J3_()
         {
-            GameRun run = Start(NoProfile);
+            GameRun run = new GameRun("0", Environment.GetEnvironmentVariable("MENU_TESTS_DATA"));
             string dialog = run.Do(ToMenu + "click Welcome\nframes 5\ntype \"   \"\nframes 2\nscreen");
             Assert.Contains("Label \"Create a new profile\"", dialog);
             Assert.Contains(dialog.Split('\n'), line => line.StartsWith("Button", StringComparison.Ordinal) && line.EndsWith(" disabled", StringComparison.Ordinal));
@@ -340,7 +351,7 @@ namespace Game.Tests
         static void J26_()
         {
             GameRun run = Main(3);
-            run.Do(Signpost + "click \"Use timer\"\nframes 2");
+            run.Do("key Return\nframes 60\nclick \"Use timer\"\nframes 2");
             Assert.True(Profiles.UseTimer());
             Assert.Contains("level 17 Level1Movie", run.Do("click \"Chapter 1\"\nframes 2\nclick Play\nframes 60"));
             Assert.True(GameTimer.Visible);
