@@ -224,6 +224,165 @@ namespace Game.Tests
             run.AssertNoErrors();
         }
 
+        [Fact]
+        public void TutorialsAndHelp()
+        {
+            Fresh.Run(typeof(BuilderTests), nameof(Tutorial1));
+            Fresh.Run(typeof(BuilderTests), nameof(Tutorial3));
+            Fresh.Run(typeof(BuilderTests), nameof(Help));
+        }
+
+        static void Tutorial1()
+        {
+            GameRun run = Enter(tutorial: BuilderSetup.Tutorial<Tutorial1>());
+            Assert.Contains("Label \"Step1 message\"", run.Do("screen"));
+            Assert.Equal(Cabin + " ModuleL(1, 0)_180 ModuleJ(1, 1)_0", Ship());
+
+            // Take the Y beam (its button is highlighted), turn it twice, put it where the ship asks for it
+            string shown = run.Do("click Next Step\nframes 2\nscreen");
+            Assert.Contains("Label \"Step2a message\"", shown);
+            Assert.Contains("Box (18, 316, 64, 64)", shown);
+            Assert.Contains("Step2b message", run.Do("click Y beam\nframes 2\nscreen"));
+            Assert.Contains("Step2c message", run.Do("key Mouse1\nframes 2\nkey Mouse1\nframes 2\nscreen"));
+            Assert.Contains("Step3 message", run.Do(Cell(12, 12) + "screen"));
+            Assert.Equal(Cabin + " ModuleL(1, 0)_180 ModuleJ(1, 1)_0 ModuleY(2, 2)_90", Ship());
+
+            // A straight beam at its place, then on to the end, where Exit is highlighted
+            Assert.Contains("Step4 message", run.Do("click Next Step\nframes 2\nscreen"));
+            Assert.Contains("Step5 message", run.Do("click Straight beam\nframes 2\n" + Cell(13, 12) + "screen"));
+            Assert.Contains("Step6 message", run.Do("click Next Step\nframes 2\nscreen"));
+            shown = run.Do("click Next Step\nframes 2\nscreen");
+            Assert.Contains("Step7 message", shown);
+            Assert.Contains("Box (905, 10, 100, 40)", shown);
+            Assert.DoesNotContain("Step7 message", run.Do("click Exit\nframes 2\nscreen"));
+            Assert.Equal(Cabin + " ModuleL(1, 0)_180 ModuleJ(1, 1)_0 ModuleY(2, 2)_90 ModuleI(3, 2)_90", Ship(built));
+            run.AssertNoErrors();
+        }
+
+        static void Tutorial3()
+        {
+            GameRun run = Enter(tutorial: BuilderSetup.Tutorial<Tutorial3>());
+            Assert.Contains("Label \"Step1 message\"", run.Do("screen"));
+            Assert.Equal(Cabin + " ModuleI(0, -1)_0", Ship());
+
+            // The rocket below the beam, then a key for it
+            Assert.Contains("Step2 message", run.Do("click Next Step\nframes 2\nscreen"));
+            string shown = run.Do("click Rocket. Pushes while\nframes 2\n" + Cell(10, 8) + "screen");
+            Assert.Contains("Step3 message", shown);
+            Assert.Contains("Press a key or a gamepad button", shown);
+            Assert.Contains("Step4 message", run.Do("key Space\nframes 2\nscreen"));
+            Assert.Equal(KeyCode.Space, builder.Controller.Grid.cells[10, 8].Module.KeyBinding.GetKeyCode(0));
+            Assert.Contains("Step5 message", run.Do("click Next Step\nframes 2\nscreen"));
+
+            // Done: the builder is free again
+            shown = run.Do("click Next Step\nframes 2\nscreen");
+            Assert.DoesNotContain("message", shown);
+            Assert.Contains("Button \"Save ship\" (95, 10, 80, 40)\n", shown);
+            run.AssertNoErrors();
+        }
+
+        static void Help()
+        {
+            GameRun run = Enter();
+            string shown = run.Do("click Help\nframes 2\nscreen");
+            Assert.Contains("Button image=Help1", shown);
+            Assert.Contains("Button tip=\"~Previous\" (232, 559, 100, 30) disabled", shown);
+            Assert.Contains("Button \"Undo\" (650, 10, 80, 40) disabled", shown);
+
+            // Next twice: the last picture, Next disabled; Previous goes back (each click is followed by one on the
+            // window's title, so that the mouse does not rest on a button with a timed tooltip)
+            const string Away = "frames 1\nclick 400 165\nframes 2\n";
+            shown = run.Do("click Next\n" + Away + "click Next\n" + Away + "screen");
+            Assert.Contains("Button image=Help3", shown);
+            Assert.Contains("Button tip=\"~Next\" (692, 559, 100, 30) disabled", shown);
+            Assert.Contains("Button image=Help2", run.Do("click Previous\n" + Away + "screen"));
+
+            shown = run.Do("click Close\nframes 2\nscreen");
+            Assert.DoesNotContain("Button image=Help", shown);
+            Assert.Contains("Button \"Help\" (820, 10, 80, 40)\n", shown);
+            run.AssertNoErrors();
+        }
+
+        [Fact]
+        public void RulesTheJobsRestOn()
+        {
+            Fresh.Run(typeof(BuilderTests), nameof(SnapAndUndo));
+            Fresh.Run(typeof(BuilderTests), nameof(PartsBudget));
+            Fresh.Run(typeof(BuilderTests), nameof(TutorialStepWaitsForItsAction));
+        }
+
+        /// <summary>A module placed where it cannot snap is thrown away; undo is refused while a module is held.</summary>
+        static void SnapAndUndo()
+        {
+            GameRun run = Enter();
+            run.Do("click Corner beam\nframes 2\n" + Cell(3, 3));
+            Assert.False(builder.Controller.HasModulesSelected);
+            Assert.Equal(Cabin, Ship());
+            Assert.Contains("Button \"Undo\" (650, 10, 80, 40) disabled", run.Do("screen"));
+
+            run.Do("click Corner beam\nframes 2\n" + Cell(10, 11) + "click Straight beam\nframes 2\nhold LeftControl\nkey Z\nframes 2\nrelease LeftControl\nframes 1");
+            Assert.True(builder.Controller.HasModulesSelected);
+            Assert.Equal(Cabin + " ModuleL(0, 1)_0", Ship());
+            Assert.Contains("Button \"Undo\" (650, 10, 80, 40) disabled", run.Do("screen"));
+            Exception refused = Assert.Throws<Exception>(() => builder.Controller.Undo());
+            Assert.Equal("Can only undo when no modules are selected", refused.Message);
+
+            // MenuCancel drops the held module; then undo works
+            run.Do("key Escape\nframes 2\nhold LeftControl\nkey Z\nframes 2\nrelease LeftControl\nframes 1");
+            Assert.False(builder.Controller.HasModulesSelected);
+            Assert.Equal(Cabin, Ship());
+            run.AssertNoErrors();
+        }
+
+        /// <summary>With the parts of a new profile (two bent beams, four small rockets) the builder counts them down and refuses more.</summary>
+        static void PartsBudget()
+        {
+            GameRun run = Enter(ShipParts.Unlocked, beforeEnter: () =>
+            {
+                Profiles.CreateProfile("Bob", true);
+                SaveTutorialShip("Arrow");
+            });
+            string shown = run.Do("screen");
+            Assert.Contains("Bent beam", shown);
+            Assert.DoesNotContain("Corner beam", shown);
+            Assert.Contains("Label \"2\"", shown);
+            Assert.Contains("Label \"4\"", shown);
+
+            run.Do("click Bent beam\nframes 2\n" + Cell(10, 11) + "click Bent beam\nframes 2\n" + Cell(9, 10));
+            Assert.Equal(Cabin + " ModuleJ(-1, 0)_315 ModuleJ(0, 1)_0", Ship());
+            Assert.Contains("Label \"0\"", run.Do("screen"));
+            run.Do("click Bent beam\nframes 2");
+            Assert.False(builder.Controller.HasModulesSelected);
+
+            // The saved ship needs a corner beam the profile lacks: it cannot be loaded
+            ShipBlueprint arrow = ShipBlueprint.LoadShips().Find(ship => ship.Name == "Arrow");
+            Assert.False(Profiles.ModuleTracker.CanAfford(arrow));
+            Assert.Contains("Button \"OK\" (452, 614, 140, 40) disabled", run.Do("click Load ship\nframes 2\nclick Arrow\nframes 2\nscreen"));
+            Assert.Equal("Can't afford the specified ship", Assert.Throws<ArgumentException>(() => Profiles.ModuleTracker.Reset(arrow)).Message);
+            run.AssertNoErrors();
+        }
+
+        /// <summary>Tutorial 1 goes on only when the player does what the step asks.</summary>
+        static void TutorialStepWaitsForItsAction()
+        {
+            GameRun run = Enter(tutorial: BuilderSetup.Tutorial<Tutorial1>());
+            Assert.Contains("Step1 message", run.Do("click Y beam\nframes 2\nscreen"));
+            Assert.False(builder.Controller.HasModulesSelected);
+
+            // Step 2a asks for the Y beam: another module is put back
+            run.Do("click Next Step\nframes 2\nclick Straight beam\nframes 2");
+            Assert.Contains("Step2a message", run.Do("screen"));
+            Assert.False(builder.Controller.HasModulesSelected);
+
+            // Step 2c asks for the turned Y beam at its place: put elsewhere, it is undone and the tutorial goes back to 2a
+            run.Do("click Y beam\nframes 2\nkey Mouse1\nframes 2\nkey Mouse1\nframes 2");
+            Assert.Contains("Step2c message", run.Do("screen"));
+            run.Do(Cell(9, 10));
+            Assert.Contains("Step2a message", run.Do("screen"));
+            Assert.Equal(Cabin + " ModuleL(1, 0)_180 ModuleJ(1, 1)_0", Ship());
+            run.AssertNoErrors();
+        }
+
         static KeyBinding RocketBinding()
         {
             ShipModuleSB rocket = builder.Controller.Grid.cells[10, 9].Module;
