@@ -193,14 +193,16 @@ public class ShipBuilderGui
         Cursor.Position = new Point(Input.mousePosition);
         Point position = Cursor.Position;
 
-        moduleBox.Update();
-        saveLoadDialog.Update();
-        helpScreen.Update();
-        moduleMapper.Update();
+        // The tutorial first: a module it undoes (a rocket put at the wrong place, still without key) is gone before the
+        // key binding window looks at the module under the cursor.
         if (tutorial != null)
         {
             tutorial.Update();
         }
+        moduleBox.Update();
+        saveLoadDialog.Update();
+        helpScreen.Update();
+        moduleMapper.Update();
 
         if (!moduleMapper.IsMapping && modulesToBind.Count > 0)
         {

@@ -309,6 +309,7 @@ namespace Game.Tests
             Fresh.Run(typeof(BuilderTests), nameof(SnapAndUndo));
             Fresh.Run(typeof(BuilderTests), nameof(PartsBudget));
             Fresh.Run(typeof(BuilderTests), nameof(TutorialStepWaitsForItsAction));
+            Fresh.Run(typeof(BuilderTests), nameof(TutorialRocketAtTheWrongPlace));
         }
 
         /// <summary>A module placed where it cannot snap is thrown away; undo is refused while a module is held.</summary>
@@ -380,6 +381,17 @@ namespace Game.Tests
             run.Do(Cell(9, 10));
             Assert.Contains("Step2a message", run.Do("screen"));
             Assert.Equal(Cabin + " ModuleL(1, 0)_180 ModuleJ(1, 1)_0", Ship());
+            run.AssertNoErrors();
+        }
+
+        /// <summary>Tutorial 3 undoes a rocket put elsewhere than it asks, before the rocket can want a key.</summary>
+        static void TutorialRocketAtTheWrongPlace()
+        {
+            GameRun run = Enter(tutorial: BuilderSetup.Tutorial<Tutorial3>());
+            string shown = run.Do("click Next Step\nframes 2\nclick Rocket. Pushes while\nframes 2\n" + Cell(9, 10) + "frames 2\nscreen");
+            Assert.Contains("Step2 message", shown);
+            Assert.DoesNotContain("Press a key or a gamepad button", shown);
+            Assert.Equal(Cabin + " ModuleI(0, -1)_0", Ship());
             run.AssertNoErrors();
         }
 
