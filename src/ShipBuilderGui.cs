@@ -83,6 +83,11 @@ public class ShipBuilderGui
     private bool showGridTooltip;
 
     /// <summary>
+    /// True once the builder has closed this screen.
+    /// </summary>
+    private bool closed;
+
+    /// <summary>
     /// Creates the screen for the ship the controller has just entered, and starts the tutorial, if any.
     /// </summary>
     public ShipBuilderGui(ShipBuilder shipBuilder, ShipBlueprint ship, ITutorialScript tutorial)
@@ -161,6 +166,7 @@ public class ShipBuilderGui
     /// </summary>
     public ShipBlueprint Close()
     {
+        closed = true;
         TutorialDone();
 
         if (saveLoadDialog.InUse)
@@ -301,6 +307,12 @@ public class ShipBuilderGui
         if (Button(buttons.ExitShipLayout, strings.Exit, input && !controller.HasModulesSelected))
         {
             AskSave(Exit);
+            if (closed)
+            {
+                // The builder has handed the ship back (and the caller may have changed the parts mode): draw no more
+                GUI.matrix = Matrix4x4.identity;
+                return;
+            }
         }
         DrawSelection(exitSelection, buttons.ExitShipLayout.Position);
 

@@ -18,7 +18,8 @@ namespace Game.Tests
 
         /// <summary>
         /// Starts the level and enters the builder as NewMainMenu does (Profiles.Initialize, then EnterBuilderMode with the
-        /// current ship, here the default ship); beforeEnter may select a profile or save ships first.
+        /// current ship, here the default ship, and a callback that takes the ship and puts the parts back to the profile's);
+        /// beforeEnter may select a profile or save ships first.
         /// </summary>
         static GameRun Enter(ShipParts parts = ShipParts.Unlimited, ITutorialScript tutorial = null, Action beforeEnter = null, bool editor = false)
         {
@@ -37,7 +38,12 @@ namespace Game.Tests
             {
                 beforeEnter();
             }
-            builder.EnterBuilderMode(ship => built = ship, null, tutorial, parts, builder.RenderBackgroundImage(Camera.mainCamera));
+            builder.EnterBuilderMode(ship =>
+            {
+                // as NewMainMenu.BuildingDone does
+                built = ship;
+                Profiles.ModuleTracker.Mode = ShipParts.Unlocked;
+            }, null, tutorial, parts, builder.RenderBackgroundImage(Camera.mainCamera));
             run.Do("frames 2");
             return run;
         }
