@@ -10,7 +10,6 @@ namespace Player
         {
             Engine.RegisterResource("GlobalValues", DemoEdition);
             DialogAssets.Register();
-            MenuAssets.Register();
             BuilderAssets.Register();
             ShipAssets.Register();
             AdventureAssets.Register();

@@ -9,10 +9,6 @@ namespace Player
     /// </summary>
     public static class MenuAssets
     {
-        public static void Register()
-        {
-        }
-
         /// <summary>Sets every screen's data of the menu.</summary>
         public static void Fill(NewMainMenu menu)
         {
@@ -32,8 +28,8 @@ namespace Player
                 settings.MusicSlider.End = 1.0f;
                 settings.GraphicsSlider.End = 6;
                 settings.FullscreenCheckbox.Content.text = string.Empty;
-                settings.Window.Content.text = settings == menu.settingsScreenLS.german ? "Settings (de)" : "Settings";
             }
+            Say(menu.settingsScreenLS.english, menu.settingsScreenLS.german, s => s.Window.Content, "Settings");
 
             menu.shipOMaticScreenLS = ShipOMatic("Ship-O-Matic", "Build", "Browse");
             menu.leaderboardScreenLS = ShipOMatic("Leaderboards", "Show achievements", "Show leaderboards");
@@ -46,6 +42,28 @@ namespace Player
             foreach (GUISVR vr in new[] { menu.vrScreenDataLS.english, menu.vrScreenDataLS.german })
             {
                 vr.PlayButton.Style.Skin = BuilderSetup.Skin("VRSkin", "ButtonPlayDisabled");
+                // The mission list on the left, the chosen mission's panel (places inside it) on the right.
+                At(vr.Title.Position, 20, 20, 760, 30);
+                At(vr.LevelListBackground.Position, 20, 60, 300, 470);
+                At(vr.LevelList.Position, 20, 60, 300, 470);
+                At(vr.LevelList.ContentPosition, 0, 0, 280, 330);
+                vr.LevelListItemOffset = 3;
+                At(vr.LevelInfoBackground.Position, 340, 60, 440, 470);
+                At(vr.LevelInfoTitle.Position, 10, 10, 420, 30);
+                At(vr.LevelInfoDescription.Position, 10, 44, 420, 60);
+                At(vr.LevelInfoShipParts.Position, 10, 110, 200, 30);
+                At(vr.LevelInfoShipPartsValue.Position, 220, 110, 200, 30);
+                At(vr.LevelInfoBestTime.Position, 10, 144, 200, 30);
+                At(vr.LevelInfoBestTimeValue.Position, 220, 144, 200, 30);
+                At(vr.GoldMedal.Position, 350, 250, 24, 24);
+                At(vr.GoldMedalTime.Position, 380, 250, 100, 24);
+                At(vr.SilverMedal.Position, 350, 280, 24, 24);
+                At(vr.SilverMedalTime.Position, 380, 280, 100, 24);
+                At(vr.AwardedMedal.Position, 700, 250, 24, 24);
+                At(vr.UseTimer.Position, 340, 545, 200, 30);
+                At(vr.BackButton.Position, 20, 545, 200, 40);
+                At(vr.EditorButton.Position, 230, 545, 100, 40);
+                At(vr.PlayButton.Position, 580, 545, 200, 40);
             }
         }
 
@@ -79,6 +97,26 @@ namespace Player
                     adventure.LevelInfo[i].Description = "The story of chapter " + (i + 1) + "." + mark;
                     adventure.LevelInfo[i].Preview = Levels.Art("Chapter" + (i + 1));
                 }
+                // The chapter list on the left, the chosen chapter's panel on the right.
+                At(adventure.Title.Position, 20, 20, 760, 30);
+                At(adventure.ScrollView.Position, 20, 60, 300, 470);
+                At(adventure.BackgroundLeft.Position, 20, 60, 300, 470);
+                At(adventure.ScrollView.ContentPosition, 0, 0, 280, 462);
+                At(adventure.ScrollViewItem.Position, 3, 0, 280, 30);
+                At(adventure.BackButton.Position, 20, 545, 200, 40);
+                GUILevelSetup panel = adventure.RightPanel;
+                At(panel.Rect, 340, 60, 440, 525);
+                At(adventure.BackgroundRight.Position, 340, 60, 440, 525);
+                At(panel.NameLabel.Position, 10, 10, 420, 30);
+                At(panel.DescriptionLabel.Position, 10, 44, 420, 60);
+                At(panel.PreviewImage.Position, 10, 108, 200, 150);
+                At(panel.PartsLabel.Position, 10, 262, 420, 30);
+                At(panel.TimeLabelText.Position, 10, 296, 200, 30);
+                At(panel.TimeLabelNumbers.Position, 220, 296, 200, 30);
+                panel.Medals.GoldMedal = Levels.Art("GoldMedal", 24, 24);
+                panel.Medals.SilverMedal = Levels.Art("SilverMedal", 24, 24);
+                At(panel.TimerCheckbox.Position, 10, 420, 200, 30);
+                At(panel.PlayButton.Position, 230, 470, 200, 40);
             }
             Say(data.english, data.german, s => s.Window.Content, "Adventure");
             Say(data.english, data.german, s => s.RightPanel.TimerCheckbox.Content, "Use timer");
@@ -95,6 +133,7 @@ namespace Player
                 screen.PartsColumns = 4;
                 screen.PartsOffset = 4;
             }
+            Say(data.english, data.german, s => s.Window.Content, "Ship selection");
             Say(data.english, data.german, s => s.Title.Content, "Select your ship");
             return data;
         }
@@ -113,6 +152,12 @@ namespace Player
             Say(data.english, data.german, s => s.DemoVersionMessage.Content, "The VR missions are not in the demo. Get the full game to play them.");
             Say(data.english, data.german, s => s.FullVersionMessage.Content, "Complete chapter 3 to unlock the VR missions.");
             return data;
+        }
+
+        /// <summary>The same place in each aspect ratio.</summary>
+        static void At(AspectRatioPosition position, float x, float y, float width, float height)
+        {
+            position.Position_4_3 = position.Position_16_10 = position.Position_16_9 = new Rect(x, y, width, height);
         }
 
         /// <summary>Sets a text of the english asset and, marked "(de)", the german one's.</summary>

@@ -29,7 +29,7 @@ namespace Player
         /// <summary>A 400 x 200 window: header, name field, then Create and Cancel side by side (buttons show their tooltips).</summary>
         static void SetCreate(GUIData_CreateProfile d, string de)
         {
-            d.SkinToUse = new GUISkin();
+            d.SkinToUse = DialogAssets.Skin();
             d.Width = 400;
             d.Height = 200;
             d.Header = new Rect(20, 20, 360, 30);

@@ -83,6 +83,11 @@ public class ShipBuilderGui
     private bool showGridTooltip;
 
     /// <summary>
+    /// True once the builder has closed this screen.
+    /// </summary>
+    private bool closed;
+
+    /// <summary>
     /// Creates the screen for the ship the controller has just entered, and starts the tutorial, if any.
     /// </summary>
     public ShipBuilderGui(ShipBuilder shipBuilder, ShipBlueprint ship, ITutorialScript tutorial)
@@ -161,6 +166,7 @@ public class ShipBuilderGui
     /// </summary>
     public ShipBlueprint Close()
     {
+        closed = true;
         TutorialDone();
 
         if (saveLoadDialog.InUse)
@@ -193,14 +199,16 @@ public class ShipBuilderGui
         Cursor.Position = new Point(Input.mousePosition);
         Point position = Cursor.Position;
 
-        moduleBox.Update();
-        saveLoadDialog.Update();
-        helpScreen.Update();
-        moduleMapper.Update();
+        // The tutorial first: a module it undoes (a rocket put at the wrong place, still without key) is gone before the
+        // key binding window looks at the module under the cursor.
         if (tutorial != null)
         {
             tutorial.Update();
         }
+        moduleBox.Update();
+        saveLoadDialog.Update();
+        helpScreen.Update();
+        moduleMapper.Update();
 
         if (!moduleMapper.IsMapping && modulesToBind.Count > 0)
         {
@@ -299,6 +307,12 @@ public class ShipBuilderGui
         if (Button(buttons.ExitShipLayout, strings.Exit, input && !controller.HasModulesSelected))
         {
             AskSave(Exit);
+            if (closed)
+            {
+                // The builder has handed the ship back (and the caller may have changed the parts mode): draw no more
+                GUI.matrix = Matrix4x4.identity;
+                return;
+            }
         }
         DrawSelection(exitSelection, buttons.ExitShipLayout.Position);
 

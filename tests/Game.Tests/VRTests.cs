@@ -40,6 +40,10 @@ namespace Game.Tests
 
         static readonly int[] Level4 = { 2, 3, 4 };
 
+        /// <summary>The list item NAME selected, and the Play button disabled, wherever the screen places them.</summary>
+        static string On(string name) => "Toggle \"" + name + "\" \\([^)]*\\) on\n";
+        const string PlayDisabled = "Button \"Play\" \\([^)]*\\) disabled";
+
         [Fact]
         public void J22_DemoDoorShowsTheNoticeAndNothingOpens() => Fresh.Run(typeof(VRTests), nameof(Demo_));
 
@@ -48,7 +52,7 @@ namespace Game.Tests
             GameRun run = Start(false, Level4);
             string shown = run.Do(ToVR + "screen");
             Assert.Contains("Label \"The VR missions are not in the demo. Get the full game to play them.\"", shown);
-            Assert.Contains("Button \"Play\" (382, 226, 230, 30) disabled", shown);
+            Assert.Matches(PlayDisabled, shown);
             string after = run.Do("key Return\nframes 5\nclick Play\nframes 5\nclick OK\nframes 3\nscreen");
             Assert.DoesNotContain("Select your ship", after);
             Assert.DoesNotContain("not in the demo", after);
@@ -68,11 +72,13 @@ namespace Game.Tests
             Assert.Contains("Label \"Fly Bob through the gate.\"", list);
             Assert.Contains("Label \"Available parts unlimited\"", list);
             Assert.Contains("Label \"Not completed\"", list);
-            Assert.Contains("Toggle \"Scrapyard\" (132, 192, 48.4, 0) on", run.Do("key DownArrow\nframes 3\nscreen"));
-            Assert.Contains("Toggle \"Lean build\" (132, 192, 55.5, 0) on", run.Do("key UpArrow\nframes 3\nkey UpArrow\nframes 3\nscreen"));
-            Assert.Contains("Toggle \"Test flight\" (132, 192, 62.6, 0) on", run.Do("key DownArrow\nframes 3\nscreen"));
+            Assert.Matches(On("Scrapyard"), run.Do("key DownArrow\nframes 3\nscreen"));
+            Assert.Matches(On("Lean build"), run.Do("key UpArrow\nframes 3\nkey UpArrow\nframes 3\nscreen"));
+            Assert.Matches(On("Test flight"), run.Do("key DownArrow\nframes 3\nscreen"));
+            Assert.Matches(On("Scrapyard"), run.Do("click Scrapyard\nframes 3\nscreen"));
 
-            Assert.Contains("Label \"Select your ship\"", run.Do("click Play\nframes 5\nscreen"));
+            // A double click on an item selects it and goes on to the ship selection.
+            Assert.Contains("Label \"Select your ship\"", run.Do("click \"Test flight\"\nframes 1\nclick \"Test flight\"\nframes 5\nscreen"));
             string loading = run.Do("click Accept\nframes 20\nscreen");
             Assert.Contains("level 20 VRLoadingScreen", loading);
             Assert.Contains("Label \"VR mission: Test fl", loading);
@@ -119,8 +125,9 @@ namespace Game.Tests
             GameRun run = Start(true, new[] { 2, 3 });
             string shown = run.Do(ToVR + "screen");
             Assert.Contains("Label \"Complete chapter 3 to unlock the VR missions.\"", shown);
-            Assert.Contains("Button \"Play\" (382, 226, 230, 30) disabled", shown);
-            Assert.DoesNotContain("Select your ship", run.Do("key Return\nframes 5\nclick Play\nframes 5\nscreen"));
+            Assert.Matches(PlayDisabled, shown);
+            string after = run.Do("key Return\nframes 5\nclick OK\nframes 3\nclick \"Test flight\"\nframes 1\nclick \"Test flight\"\nframes 5\nclick Play\nframes 5\nscreen");
+            Assert.DoesNotContain("Select your ship", after);
             run.AssertNoErrors();
         }
 
@@ -138,7 +145,7 @@ namespace Game.Tests
             Assert.Contains("Toggle \"mine\"", list);
             Assert.Contains("Window \"VR missions\"", list);
             // Up from the first item wraps to the last, the custom level.
-            Assert.Contains("Toggle \"mine\" (132, 192, 12.6, 0) on", run.Do("key UpArrow\nframes 3\nscreen"));
+            Assert.Matches(On("mine"), run.Do("key UpArrow\nframes 3\nscreen"));
             Assert.Contains("level 20 VRLoadingScreen\nlevel 21 EdLoader", run.Do(Play));
             Assert.NotNull(Engine.FindAny("Goal(Clone)").GetComponent<Goal>());
             run.AssertNoErrors();
