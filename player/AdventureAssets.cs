@@ -21,7 +21,7 @@ namespace Player
             GameObject ship = new GameObject("Ship");
             ship.AddComponent<Rigidbody>();
             ship.AddComponent<CompositeBuilder>();
-            ship.AddComponent<Resetable>().resetSound = AdventureLevels.Sound("ResetSound", ship.transform);
+            ship.AddComponent<Resetable>().resetSound = Levels.Sound("ResetSound", ship.transform);
             return ship;
         }
 
@@ -31,7 +31,7 @@ namespace Player
             data.WindowSize = new UnitySize { Width = 400, Height = 100 };
             data.BarImage = Levels.Art("LoadingBar", 300, 20);
             data.BarBackgroundImage = Levels.Art("LoadingBarBackground", 300, 20);
-            data.Skin = AdventureLevels.Skin("LoadingBarSkin", "LoadingText");
+            data.Skin = GuiData.Skin("LoadingBarSkin", "LoadingText");
             data.Animation = new GUIAnimation { Frames = new[] { Levels.Art("Loading1", 64, 64), Levels.Art("Loading2", 64, 64) } };
             return data;
         }

@@ -58,7 +58,7 @@ namespace Player
             intro.enabled = false;
             frame.StartEffect = StartEffect(frame.MainCamera, intro);
 
-            Sound music = Sound("Music", null, true);
+            Sound music = Levels.Sound("Music", null, 0.0f, true);
             music.gameObject.AddComponent<MusicHandler>();
             Hud();
             frame.PauseMenu = PauseMenu();
@@ -76,7 +76,7 @@ namespace Player
             {
                 frame.Goal = goal.AddComponent<Goal>();
                 frame.Goal.vr = vr;
-                frame.Goal.sound = Sound("GoalSound", goal.transform);
+                frame.Goal.sound = Levels.Sound("GoalSound", goal.transform);
                 frame.Goal.cameraTransform = Child("GoalCamera", goal.transform, new Vector3(0, 0, -10));
             }
             if (!vr)
@@ -105,7 +105,7 @@ namespace Player
             effect.ShipPlaneAnimation.gameObject.AddComponent<MeshRenderer>();
             effect.Portal = Child("Portal", go.transform, Vector3.zero);
             effect.PortalSphere = Child("PortalSphere", effect.Portal, Vector3.zero);
-            effect.StartMusic = Sound("StartMusic", go.transform);
+            effect.StartMusic = Levels.Sound("StartMusic", go.transform);
             effect.FadeTexture = Levels.Art("Fade");
             effect.SpawnEffectZOffset = -1.0f;
 
@@ -129,7 +129,7 @@ namespace Player
         {
             GameObject go = Trigger("RepairPod", new Vector3(20, 0, 0));
             go.AddComponent<AudioSource>().playOnAwake = false;
-            go.audio.clip = Clip("RepairPodActivation");
+            go.audio.clip = Levels.Clip("RepairPodActivation");
             RepairPod pod = go.AddComponent<RepairPod>();
             pod.GetComponent<ResetPoint>().Offset = new Vector3(0, 1, 0);
             pod.anim = go.AddComponent<Animation>();
@@ -171,15 +171,15 @@ namespace Player
             pause.pauseConfirmQuitGameLS = Confirm("Quit the game?");
             pause.pauseConfirmMainMenuLS = Confirm("Back to the main menu?");
             pause.pauseMenuLS = GuiData.Switcher<GUISPauseMenu_LanguageSwitcher, GUISPauseMenu>();
-            GUISkin skin = Skin("PauseMenuSkin", "Dim", "PauseTitle", "ButtonResume", "ButtonRestart", "ButtonSettings", "ButtonMainMenu", "ButtonQuit");
+            GUISkin skin = GuiData.Skin("PauseMenuSkin", "Dim", "PauseTitle", "ButtonResume", "ButtonRestart", "ButtonSettings", "ButtonMainMenu", "ButtonQuit");
             pause.pauseMenuLS.english.Skin = skin;
             pause.pauseMenuLS.german.Skin = skin;
-            pause.AcceptSound = Sound("AcceptSound", pause.transform);
-            pause.BackSound = Sound("BackSound", pause.transform);
-            pause.SelectSound = Sound("SelectSound", pause.transform);
-            pause.PauseSound = Sound("PauseSound", pause.transform);
-            pause.UnPauseSound = Sound("UnPauseSound", pause.transform);
-            pause.ClickSound = Sound("ClickSound", pause.transform);
+            pause.AcceptSound = Levels.Sound("AcceptSound", pause.transform);
+            pause.BackSound = Levels.Sound("BackSound", pause.transform);
+            pause.SelectSound = Levels.Sound("SelectSound", pause.transform);
+            pause.PauseSound = Levels.Sound("PauseSound", pause.transform);
+            pause.UnPauseSound = Levels.Sound("UnPauseSound", pause.transform);
+            pause.ClickSound = Levels.Sound("ClickSound", pause.transform);
             pause.MusicVolumeFactor = 0.5f;
             return pause;
         }
@@ -220,7 +220,7 @@ namespace Player
                 pickup.part = "ModuleI";
                 pickup.id = level <= 3 ? 52 + level : 56;
             }
-            pickup.completedClip = Clip("PickupSound");
+            pickup.completedClip = Levels.Clip("PickupSound");
             pickup.SpawnOnCollide = Prefab("PickupEffect");
             pickup.FloatingText = Prefab("FloatingText");
             pickup.FloatingTextGerman = Prefab("FloatingTextGerman");
@@ -288,9 +288,9 @@ namespace Player
             data.TextWidth = 600;
             data.DoneText = new UnitySize { Width = 200, Height = 40 };
             data.DoneTextAlphaSpeed = 1;
-            data.LetterSound = Clips("LetterSound");
-            data.FastForwardSound = Clips("FastForwardSound");
-            data.Skin = Skin("LevelIntroSkin", "LevelIntroHeading", "LevelIntroText");
+            data.LetterSound = new ClipList { Clips = new[] { Levels.Clip("LetterSound") } };
+            data.FastForwardSound = new ClipList { Clips = new[] { Levels.Clip("FastForwardSound") } };
+            data.Skin = GuiData.Skin("LevelIntroSkin", "LevelIntroHeading", "LevelIntroText");
             data.LevelIntros = new LevelIntroData[Profiles.TotalLevelCount];
             for (int i = 0; i < data.LevelIntros.Length; i++)
             {
@@ -307,7 +307,7 @@ namespace Player
             Camera camera = Levels.Camera();
             Widgets();
             Audio();
-            Sound("Music", null, true).gameObject.AddComponent<MusicHandler>();
+            Levels.Sound("Music", null, 0.0f, true).gameObject.AddComponent<MusicHandler>();
             GameObject go = new GameObject("ResultsScreen");
             VRResultsScreen results = go.AddComponent<VRResultsScreen>();
             results.settingsLS = GuiData.Switcher<GUISVRResults_LanguageSwitcher, GUISVRResults>();
@@ -325,9 +325,9 @@ namespace Player
                 data.SmallSilverMedalTooltip = "Silver medal under ";
             }
             results.mainCamera = camera;
-            results.acceptSound = Sound("AcceptSound", go.transform);
-            results.backSound = Sound("BackSound", go.transform);
-            results.selectSound = Sound("SelectSound", go.transform);
+            results.acceptSound = Levels.Sound("AcceptSound", go.transform);
+            results.backSound = Levels.Sound("BackSound", go.transform);
+            results.selectSound = Levels.Sound("SelectSound", go.transform);
             results.shipSelectionScreen = ShipSelection(BuilderSetup.Create());
         }
 
@@ -347,8 +347,8 @@ namespace Player
             selection.shipBuilder = builder;
             selection.shipRenderPosition = Child("ShipRenderPosition", go.transform, new Vector3(0, 0, 1000));
             selection.moduleRenderPosition = Child("ModuleRenderPosition", go.transform, new Vector3(0, 0, 1100));
-            selection.acceptSound = Sound("AcceptSound", go.transform);
-            selection.backSound = Sound("BackSound", go.transform);
+            selection.acceptSound = Levels.Sound("AcceptSound", go.transform);
+            selection.backSound = Levels.Sound("BackSound", go.transform);
             return selection;
         }
 
@@ -371,59 +371,6 @@ namespace Player
         public static void Audio()
         {
             new GameObject("AudioManager").AddComponent<AudioEffectManagerComponent>();
-        }
-
-        /// <summary>A Sound on its own object: a music track, or a sound with a clip list of one blank clip.</summary>
-        public static Sound Sound(string name, Transform parent, bool music = false)
-        {
-            GameObject go = new GameObject(name);
-            go.transform.parent = parent;
-            Sound sound = go.AddComponent<Sound>();
-            sound.AudioSource = go.audio;
-            sound.AudioSource.playOnAwake = false;
-            sound.isMusic = music;
-            if (music)
-            {
-                sound.AudioSource.clip = Clip(name);
-                sound.AudioSource.loop = true;
-            }
-            else
-            {
-                sound.ClipList = Clips(name);
-            }
-            return sound;
-        }
-
-        public static AudioClip Clip(string name)
-        {
-            AudioClip clip = new AudioClip();
-            clip.name = name;
-            return clip;
-        }
-
-        public static ClipList Clips(string name)
-        {
-            ClipList clips = new ClipList();
-            clips.name = name;
-            clips.Clips = new[] { Clip(name) };
-            return clips;
-        }
-
-        /// <summary>A skin with the named custom styles, each with a blank background picture.</summary>
-        public static GUISkin Skin(string name, params string[] styles)
-        {
-            GUISkin skin = new GUISkin();
-            skin.name = name;
-            List<GUIStyle> custom = new List<GUIStyle>();
-            foreach (string style in styles)
-            {
-                GUIStyle s = new GUIStyle();
-                s.name = style;
-                s.normal.background = Levels.Art(style, 200, 50);
-                custom.Add(s);
-            }
-            skin.customStyles = custom.ToArray();
-            return skin;
         }
 
         static GameObject Prefab(string name)

@@ -15,7 +15,7 @@ namespace Player
         {
             return BuilderSetup.Each(GuiData.Switcher<GUIData_TutorialMessage_LanguageSwitcher, GUIData_TutorialMessage>(), (GUIData_TutorialMessage message, string de) =>
             {
-                message.SkinToUse = BuilderSetup.Skin("TutorialSkin", "TutorialNext", "TutorialSkip");
+                message.SkinToUse = GuiData.Skin("TutorialSkin", "TutorialNext", "TutorialSkip");
                 message.NextButtonWidth = message.SkipButtonWidth = 100;
                 message.NextButtonHeight = message.SkipButtonHeight = 30;
             });

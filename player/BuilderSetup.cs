@@ -47,11 +47,11 @@ namespace Player
             builder.CameraPosition = Child(root, "CameraPosition", new Vector3(0, 0, -CameraDistance)).transform;
             builder.BackgroundPlane = background.AddComponent<MeshRenderer>();
             builder.Lights = new Light[] { previewLight.AddComponent<Light>() };
-            builder.ConfirmSound = Sound(root, "ConfirmSound");
-            builder.CancelSound = Sound(root, "CancelSound");
-            builder.SelectSound = Sound(root, "SelectSound");
+            builder.ConfirmSound = Levels.Sound("ConfirmSound", root.transform);
+            builder.CancelSound = Levels.Sound("CancelSound", root.transform);
+            builder.SelectSound = Levels.Sound("SelectSound", root.transform);
             builder.GuiSetup = GuiSetup(root);
-            builder.Skin = Skin("ShipBuilderSkin", "modules", "header", "Selected", "ModuleCount", "ModuleCountDisabled");
+            builder.Skin = GuiData.Skin("ShipBuilderSkin", "modules", "header", "Selected", "ModuleCount", "ModuleCountDisabled");
             builder.Skin.FindStyle("modules").padding = new RectOffset(8, 8, 30, 8);
             builder.StringsLS = GuiData.Switcher<ShipBuilderStrings_LanguageSwitcher, ShipBuilderStrings>();
             builder.SaveLoadDialogLS = SaveLoadDialog();
@@ -100,34 +100,6 @@ namespace Player
         static GameObject Effect(string name)
         {
             return Engine.CreateAsset(() => new GameObject(name));
-        }
-
-        /// <summary>A sound of the builder GUI with a one-clip list.</summary>
-        static Sound Sound(GameObject parent, string name)
-        {
-            Sound sound = Child(parent, name, Vector3.zero).AddComponent<Sound>();
-            sound.AudioSource = sound.audio;
-            sound.AudioSource.playOnAwake = false;
-            sound.ignoreDistance = true;
-            sound.ClipList = new ClipList();
-            sound.ClipList.Clips = new[] { new AudioClip() };
-            sound.ClipList.Clips[0].name = name;
-            return sound;
-        }
-
-        /// <summary>A skin with the named custom styles.</summary>
-        internal static GUISkin Skin(string name, params string[] styles)
-        {
-            GUISkin skin = new GUISkin();
-            skin.name = name;
-            GUIStyle[] custom = new GUIStyle[styles.Length];
-            for (int i = 0; i < styles.Length; i++)
-            {
-                custom[i] = new GUIStyle(skin.label);
-                custom[i].name = styles[i];
-            }
-            skin.customStyles = custom;
-            return skin;
         }
 
         /// <summary>The layout of the builder GUI, in the 1024 x 768 GUI coordinates: the toolbar on top, the module box on the left.</summary>
@@ -179,20 +151,20 @@ namespace Player
                 dialog.YesString = "Yes" + de;
                 dialog.NoString = "No" + de;
                 dialog.listButtonOffset = 4;
-                dialog.window.Position = At(112, 84, 800, 600);
+                dialog.window.Position = GuiData.At(112, 84, 800, 600);
                 dialog.titleOffset = 10;
-                dialog.shipListBackground.Position = dialog.shipList.Position = At(20, 50, 300, 520);
+                dialog.shipListBackground.Position = dialog.shipList.Position = GuiData.At(20, 50, 300, 520);
                 dialog.shipList.AutoResize = true;
-                dialog.shipList.ContentPosition = At(0, 0, 300, 520);
+                dialog.shipList.ContentPosition = GuiData.At(0, 0, 300, 520);
                 dialog.window.Content = dialog.shipListBackground.Content = new GUIContent();
-                dialog.previewArea.Position = At(340, 50, 440, 300);
-                dialog.shipNameLabel.Position = At(340, 370, 440, 30);
-                dialog.saveLoadLayout.shipNameField.Position = At(340, 410, 440, 30);
+                dialog.previewArea.Position = GuiData.At(340, 50, 440, 300);
+                dialog.shipNameLabel.Position = GuiData.At(340, 370, 440, 30);
+                dialog.saveLoadLayout.shipNameField.Position = GuiData.At(340, 410, 440, 30);
                 dialog.saveLoadLayout.shipNameField.Content = new GUIContent();
-                dialog.saveLoadLayout.saveLoadButton.Position = At(340, 530, 140, 40);
+                dialog.saveLoadLayout.saveLoadButton.Position = GuiData.At(340, 530, 140, 40);
                 dialog.saveLoadLayout.saveLoadButton.Content = new GUIContent("OK" + de);
-                dialog.saveLoadLayout.cancelButton.Position = At(490, 530, 140, 40);
-                dialog.saveLoadLayout.deleteButton.Position = At(640, 530, 140, 40);
+                dialog.saveLoadLayout.cancelButton.Position = GuiData.At(490, 530, 140, 40);
+                dialog.saveLoadLayout.deleteButton.Position = GuiData.At(640, 530, 140, 40);
             });
         }
 
@@ -212,7 +184,7 @@ namespace Player
                 help.NextButton = new Rect(480, 400, 100, 30);
                 help.CloseButton = new Rect(560, 5, 30, 30);
                 help.Images = new Texture[] { Levels.Art("Help1"), Levels.Art("Help2"), Levels.Art("Help3") };
-                help.Skin = Skin("HelpSkin", "WindowBG", "HeaderDialog", "HelpNext", "HelpNextDisabled", "HelpPrevious", "HelpPreviousDisabled", "ButtonExit");
+                help.Skin = GuiData.Skin("HelpSkin", "WindowBG", "HeaderDialog", "HelpNext", "HelpNextDisabled", "HelpPrevious", "HelpPreviousDisabled", "ButtonExit");
             });
         }
 
@@ -246,13 +218,6 @@ namespace Player
                 mapper.fadeWaitTime = 0.5f;
                 mapper.fadeTime = 0.5f;
             });
-        }
-
-        /// <summary>The same rect on every aspect ratio.</summary>
-        static AspectRatioPosition At(float x, float y, float width, float height)
-        {
-            Rect rect = new Rect(x, y, width, height);
-            return new AspectRatioPosition { Position_4_3 = rect, Position_16_10 = rect, Position_16_9 = rect };
         }
 
         static TooltipSettings Tooltip()

@@ -45,31 +45,13 @@ namespace Player
             return skin;
         }
 
-        /// <summary>The same rect on every aspect ratio (a place inside a window).</summary>
-        static AspectRatioPosition At(float x, float y, float width, float height)
-        {
-            Rect r = new Rect(x, y, width, height);
-            return new AspectRatioPosition { Position_4_3 = r, Position_16_10 = r, Position_16_9 = r };
-        }
-
-        /// <summary>A window centred on the widget screen of each aspect ratio (1024x768, 1280x800, 1280x720).</summary>
-        static AspectRatioPosition Centered(float width, float height)
-        {
-            return new AspectRatioPosition
-            {
-                Position_4_3 = new Rect((1024 - width) / 2, (768 - height) / 2, width, height),
-                Position_16_10 = new Rect((1280 - width) / 2, (800 - height) / 2, width, height),
-                Position_16_9 = new Rect((1280 - width) / 2, (720 - height) / 2, width, height),
-            };
-        }
-
         /// <summary>400x200: the text, then Yes (No) Cancel spread over the button row.</summary>
         static Object ConfirmDialogData()
         {
             GUIData_ConfirmDialog d = GuiData.Asset<GUIData_ConfirmDialog>();
-            d.window.Position = Centered(400, 200);
+            d.window.Position = GuiData.Centered(400, 200);
             d.window.Content = new GUIContent();
-            d.text.Position = At(20, 30, 360, 80);
+            d.text.Position = GuiData.At(20, 30, 360, 80);
             d.ButtonArea = new Rect(20, 130, 360, 40);
             d.ButtonWidth = 100;
             d.ButtonHeight = 40;

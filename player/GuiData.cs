@@ -13,6 +13,40 @@ namespace Player
     /// </summary>
     public static class GuiData
     {
+        /// <summary>The same rect on every aspect ratio.</summary>
+        public static AspectRatioPosition At(float x, float y, float width, float height)
+        {
+            Rect r = new Rect(x, y, width, height);
+            return new AspectRatioPosition { Position_4_3 = r, Position_16_10 = r, Position_16_9 = r };
+        }
+
+        /// <summary>A window centred on the widget screen of each aspect ratio (1024x768, 1280x800, 1280x720).</summary>
+        public static AspectRatioPosition Centered(float width, float height)
+        {
+            return new AspectRatioPosition
+            {
+                Position_4_3 = new Rect((1024 - width) / 2, (768 - height) / 2, width, height),
+                Position_16_10 = new Rect((1280 - width) / 2, (800 - height) / 2, width, height),
+                Position_16_9 = new Rect((1280 - width) / 2, (720 - height) / 2, width, height),
+            };
+        }
+
+        /// <summary>A skin with the named custom styles: label-like, each with a blank background picture.</summary>
+        public static GUISkin Skin(string name, params string[] styles)
+        {
+            GUISkin skin = new GUISkin();
+            skin.name = name;
+            GUIStyle[] custom = new GUIStyle[styles.Length];
+            for (int i = 0; i < styles.Length; i++)
+            {
+                custom[i] = new GUIStyle(skin.label);
+                custom[i].name = styles[i];
+                custom[i].normal.background = Levels.Art(styles[i], 200, 50);
+            }
+            skin.customStyles = custom;
+            return skin;
+        }
+
         /// <summary>A new data asset of the class, filled.</summary>
         public static T Asset<T>() where T : ScriptableObject, new()
         {

@@ -55,6 +55,33 @@ namespace Player
             splash.LogoGerman = Art("LogoGerman", 512, 256);
         }
 
+        /// <summary>A blank placeholder sound of the given length.</summary>
+        public static AudioClip Clip(string name, float length = 0.0f)
+        {
+            AudioClip clip = new AudioClip();
+            clip.name = name;
+            clip.length = length;
+            return clip;
+        }
+
+        /// <summary>A Sound on its own object, silent until played: a looping music track, or a sound with a list of one blank clip.</summary>
+        public static Sound Sound(string name, Transform parent = null, float length = 0.0f, bool music = false)
+        {
+            GameObject go = new GameObject(name);
+            go.transform.parent = parent;
+            Sound sound = go.AddComponent<Sound>();
+            sound.AudioSource = go.audio;
+            sound.AudioSource.playOnAwake = false;
+            sound.AudioSource.clip = Clip(name, length);
+            sound.AudioSource.loop = music;
+            sound.isMusic = music;
+            sound.ignoreDistance = true;
+            sound.ClipList = new ClipList();
+            sound.ClipList.name = name;
+            sound.ClipList.Clips = new[] { sound.AudioSource.clip };
+            return sound;
+        }
+
         /// <summary>The scene's main camera.</summary>
         public static Camera Camera()
         {

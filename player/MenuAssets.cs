@@ -41,7 +41,7 @@ namespace Player
             Say(menu.vrScreenDataLS.english, menu.vrScreenDataLS.german, s => s.Window.Content, "VR missions");
             foreach (GUISVR vr in new[] { menu.vrScreenDataLS.english, menu.vrScreenDataLS.german })
             {
-                vr.PlayButton.Style.Skin = BuilderSetup.Skin("VRSkin", "ButtonPlayDisabled");
+                vr.PlayButton.Style.Skin = GuiData.Skin("VRSkin", "ButtonPlayDisabled");
                 // The mission list on the left, the chosen mission's panel (places inside it) on the right.
                 At(vr.Title.Position, 20, 20, 760, 30);
                 At(vr.LevelListBackground.Position, 20, 60, 300, 470);

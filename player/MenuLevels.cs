@@ -33,12 +33,12 @@ namespace Player
             menu.MusicFadeTime = 1.0f;
             menu.DoubleClickTime = 0.3f;
             menu.PickupCount = new[] { 0, 3, 4, 4, 5, 5, 5, 5, 5, 5, 5, 5, 5, 4 };
-            menu.AcceptSound = NewSound("AcceptSound", 0.3f);
-            menu.BackSound = NewSound("BackSound", 0.3f);
-            menu.SelectSound = NewSound("SelectSound", 0.3f);
+            menu.AcceptSound = Levels.Sound("AcceptSound", null, 0.3f);
+            menu.BackSound = Levels.Sound("BackSound", null, 0.3f);
+            menu.SelectSound = Levels.Sound("SelectSound", null, 0.3f);
             MenuAssets.Fill(menu);
 
-            Sound music = NewSound("Music", 120.0f);
+            Sound music = Levels.Sound("Music", null, 120.0f);
             music.AudioSource.loop = true;
             music.gameObject.AddComponent<MusicHandler>();
             menu.Music = music;
@@ -103,11 +103,11 @@ namespace Player
             credits.CreditsMovie.german = Movie("CreditsGerman");
             credits.LogoLoop = Movie("LogoLoop");
             credits.DemoTrailer = Movie("DemoTrailer");
-            credits.LogoLoopSound = NewSound("LogoLoopSound", 5.0f);
-            credits.CreditsSound = NewSound("CreditsSound", 120.0f);
-            credits.FadeInSound = NewSound("FadeInSound", 2.0f);
-            credits.EnterSound = NewSound("CreditsEnterSound", 0.3f).AudioSource;
-            credits.ExitSound = NewSound("CreditsExitSound", 0.3f).AudioSource;
+            credits.LogoLoopSound = Levels.Sound("LogoLoopSound", null, 5.0f);
+            credits.CreditsSound = Levels.Sound("CreditsSound", null, 120.0f);
+            credits.FadeInSound = Levels.Sound("FadeInSound", null, 2.0f);
+            credits.EnterSound = Levels.Sound("CreditsEnterSound", null, 0.3f).AudioSource;
+            credits.ExitSound = Levels.Sound("CreditsExitSound", null, 0.3f).AudioSource;
 
             GameObject blackboard = new GameObject("Blackboard");
             blackboard.AddComponent<GoToLeaderboard>().Animation = blackboard.AddComponent<Animation>();
@@ -124,22 +124,6 @@ namespace Player
             }
             vr.growthFactor = 1.2f;
             vr.highlightColor = Color.white;
-        }
-
-        /// <summary>A Sound with its AudioSource and a clip of the given length, silent until played.</summary>
-        public static Sound NewSound(string name, float length)
-        {
-            Sound sound = new GameObject(name).AddComponent<Sound>();
-            sound.AudioSource = sound.audio;
-            sound.AudioSource.playOnAwake = false;
-            AudioClip clip = new AudioClip();
-            clip.name = name;
-            clip.length = length;
-            sound.AudioSource.clip = clip;
-            sound.ClipList = new ClipList();
-            sound.ClipList.Clips = new[] { clip };
-            sound.ignoreDistance = true;
-            return sound;
         }
 
         /// <summary>A blank placeholder movie.</summary>

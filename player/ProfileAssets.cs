@@ -49,26 +49,26 @@ namespace Player
         /// <summary>A 640 x 420 window: the list on the left with Create New and Load under it, the stats on the right with Copy and Delete.</summary>
         static void SetManage(GUIData_ManageProfiles d, string de)
         {
-            d.window.Position = Centered(640, 420);
+            d.window.Position = GuiData.Centered(640, 420);
             d.window.Content = new GUIContent(string.Empty);
             Set(d.header, 20, 20, 500, 30, "Profiles" + de);
             Set(d.closeButton, 540, 20, 80, 30, "Close" + de);
             Set(d.profileListBackground, 20, 60, 280, 280, string.Empty);
-            d.profileList.Position = At(30, 70, 260, 260);
-            d.profileList.ContentPosition = At(0, 0, 240, 260);
+            d.profileList.Position = GuiData.At(30, 70, 260, 260);
+            d.profileList.ContentPosition = GuiData.At(0, 0, 240, 260);
             d.profileList.AutoResize = true;
             d.profileList.VerticalScrollbarStyle.Style = "verticalscrollbar";
             d.profileList.HorizontalScrollbarStyle.Style = "horizontalscrollbar";
             d.ListItemHeight = 26;
             Set(d.createNewButton, 30, 350, 125, 40, "Create New" + de);
-            d.loadButton.Position = At(165, 350, 125, 40);
+            d.loadButton.Position = GuiData.At(165, 350, 125, 40);
             d.loadButton.Content = new GUIContent("Load" + de);
             Set(d.profileViewBackground, 320, 60, 300, 280, string.Empty);
             Set(d.profileViewHeader, 330, 70, 280, 30, string.Empty);
             Set(d.profileViewLabels, 330, 110, 160, 60, "Completed levels\nPickups found" + de);
             Set(d.profileViewValues, 500, 110, 110, 60, string.Empty);
             Set(d.copyButton, 330, 350, 135, 40, "Copy" + de);
-            d.deleteButton.Position = At(475, 350, 135, 40);
+            d.deleteButton.Position = GuiData.At(475, 350, 135, 40);
             d.deleteButton.Content = new GUIContent("Delete" + de);
             d.standardListItem.Style = "label";
             d.loadedListItem.Style = "box";
@@ -81,28 +81,8 @@ namespace Player
 
         static void Set(GUIBaseSetup setup, float x, float y, float width, float height, string text)
         {
-            setup.Position = At(x, y, width, height);
+            setup.Position = GuiData.At(x, y, width, height);
             setup.Content = new GUIContent(text);
-        }
-
-        static AspectRatioPosition At(float x, float y, float width, float height)
-        {
-            Rect rect = new Rect(x, y, width, height);
-            AspectRatioPosition position = new AspectRatioPosition();
-            position.Position_4_3 = rect;
-            position.Position_16_10 = rect;
-            position.Position_16_9 = rect;
-            return position;
-        }
-
-        /// <summary>A window centered on the GUI's screen of each aspect ratio (EvtWidgetManager's sizes).</summary>
-        static AspectRatioPosition Centered(float width, float height)
-        {
-            AspectRatioPosition position = new AspectRatioPosition();
-            position.Position_4_3 = new Rect((1024 - width) / 2, (768 - height) / 2, width, height);
-            position.Position_16_10 = new Rect((1280 - width) / 2, (800 - height) / 2, width, height);
-            position.Position_16_9 = new Rect((1280 - width) / 2, (720 - height) / 2, width, height);
-            return position;
         }
     }
 }

@@ -265,19 +265,8 @@ namespace Game.Tests
         static void Setup()
         {
             new GameObject("GUI").AddComponent<EvtWidgetManagerComponent>();
-            Accept = NewSound("AcceptSound");
-            Back = NewSound("BackSound");
-        }
-
-        static Sound NewSound(string name)
-        {
-            GameObject go = new GameObject(name);
-            Sound sound = go.AddComponent<Sound>();
-            sound.AudioSource = go.GetComponent<AudioSource>();
-            sound.AudioSource.playOnAwake = false;
-            sound.ClipList = ScriptableObject.CreateInstance<ClipList>();
-            sound.ClipList.Clips = new[] { new AudioClip() };
-            return sound;
+            Accept = Player.Levels.Sound("AcceptSound");
+            Back = Player.Levels.Sound("BackSound");
         }
 
         public static void ShowCreate(bool cancelAllowed)

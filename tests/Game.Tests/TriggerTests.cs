@@ -250,7 +250,7 @@ namespace Game.Tests
         {
             Trigger_PlaySound chime = Add<Trigger_PlaySound>("Chime");
             chime.Source = chime.gameObject.AddComponent<AudioSource>();
-            chime.Source.clip = AdventureLevels.Clip("Chime");
+            chime.Source.clip = Levels.Clip("Chime");
             chime.Source.clip.length = 0.1f;
             chime.TriggerObject = Body("Crate").gameObject;
             return new[] { Acts("send Chime OnTriggerEnter Crate", () => chime.Source.isPlaying) };
@@ -275,7 +275,7 @@ namespace Game.Tests
             burnable.Health = 3;
             burnable.ParticleSensitivity = 2;
             burnable.BurnDamage = 0;
-            burnable.weedBurningSound = AdventureLevels.Sound("BurningSound", weed.transform);
+            burnable.weedBurningSound = Levels.Sound("BurningSound", weed.transform);
             burnable.weedBurningSound.AudioSource.loop = true;
             LightTriggerByFire torch = new GameObject("Torch").AddComponent<LightTriggerByFire>();
             torch.lightToTrigger = torch.gameObject.AddComponent<Light>();
