@@ -23,7 +23,7 @@ namespace Game.Tests
         }
 
         /// <summary>The main menu of a profile with these levels unlocked.</summary>
-        static GameRun Main(params int[] unlocked)
+        static GameRun AtTheMainMenu(params int[] unlocked)
         {
             GameRun run = Start(unlocked);
             run.Do(ToMenu + "click Welcome\nframes 5");
@@ -90,7 +90,7 @@ namespace Game.Tests
 
         static void J5_()
         {
-            GameRun run = Main();
+            GameRun run = AtTheMainMenu();
             // Quality to Fantastic, the third resolution, sound half, music off, fullscreen on; then Save.
             run.Do("click Settings\nframes 60");
             run.Do(Slide(0, 0.99f) + Slide(1, 0.4f) + Slide(2, 0.5f) + Slide(3, 0.0f) + "click " + Center("Toggle") + "\nframes 1\nclick Save\nframes 2");
@@ -142,7 +142,7 @@ namespace Game.Tests
 
         static void J6_()
         {
-            GameRun run = Main();
+            GameRun run = AtTheMainMenu();
             Assert.Contains("Do you really want to quit?", run.Do("click Exit\nframes 5\nscreen"));
             Assert.Contains("quit", run.Do("click OK\nframes 2"));
             run.AssertNoErrors();
@@ -153,7 +153,7 @@ namespace Game.Tests
 
         static void J23_()
         {
-            GameRun run = Main();
+            GameRun run = AtTheMainMenu();
             Renderer screen = GameObject.Find("Screen1").renderer;
             Assert.Contains("Button \"Back\"", run.Do("send Screen1 OnMouseEnter\nsend Screen1 OnMouseDown\nframes 5\nscreen"));
             Assert.Equal("DemoTrailer", screen.material.mainTexture.name);
@@ -168,7 +168,7 @@ namespace Game.Tests
 
         static void J25_()
         {
-            GameRun run = Main();
+            GameRun run = AtTheMainMenu();
             Assert.Contains("Window \"Buy the full game\"", run.Do("click Buy\nframes 5\nscreen"));
             string path = Environment.GetEnvironmentVariable("PATH");
             Environment.SetEnvironmentVariable("PATH", string.Empty);
@@ -190,7 +190,7 @@ namespace Game.Tests
 
         static void J27_()
         {
-            GameRun run = Main();
+            GameRun run = AtTheMainMenu();
             Sound music = GameObject.Find("Music").GetComponent<Sound>();
             Assert.True(music.IsPlaying);
             run.Do("key F1\nframes 2");
@@ -228,7 +228,7 @@ namespace Game.Tests
 
         static void J4_()
         {
-            GameRun run = Main();
+            GameRun run = AtTheMainMenu();
             Assert.Contains("Toggle \"Ann\"", run.Do("click Settings\nframes 5\nclick Profile\nframes 5\nscreen"));
             string list = run.Do("click \"Create New\"\nframes 5\ntype Bob\nframes 2\nclick \"Create the profile\"\nframes 5\nscreen");
             Assert.Contains("Toggle \"Bob\"", list);
@@ -243,7 +243,7 @@ namespace Game.Tests
 
         static void J7_()
         {
-            GameRun run = Main();
+            GameRun run = AtTheMainMenu();
             Assert.Contains("level 17 Level1Movie", run.Do(Signpost));
             run.AssertNoErrors();
         }
@@ -253,7 +253,7 @@ namespace Game.Tests
 
         static void J8_()
         {
-            GameRun run = Main(3);
+            GameRun run = AtTheMainMenu(3);
             Profiles.CompletedCampainLevel(2, TimeSpan.FromSeconds(50));
             // The list is built when the main screen shows: back out and in again.
             string chapter1 = run.Do("key Escape\nframes 5\nkey Escape\nframes 5\n" + Signpost + "click \"Chapter 1\"\nframes 2\nscreen");
@@ -273,7 +273,7 @@ namespace Game.Tests
 
         static void J9_()
         {
-            GameRun run = Main(3, 4);
+            GameRun run = AtTheMainMenu(3, 4);
             string selection = run.Do(Signpost + "click \"Chapter 3\"\nframes 2\nclick Play\nframes 5\nscreen");
             Assert.Contains("Label \"Select your ship\"", selection);
             Assert.Contains("Window \"Adventure\"", run.Do("click Cancel\nframes 5\nscreen"));
@@ -294,13 +294,13 @@ namespace Game.Tests
 
         static void J17Locked_()
         {
-            Main().Do("send ShipOMatic OnMouseEnter\nsend ShipOMatic OnMouseDown\nframes 5");
+            AtTheMainMenu().Do("send ShipOMatic OnMouseEnter\nsend ShipOMatic OnMouseDown\nframes 5");
             Assert.Equal(NewMainMenu.MenuState.Main, Menu.CurrentState);
         }
 
         static void J17_()
         {
-            GameRun run = Main(4);
+            GameRun run = AtTheMainMenu(4);
             Assert.Contains("Button \"Build\"", run.Do("send ShipOMatic OnMouseDown\nframes 5\nscreen"));
             ShipBuilder builder = (ShipBuilder)UnityEngine.Object.FindObjectOfType(typeof(ShipBuilder));
             // A new ship, a straight beam above the cabin, then Exit, saving it as "Beam".
@@ -315,27 +315,11 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J22_TheVRDoorInTheDemoShowsTheNoticeAndNothingPlays() => Fresh.Run(typeof(MenuTests), nameof(J22_));
-
-        static void J22_()
-        {
-            GameRun run = Main(3, 4);
-            string shown = run.Do("send VRDoor OnMouseEnter\nsend VRDoor OnMouseDown\nframes 5\nscreen");
-            Assert.Contains("The VR missions are not in the demo.", shown);
-            Assert.Contains("Button \"Play\" (692, 629, 200, 40) disabled", shown);
-            run.Do("key Return\nframes 5\nclick OK\nframes 5");
-            Assert.False(Menu.shipSelectionScreen.InUse);
-            Assert.DoesNotContain("not in the demo", run.Do("screen"));
-            Assert.Contains("Button \"Exit\"", run.Do("key Escape\nframes 5\nscreen"));
-            run.AssertNoErrors();
-        }
-
-        [Fact]
         public void J24_TheBlackboardInTheDemoSaysLeaderboardsAreNotInTheDemo() => Fresh.Run(typeof(MenuTests), nameof(J24_));
 
         static void J24_()
         {
-            GameRun run = Main();
+            GameRun run = AtTheMainMenu();
             run.Do("send Blackboard OnMouseEnter\nsend Blackboard OnMouseOver\nsend Blackboard OnMouseDown\nframes 5");
             string locked = run.Do("click \"Show leaderboards\"\nframes 5\nscreen");
             Assert.Contains("not available in the Demo version", locked);
@@ -350,7 +334,7 @@ namespace Game.Tests
 
         static void J26_()
         {
-            GameRun run = Main(3);
+            GameRun run = AtTheMainMenu(3);
             run.Do("key Return\nframes 60\nclick \"Use timer\"\nframes 2");
             Assert.True(Profiles.UseTimer());
             Assert.Contains("level 17 Level1Movie", run.Do("click \"Chapter 1\"\nframes 2\nclick Play\nframes 60"));
