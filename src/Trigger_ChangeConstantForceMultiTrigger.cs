@@ -53,30 +53,13 @@ public class Trigger_ChangeConstantForceMultiTrigger : MonoBehaviour
 		}
 	}
 
-	/// Is every trigger object inside with at least one collider.
 	private bool AllInside ()
 	{
-		colliders.RemoveAll(c => c == null);
-		foreach (GameObject trigger in TriggerObjects)
-		{
-			if (!colliders.Exists(c => OwnerOf(c) == trigger))
-			{
-				return false;
-			}
-		}
-		return TriggerObjects.Length > 0;
+		return Trigger_Physicalize_MultiTrigger.AllInside(colliders, TriggerObjects);
 	}
 
-	/// The trigger object the collider belongs to, or null.
 	private GameObject OwnerOf (Collider other)
 	{
-		foreach (GameObject trigger in TriggerObjects)
-		{
-			if (other.gameObject == trigger || (other.attachedRigidbody != null && other.attachedRigidbody.gameObject == trigger))
-			{
-				return trigger;
-			}
-		}
-		return null;
+		return Trigger_Physicalize_MultiTrigger.OwnerOf(other, TriggerObjects);
 	}
 }

@@ -54,13 +54,23 @@ public class Trigger_Physicalize_MultiTrigger : MonoBehaviour
 		}
 	}
 
-	/// Is every trigger object inside with at least one collider.
 	private bool AllInside ()
+	{
+		return AllInside(colliders, triggerObjects);
+	}
+
+	private GameObject OwnerOf (Collider other)
+	{
+		return OwnerOf(other, triggerObjects);
+	}
+
+	/// Is every trigger object inside with at least one of the colliders (shared with Trigger_ChangeConstantForceMultiTrigger).
+	internal static bool AllInside (List<Collider> colliders, GameObject[] triggerObjects)
 	{
 		colliders.RemoveAll(c => c == null);
 		foreach (GameObject trigger in triggerObjects)
 		{
-			if (!colliders.Exists(c => OwnerOf(c) == trigger))
+			if (!colliders.Exists(c => OwnerOf(c, triggerObjects) == trigger))
 			{
 				return false;
 			}
@@ -69,7 +79,7 @@ public class Trigger_Physicalize_MultiTrigger : MonoBehaviour
 	}
 
 	/// The trigger object the collider belongs to, or null.
-	private GameObject OwnerOf (Collider other)
+	internal static GameObject OwnerOf (Collider other, GameObject[] triggerObjects)
 	{
 		foreach (GameObject trigger in triggerObjects)
 		{
