@@ -27,8 +27,11 @@ namespace Player
             Engine.LevelLoaded += (index, name) => output.WriteLine("level " + index + " " + name);
         }
 
-        /// <summary>Loads the level given by index or name.</summary>
-        public void Start(string scene)
+        /// <summary>
+        /// Loads the level given by index or name; false, and nothing loaded, for a level the demo does not have
+        /// while the edition is the demo: a later adventure level, the campaign's end movie or a VR mission.
+        /// </summary>
+        public bool Start(string scene)
         {
             int index;
             if (!int.TryParse(scene, NumberStyles.Integer, CultureInfo.InvariantCulture, out index))
@@ -39,7 +42,15 @@ namespace Player
             {
                 throw new ArgumentException("No level '" + scene + "'");
             }
+            bool adventure = index >= Levels.FirstAdventureLevel && index <= Levels.LastAdventureLevel;
+            bool vrMission = index >= Levels.FirstVRMission && index < Levels.FirstVRMission + VRAssets.Scenes.Length;
+            if (Demo.IsDemo && ((adventure && Demo.ConvertFromLevelID(index) == -1) || index == Levels.LevelEndMovie || vrMission))
+            {
+                output.WriteLine("The level " + Engine.LevelName(index) + " is not in the demo");
+                return false;
+            }
             Engine.Start(index);
+            return true;
         }
 
         /// <summary>Runs the commands of an input script until its end, `quit`, or the game quits.</summary>

@@ -26,7 +26,10 @@ namespace Player
                 }
             }
             GamePlayer player = new GamePlayer(data, Console.Out);
-            player.Start(scene);
+            if (!player.Start(scene))
+            {
+                return 2;
+            }
             player.Run(Console.In);
             return 0;
         }

@@ -24,6 +24,14 @@ namespace Game.Tests
             Player.Start(scene);
         }
 
+        /// <summary>The full edition, registered by the test's own call before the start (the Player ships the demo).</summary>
+        public static void FullEdition()
+        {
+            GlobalValues values = new GlobalValues();
+            Assets.SetSerialized(values, "isDemo", false);
+            Engine.RegisterResource("GlobalValues", () => values);
+        }
+
         public static string NewDataFolder()
         {
             string folder = Path.Combine(Path.GetTempPath(), "bob-tests", Guid.NewGuid().ToString("N"));

@@ -384,7 +384,7 @@ namespace Game.Tests
 
         static void LastGoal()
         {
-            GameRun run = Play("Level14");
+            GameRun run = Play("Level14", before: GameRun.FullEdition);
             Assert.Contains("level 23 LevelEndMovie\nlevel 1 MainMenu", Finish(run));
             Assert.True(Profiles.IsCampainLevelCompleted(15));
             Assert.False(Profiles.IsLevelUnlocked(16));
@@ -401,12 +401,7 @@ namespace Game.Tests
 
         static void FullEditionGoesOn()
         {
-            GameRun run = Play("Level3", before: () => Engine.RegisterResource("GlobalValues", () =>
-            {
-                GlobalValues values = new GlobalValues();
-                Player.Assets.SetSerialized(values, "isDemo", false);
-                return values;
-            }));
+            GameRun run = Play("Level3", before: GameRun.FullEdition);
             Assert.Contains("level 19 ResultsScreen", Finish(run));
             Assert.Contains("Chapter 3 complete", run.Do("screen"));
             run.AssertNoErrors();

@@ -29,5 +29,17 @@ namespace Game.Tests
             Assert.Contains("level 1 MainMenu", run.Do("frames 60"));
             run.AssertNoErrors();
         }
+
+        [Fact]
+        public void TheDemoStartsNoLevelItDoesNotHave() => Fresh.Run(typeof(SplashTests), nameof(NotInTheDemo));
+
+        static void NotInTheDemo()
+        {
+            foreach (string scene in new[] { "Level10", "LevelEndMovie", "VRTestFlight" })
+            {
+                Assert.Equal("The level " + scene + " is not in the demo\n", new GameRun(scene).Output.ToString());
+            }
+            Assert.Contains("level 4 Level3", new GameRun("Level3").Output.ToString());
+        }
     }
 }
