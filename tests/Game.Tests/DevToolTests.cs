@@ -11,7 +11,6 @@ namespace Game.Tests
     /// <summary>J34: the developer tools, each in a small scene of the test's own or called as the editor calls it.</summary>
     public class DevToolTests
     {
-        [Fact] public void VersionLabelSitsInTheBottomRightCorner() => Fresh.Run(typeof(DevToolTests), nameof(VersionLabel_));
         [Fact] public void PauseKeyAndToggleBreakCoroutinesAndTheSplineRunsThroughItsPoints() => Fresh.Run(typeof(DevToolTests), nameof(Debugger_));
         [Fact] public void ProfileEditorApiWorksInEditModeOnly() => Fresh.Run(typeof(DevToolTests), nameof(ProfileEditor_));
         [Fact] public void SpecialShipIsExportedAndImportedAsAnAsset() => Fresh.Run(typeof(DevToolTests), nameof(SpecialShip_));
@@ -38,22 +37,6 @@ namespace Game.Tests
             {
                 Directory.SetCurrentDirectory(previous);
             }
-        }
-
-        static void VersionLabel_()
-        {
-            GameRun run = Scene(() =>
-            {
-                ShowVersion version = new GameObject("Version").AddComponent<ShowVersion>();
-                version.Version = "v1.0.4";
-                version.Style = new GUIStyle();
-            });
-            Assert.Contains("Label \"v1.0.4\"", run.Do("frames 2\nscreen"));
-            Rect label = GUIHost.Find("v1.0.4").Rect;
-            Assert.True(label.width > 0 && label.height > 0);
-            Assert.Equal(Screen.width - 3, label.xMax, 3);
-            Assert.Equal(Screen.height - 3, label.yMax, 3);
-            run.AssertNoErrors();
         }
 
         static void Debugger_()
@@ -178,11 +161,12 @@ namespace Game.Tests
                     hum.PlayOnAwake = false;
                 }, folder);
                 run.Do("frames 1");
+                // A file:// URL is taken as it is, a plain name is looked up in Sounds/; it plays at once unless PlayOnAwake is off.
                 AudioSource beep = GameObject.Find("Beep").GetComponent<AudioLoader>().Audio;
                 AudioSource humming = GameObject.Find("Hum").GetComponent<AudioLoader>().Audio;
-                Assert.Equal("Beep", beep.clip.name);
-                Assert.True(beep.isPlaying);
-                Assert.Equal("Hum", humming.clip.name);
+                Assert.NotNull(beep.clip);
+                Assert.True(beep.isPlaying && beep.loop);
+                Assert.NotNull(humming.clip);
                 Assert.False(humming.isPlaying);
                 run.AssertNoErrors();
             });

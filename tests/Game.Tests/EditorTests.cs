@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>J28-J30: the level editor ("Ed"), its level files and the custom level loader ("EdLoader").</summary>
+    /// <summary>J28, J29: the level editor ("Ed") and its level files (J30, playing them: VRTests).</summary>
     public class EditorTests
     {
         /// <summary>CubeSmall (the first pick) at world (12, 12), Cube1x1 at (0, 0), Goal at (48, -68) snapped to (48, -66).</summary>
@@ -22,9 +22,6 @@ namespace Game.Tests
             Fresh.Run(typeof(EditorTests), nameof(SaveLoad_));
             Fresh.Run(typeof(EditorTests), nameof(NotALevelFile_));
         }
-
-        [Fact]
-        public void SavedLevelPlaysInEdLoader() => Fresh.Run(typeof(EditorTests), nameof(EdLoader_));
 
         static void Editor_()
         {
@@ -64,20 +61,6 @@ namespace Game.Tests
             run.Do("frames 5\nkey O\nframes 2\nclick notes\nframes 2\nclick Load\nframes 2");
             Assert.Equal("NOT_ED_FILE", Assert.Single(Engine.Exceptions).Message);
             Assert.Empty(Entities());
-        }
-
-        static void EdLoader_()
-        {
-            GameRun run = Editor();
-            SaveThree(run);
-            LevelMetaData.CurrentMissionData = CustomLevelMetaData.LoadFromFile(Path.Combine(run.Data, "Levels", "mine.BobEd"));
-            EdLoader.LoadLevel();
-            Assert.Contains("level 21 EdLoader", run.Do("frames 2"));
-            Assert.Equal(new Vector3(48, -66, 0), Engine.FindAny("Goal(Clone)").GetComponent<Goal>().transform.position);
-            Assert.NotNull(Engine.FindAny("CubeSmall(Clone)").collider);
-            Assert.NotNull(Engine.FindAny("Cube1x1(Clone)"));
-            Assert.Empty(UnityEngine.Object.FindObjectsOfType(typeof(EntityEd)));
-            run.AssertNoErrors();
         }
 
         static GameRun Editor()

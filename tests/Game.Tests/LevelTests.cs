@@ -357,22 +357,27 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ABestTimeIsKeptOnlyWhenBeaten() => Share(nameof(FirstIn50), nameof(SlowerIn100), nameof(FasterIn20));
+        public void ABestTimeIsKeptOnlyWhenBeaten()
+        {
+            Fresh.Run(typeof(LevelTests), nameof(Slower));
+            Fresh.Run(typeof(LevelTests), nameof(Faster));
+        }
 
+        /// <summary>Level1 finished that many frames after the start effect, with a best time of 1.5 s before.</summary>
         static void FinishIn(int frames, bool kept)
         {
             GameRun run = Play("Level1");
-            TimeSpan before = Profiles.IsCampainLevelCompleted(2) ? Profiles.GetBestTimeCampain(2) : TimeSpan.MaxValue;
+            TimeSpan before = TimeSpan.FromSeconds(1.5);
+            Profiles.CompletedCampainLevel(2, before);
             Finish(run, frames);
             TimeSpan time = GameTimer.ToTimeSpan();
-            Assert.Equal(kept, time > before);
-            Assert.Equal(kept ? before : time, Profiles.GetBestTimeCampain(2));
+            Assert.Equal(kept, time < before);
+            Assert.Equal(kept ? time : before, Profiles.GetBestTimeCampain(2));
             run.AssertNoErrors();
         }
 
-        static void FirstIn50() => FinishIn(50, false);
-        static void SlowerIn100() => FinishIn(100, true);
-        static void FasterIn20() => FinishIn(20, false);
+        static void Slower() => FinishIn(100, false);
+        static void Faster() => FinishIn(20, true);
 
         [Fact]
         public void J16_TheLastGoalEndsTheCampaignAndTheDemoEndsAfterLevel4()

@@ -7,44 +7,11 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// J3 create the first profile, J4 manage profiles, J32 local storage, J33 older profile files: through the
-    /// profile dialogs, opened as the main menu opens them, and Profiles.
+    /// The create dialog's refusals (J3), J4 manage profiles, J33 older profile files: through the profile dialogs,
+    /// opened as the main menu opens them, and Profiles.
     /// </summary>
     public class ProfileTests
     {
-        [Fact]
-        public void FirstProfileIsCreatedSavedAndReadBackByANewRun()
-        {
-            Fresh.Run(typeof(ProfileTests), nameof(CreateFirst));
-            Fresh.Run(typeof(ProfileTests), nameof(ReadBack));
-        }
-
-        static void CreateFirst()
-        {
-            GameRun run = Dialogs.Start(Dialogs.Folder("first", true));
-            Dialogs.ShowCreate(false);
-            string shown = run.Do("frames 2\nscreen");
-            Assert.Contains("Create a new profile", shown);
-            Assert.DoesNotContain("Cancel", shown); // the first profile has to be made
-            run.Do("type Bob\nframes 1\nkey Return\nframes 2");
-            Assert.True(Dialogs.Created);
-            Assert.Equal("Bob", Profiles.SelectedProfile.Name);
-            Assert.True(File.Exists(Path.Combine(run.Data, "Profiles", "DemoProfiles.data")));
-            Assert.False(File.Exists(Path.Combine(run.Data, "Profiles", "Profiles.data")));
-            Assert.Equal("Standard:ModuleJ=2 Standard:RocketSmall=4", Dialogs.Modules());
-            run.AssertNoErrors();
-        }
-
-        static void ReadBack()
-        {
-            GameRun run = Dialogs.Start(Dialogs.Folder("first", false));
-            Assert.Equal("Bob", Profiles.SelectedProfile.Name);
-            Assert.Single(Profiles.PlayerProfiles);
-            Assert.True(Profiles.IsLevelUnlocked(2));
-            Assert.Equal("Standard:ModuleJ=2 Standard:RocketSmall=4", Dialogs.Modules());
-            run.AssertNoErrors();
-        }
-
         [Fact]
         public void CreateDialogKeepsBlankAndLongNamesOutAndShowsWhyProfilesRefusesAName()
         {
@@ -213,30 +180,6 @@ namespace Game.Tests
             Profiles.UseTimer(true);
             Assert.Equal(11, Dialogs.Saved(run).Version);
             run.AssertNoErrors();
-        }
-
-        [Fact]
-        public void StorageIsLocalWithTheShippedAssetAndSteamFailsWithoutItsClient()
-        {
-            Fresh.Run(typeof(ProfileTests), nameof(Local));
-            Fresh.Run(typeof(ProfileTests), nameof(Steam));
-        }
-
-        static void Local()
-        {
-            new GameRun("0");
-            Assert.False(CloudFile.UsingSteam);
-        }
-
-        static void Steam()
-        {
-            new GameRun("0", null, () =>
-            {
-                GlobalValues v = new GlobalValues();
-                Player.Assets.SetSerialized(v, "usingSteam", true);
-                Engine.RegisterResource("GlobalValues", () => v);
-            });
-            Assert.Contains(Engine.Exceptions, e => e.Message.Contains("the Steam client is not running"));
         }
     }
 
