@@ -136,12 +136,7 @@ namespace Game.Tests
         {
             string data = Dialogs.Folder("demo", false);
             File.Copy(Path.Combine(data, "Profiles", "DemoProfiles.data"), Path.Combine(data, "Profiles", "Profiles.data"));
-            GameRun run = Dialogs.Start(data, () =>
-            {
-                GlobalValues v = new GlobalValues();
-                Player.Assets.SetSerialized(v, "isDemo", false);
-                Engine.RegisterResource("GlobalValues", () => v);
-            });
+            GameRun run = Dialogs.Start(data, GameRun.FullEdition);
             Assert.Contains("Error: Can't load a demo profile in the full game.", Engine.Log);
             Assert.Empty(Profiles.PlayerProfiles);
             Assert.Null(Profiles.SelectedProfile);
