@@ -15,6 +15,7 @@ public class PlayerProfile {
     private Dictionary<int, int> campainResultsSaved;
     private Dictionary<int, TimeSpan> completedVRLevels;
     private Dictionary<int, int> vrResultsSaved;
+    private Dictionary<string, TimeSpan> completedCustomVRLevels;
     private bool vrCollectedAllCoins;
     private bool vrNoWallHitVR8;
     private bool vrTookOutTrash;
@@ -28,6 +29,7 @@ public class PlayerProfile {
         this.campainResultsSaved = new Dictionary<int, int>();
         this.vrResultsSaved = new Dictionary<int, int>();
         this.completedVRLevels = new Dictionary<int, TimeSpan>();
+        this.completedCustomVRLevels = new Dictionary<string, TimeSpan>();
         this.unlockedLevels = new Dictionary<int, int>();
         this.collectedModules = new Dictionary<int, ModuleCollectedData>();
         this.vrCollectedAllCoins = false;
@@ -47,6 +49,7 @@ public class PlayerProfile {
         this.campainResultsSaved = new Dictionary<int, int>(profileToCopy.campainResultsSaved);
         this.vrResultsSaved = new Dictionary<int, int>(profileToCopy.vrResultsSaved);
         this.completedVRLevels = new Dictionary<int, TimeSpan>(profileToCopy.completedVRLevels);
+        this.completedCustomVRLevels = new Dictionary<string, TimeSpan>(profileToCopy.completedCustomVRLevels);
         this.unlockedLevels = new Dictionary<int, int>(profileToCopy.unlockedLevels);
         this.collectedModules = new Dictionary<int, ModuleCollectedData>(profileToCopy.collectedModules);
         this.vrCollectedAllCoins = profileToCopy.vrCollectedAllCoins;
@@ -113,6 +116,10 @@ public class PlayerProfile {
         return this.completedVRLevels.ContainsKey(levelIndex);
     }
 
+    public bool IsCustomVRLevelCompleted(string sceneName) {
+        return this.completedCustomVRLevels.ContainsKey(sceneName);
+    }
+
     public bool IsVRResultsSaved(int levelIndex) {
         return this.vrResultsSaved.ContainsKey(levelIndex);
     }
@@ -147,6 +154,12 @@ public class PlayerProfile {
         }
 
         return this.completedVRLevels[levelIndex];
+    }
+
+    public TimeSpan GetCompletionTimeCustomVR(string sceneName) {
+        TimeSpan time;
+        this.completedCustomVRLevels.TryGetValue(sceneName, out time);
+        return time;
     }
 
     public void ClearVRTimes() {
@@ -187,6 +200,15 @@ public class PlayerProfile {
         //Has not been completed before, so just add to completed list
         this.completedVRLevels.Add(levelIndex, completionTime);
         return true;
+    }
+
+    /// <returns>True when the custom level was completed for the first time.</returns>
+    public bool CustomVRLevelCompleted(string sceneName, TimeSpan completionTime) {
+        bool first = !this.completedCustomVRLevels.ContainsKey(sceneName);
+        if(first || completionTime < this.completedCustomVRLevels[sceneName]) {
+            this.completedCustomVRLevels[sceneName] = completionTime;
+        }
+        return first;
     }
 
     public void UnlockLevel(int unlockedLevelIndex) {
@@ -245,6 +267,7 @@ public class PlayerProfile {
         V3 = 9,
         V4 = 10,
         V5 = 11,
+        V6 = 12,
     }
 
     #region Saving/Loading
@@ -259,6 +282,9 @@ public class PlayerProfile {
             break;
             case FileVersion.V5:
             Save_5(writer);
+            break;
+            case FileVersion.V6:
+            Save_6(writer);
             break;
             default: throw new ArgumentException("Invalid file version '" + saveVersion + "'.");
         }
@@ -396,6 +422,16 @@ public class PlayerProfile {
         writer.Write(this.vrTookOutTrash);
     }
 
+    private void Save_6(BinaryWriter writer) {
+        Save_5(writer);
+
+        writer.Write(this.completedCustomVRLevels.Count);
+        foreach(KeyValuePair<string, TimeSpan> pair in this.completedCustomVRLevels) {
+            writer.Write(pair.Key);
+            writer.Write(pair.Value.Ticks);
+        }
+    }
+
     public static PlayerProfile CloudLoad(BinaryReader reader, FileVersion loadVersion) {
         PlayerProfile profile;
 
@@ -418,6 +454,10 @@ public class PlayerProfile {
 
             case FileVersion.V5:
             profile = Load_5(reader);
+            break;
+
+            case FileVersion.V6:
+            profile = Load_6(reader);
             break;
 
             default: throw new ArgumentException("Invalid file version '" + loadVersion + "'.");
@@ -595,6 +635,18 @@ public class PlayerProfile {
 
         profile.vrNoWallHitVR8 = reader.ReadBoolean();
         profile.vrTookOutTrash = reader.ReadBoolean();
+
+        return profile;
+    }
+
+    private static PlayerProfile Load_6(BinaryReader reader) {
+        PlayerProfile profile = Load_5(reader);
+
+        int noOfCustomVRLevels = reader.ReadInt32();
+        for(int i = 0; i < noOfCustomVRLevels; i++) {
+            string sceneName = reader.ReadString();
+            profile.completedCustomVRLevels.Add(sceneName, new TimeSpan(reader.ReadInt64()));
+        }
 
         return profile;
     }

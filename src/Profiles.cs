@@ -262,8 +262,7 @@ public static class Profiles
 
     public static bool IsCustomVRLevelCompleted(string sceneName)
     {
-        Debug.Log("Implement");
-        return false;
+        return currentProfile.IsCustomVRLevelCompleted(sceneName);
     }
 
     public static void ClearVRTimes(PlayerProfile profile)
@@ -300,8 +299,7 @@ public static class Profiles
     /// <param name="sceneName">Should not inlcude '.unity'.</param>
     public static TimeSpan GetBestTimeCustomVR(string sceneName)
     {
-        Debug.Log("Implement");
-        return TimeSpan.Zero;
+        return currentProfile.GetCompletionTimeCustomVR(sceneName);
     }
 
     public static void CompletedCampainLevel(int levelId, TimeSpan completionTime)
@@ -318,6 +316,15 @@ public static class Profiles
     {
         var result =  currentProfile.VRLevelCompleted(levelId, completionTime);
 		CloudSaveAllProfiles();
+        return result;
+    }
+
+    /// <param name="sceneName">The level file of the custom level.</param>
+    /// <returns>True when the custom level was completed for the first time.</returns>
+    public static bool CompletedCustomVRLevel(string sceneName, TimeSpan completionTime)
+    {
+        var result = currentProfile.CustomVRLevelCompleted(sceneName, completionTime);
+        CloudSaveAllProfiles();
         return result;
     }
 
@@ -466,6 +473,7 @@ public static class Profiles
             case PlayerProfile.FileVersion.V3: return LoadProfiles_3(reader);
             case PlayerProfile.FileVersion.V4: return LoadProfiles_4(reader);
             case PlayerProfile.FileVersion.V5: return LoadProfiles_5(reader);
+            case PlayerProfile.FileVersion.V6: return LoadProfilesCommon_2_3(reader, PlayerProfile.FileVersion.V6);
         }
 
         throw new ArgumentException("Invalid file version '" + loadVersion + "'.");
@@ -582,7 +590,7 @@ public static class Profiles
         MemoryStream stream = CloudOpenProfilesFileWrite();
         BinaryWriter writer = new BinaryWriter(stream);
 
-        PlayerProfile.FileVersion saveVersion = PlayerProfile.FileVersion.V5;
+        PlayerProfile.FileVersion saveVersion = PlayerProfile.FileVersion.V6;
         writer.Write((int)saveVersion);
         SaveProfiles(writer, saveVersion);
 
@@ -605,6 +613,9 @@ public static class Profiles
                 break;
             case PlayerProfile.FileVersion.V5:
                 Save_5(writer);
+                break;
+            case PlayerProfile.FileVersion.V6:
+                SaveCommon_2_3(writer, saveVersion);
                 break;
             default:
                 throw new ArgumentException("Invalid file version '" + saveVersion + "'.");

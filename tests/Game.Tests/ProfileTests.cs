@@ -205,13 +205,14 @@ namespace Game.Tests
             PlayerProfile old = Profiles.SelectedProfile;
             Assert.Equal("Old", old.Name);
             Assert.Equal(TimeSpan.FromSeconds(42), Profiles.GetBestTimeCampain(2));
+            Assert.False(Profiles.IsCustomVRLevelCompleted("mine.BobEd"));
             Assert.False(old.IsCampaingResultsSaved(2));
             // The modules of the unlocked levels 4 and 5 are given again, with the default ones
             Assert.True(old.HasCollectedModule("Standard:ModuleL", 2) && old.HasCollectedModule("Standard:RocketMedium", 8));
             Assert.Equal(5, old.GetCollectedParts(5).CollectedParts);
             Assert.Equal("Standard:ModuleI=3 Standard:ModuleJ=3 Standard:ModuleL=1 Standard:ModuleY=2 Standard:RocketMedium=1 Standard:RocketSmall=5", Dialogs.Modules());
             Profiles.UseTimer(true);
-            Assert.Equal(11, Dialogs.Saved(run).Version);
+            Assert.Equal(12, Dialogs.Saved(run).Version);
             run.AssertNoErrors();
         }
 
@@ -318,7 +319,7 @@ namespace Game.Tests
                 file.Names = new string[r.ReadInt32()];
                 for (int i = 0; i < file.Names.Length; i++)
                 {
-                    file.Names[i] = PlayerProfile.CloudLoad(r, PlayerProfile.FileVersion.V5).Name;
+                    file.Names[i] = PlayerProfile.CloudLoad(r, PlayerProfile.FileVersion.V6).Name;
                 }
                 return file;
             }
