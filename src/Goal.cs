@@ -33,7 +33,7 @@ public class Goal : MonoBehaviour
 	{
         Profiles.Initialize();
 		EnsureTransformExists();
-		if (vr)
+		if (vr && LevelMetaData.CurrentVRData != null)
 		{
 			LevelMetaData.CurrentVRData.ResetAchievementValues();
 		}
@@ -61,7 +61,11 @@ public class Goal : MonoBehaviour
             GameTimer.Pause();
             bool completedForFirstTime;
 
-            if (vr)
+            if (vr && LevelMetaData.CurrentVRData == null)
+			{
+				completedForFirstTime = Profiles.CompletedCustomVRLevel(LevelMetaData.CurrentMissionData.SceneName, GameTimer.ToTimeSpan());
+			}
+			else if (vr)
 			{
 				SetVRAchievementValues();
 				completedForFirstTime = Profiles.CompletedVRLevel(LevelMetaData.CurrentMissionData.MissionID, GameTimer.ToTimeSpan());

@@ -269,7 +269,7 @@ public class VRResultsScreen : MonoBehaviour
 	{
 		if (vrMode)
 		{
-			VRMetaData vrMissionData = LevelMetaData.CurrentVRData;
+			LevelMetaData vrMissionData = LevelMetaData.CurrentMissionData;
 			return vrMissionData.SilverTime;
 		}
 		return SteamService.TimeTableCampaign.Silver[demoSafeLevelIndex - 2].ToTimeSpan();
@@ -280,7 +280,7 @@ public class VRResultsScreen : MonoBehaviour
 	{
 		if (vrMode)
 		{
-			VRMetaData vrMissionData = LevelMetaData.CurrentVRData;
+			LevelMetaData vrMissionData = LevelMetaData.CurrentMissionData;
 			return vrMissionData.GoldTime;
 		}
 		return SteamService.TimeTableCampaign.Gold[demoSafeLevelIndex - 2].ToTimeSpan();
@@ -291,7 +291,11 @@ public class VRResultsScreen : MonoBehaviour
 	{
 		if (vrMode)
 		{
-			VRMetaData vrMissionData = LevelMetaData.CurrentVRData;
+			LevelMetaData vrMissionData = LevelMetaData.CurrentMissionData;
+			if (vrMissionData.IsCustomLevel)
+			{
+				return Profiles.GetBestTimeCustomVR(vrMissionData.SceneName);
+			}
 			return Profiles.GetBestTimeVR(vrMissionData.MissionID);
 		}
 		return Profiles.GetBestTimeCampain(completedLevelIndex);
