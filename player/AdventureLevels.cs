@@ -43,8 +43,9 @@ namespace Player
         /// The frame every level has: the ship spawn with its start effect, the cameras, the music, the HUD,
         /// the pause menu, the memento manager, the ship builder with a repair pod, a pickup (not in a VR
         /// mission), a reset point and a goal (a VR goal if vr, or the campaign's last goal, GoalEnd, if goalEnd).
+        /// A custom level's frame (custom) has the builder and none of these: its level file places its goal.
         /// </summary>
-        public static LevelFrame Frame(bool vr, bool goalEnd)
+        public static LevelFrame Frame(bool vr, bool goalEnd, bool custom = false)
         {
             // A real run passes the main menu first, which seeds the settings the pause menu reads.
             typeof(NewMainMenu).GetMethod("SetDefaultSettings", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
@@ -63,6 +64,11 @@ namespace Player
             Hud();
             frame.PauseMenu = PauseMenu();
             new GameObject("MementoManager").AddComponent<MementoManager>();
+            if (custom)
+            {
+                BuilderSetup.Create();
+                return frame;
+            }
 
             // The goal comes first: its Start initializes the profiles, which the pickup reads.
             GameObject goal = Trigger("Goal", new Vector3(50, 0, 0));

@@ -66,6 +66,7 @@ namespace Player
             WorldSerializerEd serializer = loader.AddComponent<WorldSerializerEd>();
             serializer.editorSettings = Settings();
             loader.AddComponent<EdLoader>().serializer = serializer;
+            AdventureLevels.Frame(true, false, true);
         }
 
         /// <summary>The save and load window in the middle of the screen, titled "Level" in both languages.</summary>
@@ -117,13 +118,14 @@ namespace Player
             entry.editorPrefab.isGoal = isGoal;
             entry.editorPrefab.isStart = isStart;
 
-            // The game prefabs: a cube is a solid box; the goal a trigger with the game's Goal; the start marks
+            // The game prefabs: a cube is a solid box; the goal a trigger with the game's VR Goal; the start marks
             // the place where the level frame spawns the ship.
             GameObject gamePrefab = new GameObject(name);
             if (isGoal)
             {
                 gamePrefab.AddComponent<Collider>().isTrigger = true;
                 Goal goal = gamePrefab.AddComponent<Goal>();
+                goal.vr = true;
                 goal.cameraTransform = new GameObject("Camera Position").transform;
                 goal.cameraTransform.parent = gamePrefab.transform;
                 goal.cameraTransform.localPosition = new Vector3(0.0f, 0.0f, -10.0f);

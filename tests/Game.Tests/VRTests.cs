@@ -147,7 +147,15 @@ namespace Game.Tests
             // Up from the first item wraps to the last, the custom level.
             Assert.Matches(On("mine"), run.Do("key UpArrow\nframes 3\nscreen"));
             Assert.Contains("level 20 VRLoadingScreen\nlevel 21 EdLoader", run.Do(Play));
-            Assert.NotNull(Engine.FindAny("Goal(Clone)").GetComponent<Goal>());
+            // The file's goal is a VR goal: the time is kept for the level; Replay plays it again, Menu shows it in the list.
+            string goal = Finish.Replace("Goal", "Goal(Clone)");
+            Assert.Contains("level 19 ResultsScreen", run.Do(goal));
+            Assert.True(Profiles.IsCustomVRLevelCompleted("mine.BobEd"));
+            string replay = run.Do("click Replay\nframes 5\nclick Accept\nframes 40\n" + goal + "screen");
+            Assert.Contains("level 20 VRLoadingScreen\nlevel 21 EdLoader\nlevel 19 ResultsScreen", replay);
+            Assert.Contains("Time\\nBest time\\n", replay);
+            string best = Utility.FormatTime(Profiles.GetBestTimeCustomVR("mine.BobEd"));
+            Assert.Contains("Label \"" + best + "\"", run.Do("click Menu\nframes 5\nkey UpArrow\nframes 3\nscreen"));
             run.AssertNoErrors();
         }
     }
