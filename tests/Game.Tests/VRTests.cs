@@ -24,9 +24,7 @@ namespace Game.Tests
             {
                 if (full)
                 {
-                    GlobalValues v = new GlobalValues();
-                    Player.Assets.SetSerialized(v, "isDemo", false);
-                    Engine.RegisterResource("GlobalValues", () => v);
+                    GameRun.FullEdition();
                 }
                 Profiles.Initialize();
                 Profiles.CreateProfile("Ann", true);
@@ -132,7 +130,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J30_LevelSavedInTheEditorIsListedAndPlaysInEdLoader() => Fresh.Run(typeof(VRTests), nameof(Custom_));
+        public void J30_LevelSavedInTheEditorPlaysToItsGoalAndKeepsItsBestTime() => Fresh.Run(typeof(VRTests), nameof(Custom_));
 
         static void Custom_()
         {
