@@ -124,6 +124,7 @@ public class Cursor : MonoBehaviour
     private void OnGUI()
     {
         GUI.depth = int.MinValue;
+        Position = new Point(Input.mousePosition);
         DrawCursor();
     }
 }

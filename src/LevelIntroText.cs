@@ -19,6 +19,7 @@ public class LevelIntroText : MonoBehaviour
     private float doneTextAlpha;
     private bool fastForward;
     private Sound sound;
+    private LoadingBar loadingBar;
     public LevelIntroGlobalData_LanguageSwitcher VignettesLS;
 
     public static void ShowIntro(int levelIndex)
@@ -116,7 +117,7 @@ public class LevelIntroText : MonoBehaviour
         // so I wait one frame.
         yield return null;
 
-        LoadingBar loadingBar = new LoadingBar();
+        loadingBar = new LoadingBar();
         AsyncOperation loadingData = Application.LoadLevelAsync(levelIndex);
 
         loadingBar.Show(levelIndex, loadingData);
@@ -125,6 +126,14 @@ public class LevelIntroText : MonoBehaviour
         {
             loadingBar.Update();
             yield return 0;
+        }
+    }
+
+    private void OnGUI()
+    {
+        if (loadingBar != null)
+        {
+            loadingBar.OnGUI();
         }
     }
 

@@ -29,6 +29,7 @@ public class NewMainMenu : MonoBehaviour
     public ShipBuilder              ShipBuilder;
     public VRScreen VRScreen;
     public ShipSelectionScreen shipSelectionScreen;
+    private SaveLoadDialog saveLoadDialog;
 
     public MenuState                CurrentState;
     private bool skipKeyboardExitEnterNextFrame;
@@ -188,6 +189,11 @@ public class NewMainMenu : MonoBehaviour
         FadeIn();
 
         EnableGUI();
+
+        saveLoadDialog = new SaveLoadDialog();
+        saveLoadDialog.Settings = ShipBuilder.SaveLoadDialogLS;
+        saveLoadDialog.OnShipLoaded += ShipLoaded;
+        saveLoadDialog.OnCanceled += LoadShipCancelled;
 
         Cursor.Visible = true;
 
@@ -431,6 +437,7 @@ public class NewMainMenu : MonoBehaviour
         CloseWindowInput();
 
         EvtWidgetManager.Update();
+        saveLoadDialog.Update();
         RepositionGUI();
         #endregion 
                
@@ -760,6 +767,7 @@ public class NewMainMenu : MonoBehaviour
                 }
             case MenuState.ShipBrowser:
                 {
+                    saveLoadDialog.ShowLoadDialog(ShipBuilder);
                     break;
                 }
             case MenuState.Settings:
@@ -864,8 +872,8 @@ public class NewMainMenu : MonoBehaviour
     private void On_ShipBrowse_Pressed(IEvtWidget sender)
     {
         HideAll();
-        SetState(MenuState.ShipBrowser);
         Profiles.ModuleTracker.Mode = ShipParts.Unlimited;
+        SetState(MenuState.ShipBrowser);
     }
 
     private void On_ShipBack_Pressed(IEvtWidget sender)

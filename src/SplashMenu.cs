@@ -36,6 +36,7 @@ public class SplashMenu : MonoBehaviour {
 		}
 		
 		CloudFile.UsingSteam = ((IGlobalValues)Resources.Load("GlobalValues")).UsingSteam;
+		ShipBlueprint.ConvertOldShips();
 		
 		StartCoroutine(ShowLogo());
 	}

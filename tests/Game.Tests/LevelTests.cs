@@ -77,7 +77,9 @@ namespace Game.Tests
             string done = run.Do("key Space\nframes 2\nscreen");
             Assert.Contains("The story of chapter 1.\\nBob flies on.\"", done);
             Assert.Contains("Press any key", done);
-            Assert.Contains("level 2 Level1", run.Do("key A\nframes 3"));
+            string loading = run.Do("key A\nframes 2\nscreen");
+            Assert.Contains("level 2 Level1", loading);
+            Assert.Contains("Label \"Loading\"", loading);
             run.AssertNoErrors();
         }
 

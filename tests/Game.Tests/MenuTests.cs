@@ -52,6 +52,7 @@ namespace Game.Tests
             Assert.Contains("Button \"Exit\"", run.Do("key Escape\nframes 5\nscreen"));
             Assert.Contains("Window \"Settings\"", run.Do("click Settings\nframes 5\nscreen"));
             Assert.Contains("Button \"Exit\"", run.Do("click Back\nframes 5\nscreen"));
+            Assert.Contains("NormalCursor (300, 200,", run.Do("click 300 200\nframes 1\nscreen"));
             run.AssertNoErrors();
         }
 
@@ -311,6 +312,8 @@ namespace Game.Tests
             Assert.Equal(2, ShipBlueprint.LoadShips().Single(ship => ship.Name == "Beam").Cast<object>().Count());
             Assert.Equal(NewMainMenu.MenuState.ShipBuilder, Menu.CurrentState);
             Assert.Equal(ShipParts.Unlocked, Profiles.ModuleTracker.Mode);
+            Assert.Contains("Button \"Build\"", run.Do("click Browse\nframes 5\nclick Cancel\nframes 5\nscreen"));
+            Assert.Contains("Label \"Beam\"", run.Do("click Browse\nframes 5\nclick Beam\nframes 2\nclick OK\nframes 5\nscreen"));
             run.AssertNoErrors();
         }
 

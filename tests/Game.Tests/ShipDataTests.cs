@@ -141,8 +141,7 @@ namespace Game.Tests
                     WriteV1(writer, ship[0], ship[1]);
                 }
             }
-            new GameRun("1", data);
-            ShipBlueprint.ConvertOldShips();
+            new GameRun("0", data);
 
             Assert.False(Directory.Exists(oldShips));
             Assert.Equal(2, BitConverter.ToInt32(File.ReadAllBytes(ShipsFile(data)), 0));
