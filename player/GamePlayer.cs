@@ -117,7 +117,12 @@ namespace Player
                     Engine.Type(rest);
                     break;
                 case "send":
-                    if (!Engine.Send(words[1], words[2], words.Count > 3 ? words[3] : null))
+                    string missing = Engine.FindAny(words[1]) == null ? words[1] : words.Count > 3 && Engine.FindAny(words[3]) == null ? words[3] : null;
+                    if (missing != null)
+                    {
+                        output.WriteLine("no object " + missing);
+                    }
+                    else if (!Engine.Send(words[1], words[2], words.Count > 3 ? words[3] : null))
                     {
                         output.WriteLine("no receiver for " + words[2] + " on " + words[1]);
                     }

@@ -160,6 +160,7 @@ namespace Game.Tests
             Assert.True(((GoToCredits)screen.GetComponent(typeof(GoToCredits))).CreditsSound.IsPlaying);
             Assert.Contains("Button \"Exit\"", run.Do("key Escape\nframes 5\nscreen"));
             Assert.Equal("BlackScreen", screen.material.mainTexture.name);
+            Assert.Contains("no object Screen2", run.Do("send Screen2 OnMouseDown"));
             run.AssertNoErrors();
         }
 
