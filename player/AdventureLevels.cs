@@ -250,16 +250,9 @@ namespace Player
             player.AudioSource.playOnAwake = false;
             player.MainCamera = camera;
             player.Settings = new RenderSettingsConfig();
-            player.Movie = new MovieSwitcher { english = MovieTexture(movie), german = MovieTexture(movie + "German") };
+            player.Movie = new MovieSwitcher { english = MenuLevels.Movie(movie), german = MenuLevels.Movie(movie + "German") };
             player.LevelToLoad = levelToLoad;
             player.ShowIntroText = showIntroText;
-        }
-
-        static MovieTexture MovieTexture(string name)
-        {
-            MovieTexture movie = new MovieTexture();
-            movie.name = name;
-            return movie;
         }
 
         /// <summary>The chapter text before a level: a typewriter text under the chapter's picture.</summary>

@@ -126,11 +126,12 @@ namespace Player
             vr.highlightColor = Color.white;
         }
 
-        /// <summary>A blank placeholder movie.</summary>
+        /// <summary>A blank placeholder movie, three seconds long.</summary>
         public static MovieTexture Movie(string name)
         {
             MovieTexture movie = new MovieTexture();
             movie.name = name;
+            movie.duration = 3.0f;
             return movie;
         }
     }

@@ -69,7 +69,7 @@ namespace Game.Tests
         static void MovieThenChapterText()
         {
             GameRun run = Play("Level1Movie");
-            Assert.Contains("level 18 LevelIntroText", run.Do("frames 3"));
+            Assert.Contains("level 18 LevelIntroText", run.Do("frames 153"));
             string typing = run.Do("frames 10\nscreen");
             Assert.Contains("Label \"Chapter 1\"", typing);
             Assert.Contains("Label \"The st", typing);

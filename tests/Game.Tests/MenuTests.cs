@@ -246,6 +246,8 @@ namespace Game.Tests
         {
             GameRun run = AtTheMainMenu();
             Assert.Contains("level 17 Level1Movie", run.Do(Signpost));
+            Assert.DoesNotContain("level 18", run.Do("frames 60"));
+            Assert.Contains("level 18 LevelIntroText", run.Do("key Space\nframes 2"));
             run.AssertNoErrors();
         }
 

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): RenderTexture and MovieTexture, data only (nothing is drawn or played; a movie is zero seconds long); see README.
+// Stand-in for the Unity engine (UnityEngine): RenderTexture and MovieTexture, data only (nothing is drawn or played; a movie lasts the duration the host gives it); see README.
 namespace UnityEngine
 {
     public enum RenderTextureFormat { ARGB32 = 0, Depth = 1, ARGBHalf = 2, RGB565 = 4, ARGB4444 = 5, ARGB1555 = 6, Default = 7 }
@@ -27,16 +27,18 @@ namespace UnityEngine
         public void Release() { }
     }
 
-    /// <summary>A movie: zero seconds long, so it is playing after Play only while it loops.</summary>
+    /// <summary>A movie: after Play it is playing for its duration, or while it loops.</summary>
     public class MovieTexture : Texture
     {
         [System.NonSerialized]
         bool playing;
+        [System.NonSerialized]
+        float startTime;
         AudioClip clip;
 
         public bool loop { get; set; }
-        public float duration { get { return 0.0f; } }
-        public bool isPlaying { get { return playing && loop; } }
+        public float duration { get; set; }
+        public bool isPlaying { get { return playing && (loop || Time.time - startTime < duration); } }
 
         /// <summary>The movie's sound track: a zero-length clip named after the movie.</summary>
         public AudioClip audioClip
@@ -52,7 +54,7 @@ namespace UnityEngine
             }
         }
 
-        public void Play() { playing = true; }
+        public void Play() { playing = true; startTime = Time.time; }
         public void Stop() { playing = false; }
         public void Pause() { playing = false; }
     }
