@@ -303,20 +303,19 @@ namespace Player
             Levels.Sound("Music", null, 0.0f, true).gameObject.AddComponent<MusicHandler>();
             GameObject go = new GameObject("ResultsScreen");
             VRResultsScreen results = go.AddComponent<VRResultsScreen>();
-            results.settingsLS = GuiData.Switcher<GUISVRResults_LanguageSwitcher, GUISVRResults>();
-            foreach (GUISVRResults data in new[] { results.settingsLS.english, results.settingsLS.german })
+            results.settingsLS = BuilderSetup.Each(GuiData.Switcher<GUISVRResults_LanguageSwitcher, GUISVRResults>(), (GUISVRResults data, string de) =>
             {
-                data.WindowTitleCampaign = "Chapter {0} complete";
-                data.WindowTitleVR = "Mission {0} complete";
-                data.StatsTextBaseCampaign = "Parts\nTime\n";
-                data.StatsTextBaseVR = "Time\n";
-                data.StatsTextBestTime = "Best time\n";
-                data.StatsTitleCampaign = data.StatsTitleVR = "Results";
-                data.PlayNextButton.Content.text = "Next";
-                data.ReplayButtonCampaign.Content.text = data.ReplayButtonVR.Content.text = "Replay";
-                data.SmallGoldMedalTooltip = "Gold medal under ";
-                data.SmallSilverMedalTooltip = "Silver medal under ";
-            }
+                data.WindowTitleCampaign = "Chapter {0} complete" + de;
+                data.WindowTitleVR = "Mission {0} complete" + de;
+                data.StatsTextBaseCampaign = "Parts" + de + "\nTime" + de + "\n";
+                data.StatsTextBaseVR = "Time" + de + "\n";
+                data.StatsTextBestTime = "Best time" + de + "\n";
+                data.StatsTitleCampaign = data.StatsTitleVR = "Results" + de;
+                data.PlayNextButton.Content.text = "Next" + de;
+                data.ReplayButtonCampaign.Content.text = data.ReplayButtonVR.Content.text = "Replay" + de;
+                data.SmallGoldMedalTooltip = "Gold medal under" + de + " ";
+                data.SmallSilverMedalTooltip = "Silver medal under" + de + " ";
+            });
             results.mainCamera = camera;
             results.acceptSound = Levels.Sound("AcceptSound", go.transform);
             results.backSound = Levels.Sound("BackSound", go.transform);
@@ -329,14 +328,7 @@ namespace Player
         {
             GameObject go = new GameObject("ShipSelectionScreen");
             ShipSelectionScreen selection = go.AddComponent<ShipSelectionScreen>();
-            selection.settingsLS = GuiData.Switcher<GUISShipSelectionScreen_LanguageSwitcher, GUISShipSelectionScreen>();
-            foreach (GUISShipSelectionScreen data in new[] { selection.settingsLS.english, selection.settingsLS.german })
-            {
-                data.ShipMargin = 10;
-                data.PartsSize = 48;
-                data.PartsOffset = 4;
-                data.PartsColumns = 4;
-            }
+            selection.settingsLS = MenuAssets.ShipSelection();
             selection.shipBuilder = builder;
             selection.shipRenderPosition = Child("ShipRenderPosition", go.transform, new Vector3(0, 0, 1000));
             selection.moduleRenderPosition = Child("ModuleRenderPosition", go.transform, new Vector3(0, 0, 1100));

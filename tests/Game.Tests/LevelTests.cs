@@ -325,7 +325,7 @@ namespace Game.Tests
             Assert.Contains("Toggle \"Silver medal\" (132, 430, 230, 30) on", results);
 
             // Replay opens the ship selection: MenuCancel returns to the results, Accept replays the level.
-            Assert.Contains("Button \"Accept\"", run.Do("click Replay\nframes 2\nscreen"));
+            Assert.Contains("Window \"Ship selection\"", run.Do("click Replay\nframes 2\nscreen"));
             Assert.Contains("Button \"Next\"", run.Do("key Escape\nframes 2\nscreen"));
             run.Do("click Replay\nframes 2");
             Assert.Contains("level 18 LevelIntroText", run.Do("click Accept\nframes 3"));
@@ -335,9 +335,10 @@ namespace Game.Tests
 
         static void GoalThenMenu()
         {
-            GameRun run = Play("Level2");
+            GameRun run = Play("Level2", before: () => CurrentLanguage.ActiveLanguage = Language.German);
             Finish(run);
-            Assert.Contains("level 1 MainMenu", run.Do("click Menu\nframes 2"));
+            Assert.Contains("Label \"Parts (de)\\nTime (de)\\n\"", run.Do("screen"));
+            Assert.Contains("level 1 MainMenu", run.Do("click \"Menu (de)\"\nframes 2"));
             run.AssertNoErrors();
         }
 
