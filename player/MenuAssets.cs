@@ -27,7 +27,8 @@ namespace Player
                 settings.SoundSlider.End = 1.0f;
                 settings.MusicSlider.End = 1.0f;
                 settings.GraphicsSlider.End = 6;
-                settings.FullscreenCheckbox.Content.text = string.Empty;
+                settings.FullscreenCheckbox.Content.text = settings.Background.Content.text = string.Empty;
+                At(settings.FullscreenCheckbox.Position, 260, 550, 30, 30);
             }
             Say(menu.settingsScreenLS.english, menu.settingsScreenLS.german, s => s.Window.Content, "Settings");
 
@@ -39,9 +40,12 @@ namespace Player
 
             menu.vrScreenDataLS = GuiData.Switcher<GUISVR_LanguageSwitcher, GUISVR>();
             Say(menu.vrScreenDataLS.english, menu.vrScreenDataLS.german, s => s.Window.Content, "VR missions");
+            Say(menu.vrScreenDataLS.english, menu.vrScreenDataLS.german, s => s.Title.Content, "Choose a mission");
             foreach (GUISVR vr in new[] { menu.vrScreenDataLS.english, menu.vrScreenDataLS.german })
             {
                 vr.PlayButton.Style.Skin = GuiData.Skin("VRSkin", "ButtonPlayDisabled");
+                vr.LevelListBackground.Content.text = vr.LevelInfoBackground.Content.text = string.Empty;
+                vr.GoldMedal.Content.text = vr.SilverMedal.Content.text = vr.AwardedMedal.Content.text = string.Empty;
                 // The mission list on the left, the chosen mission's panel (places inside it) on the right.
                 At(vr.Title.Position, 20, 20, 760, 30);
                 At(vr.LevelListBackground.Position, 20, 60, 300, 470);
@@ -73,6 +77,7 @@ namespace Player
             Say(data.english, data.german, s => s.WindowLabel.Content, title);
             Say(data.english, data.german, s => s.BuildButton.Content, build);
             Say(data.english, data.german, s => s.BrowseButton.Content, browse);
+            data.english.Background.Content.text = data.german.Background.Content.text = string.Empty;
             return data;
         }
 
@@ -105,20 +110,25 @@ namespace Player
                 At(adventure.ScrollViewItem.Position, 3, 0, 280, 30);
                 At(adventure.BackButton.Position, 20, 545, 200, 40);
                 GUILevelSetup panel = adventure.RightPanel;
+                adventure.BackgroundLeft.Content.text = adventure.BackgroundRight.Content.text = panel.PreviewImage.Content.text = string.Empty;
                 At(panel.Rect, 340, 60, 440, 525);
                 At(adventure.BackgroundRight.Position, 340, 60, 440, 525);
                 At(panel.NameLabel.Position, 10, 10, 420, 30);
                 At(panel.DescriptionLabel.Position, 10, 44, 420, 60);
                 At(panel.PreviewImage.Position, 10, 108, 200, 150);
                 At(panel.PartsLabel.Position, 10, 262, 420, 30);
-                At(panel.TimeLabelText.Position, 10, 296, 200, 30);
+                At(panel.TimeLabelText.Position, 10, 296, 180, 30);
                 At(panel.TimeLabelNumbers.Position, 220, 296, 200, 30);
-                panel.Medals.GoldMedal = Levels.Art("GoldMedal", 24, 24);
-                panel.Medals.SilverMedal = Levels.Art("SilverMedal", 24, 24);
+                // The gold and silver medals left of their times, the second and third line of the numbers.
+                panel.Medals.GoldMedal = Levels.Art("GoldMedal", 16, 16);
+                panel.Medals.SilverMedal = Levels.Art("SilverMedal", 16, 16);
+                panel.Medals.GoldSilverPaddingX = 190;
+                panel.Medals.GoldSilverPaddingY = panel.Medals.RowOffset = 16;
                 At(panel.TimerCheckbox.Position, 10, 420, 200, 30);
                 At(panel.PlayButton.Position, 230, 470, 200, 40);
             }
             Say(data.english, data.german, s => s.Window.Content, "Adventure");
+            Say(data.english, data.german, s => s.Title.Content, "Choose a chapter");
             Say(data.english, data.german, s => s.RightPanel.TimerCheckbox.Content, "Use timer");
             return data;
         }
@@ -132,9 +142,23 @@ namespace Player
                 screen.PartsSize = 48;
                 screen.PartsColumns = 4;
                 screen.PartsOffset = 4;
+                // The ship on the left, its parts on the right, the buttons below.
+                At(screen.Title.Position, 20, 30, 760, 30);
+                At(screen.ShipBackground.Position, 20, 70, 440, 450);
+                At(screen.ShipTitle.Position, 30, 80, 420, 30);
+                At(screen.Ship.Position, 30, 120, 420, 390);
+                At(screen.PartsBackground.Position, 480, 70, 300, 450);
+                At(screen.PartsHeader.Position, 490, 80, 280, 30);
+                At(screen.PartsArea.Position, 490, 120, 280, 390);
+                At(screen.CancelButton.Position, 20, 540, 200, 40);
+                At(screen.EditButton.Position, 300, 540, 200, 40);
+                At(screen.AcceptButton.Position, 580, 540, 200, 40);
+                screen.ShipBackground.Content.text = screen.PartsBackground.Content.text = screen.PartsArea.Content.text = string.Empty;
             }
             Say(data.english, data.german, s => s.Window.Content, "Ship selection");
             Say(data.english, data.german, s => s.Title.Content, "Select your ship");
+            Say(data.english, data.german, s => s.ShipTitle.Content, "Your ship");
+            Say(data.english, data.german, s => s.PartsHeader.Content, "Your parts");
             return data;
         }
 
@@ -142,6 +166,10 @@ namespace Player
         {
             VRMissions missions = new VRMissions();
             missions.missionsTextLS = GuiData.Switcher<GUISVRMissions_LanguageSwitcher, GUISVRMissions>();
+            missions.missionsTextLS.english.LevelInfoShipParts = "Ship parts:";
+            missions.missionsTextLS.english.LevelInfoBestTime = "Best time:";
+            missions.missionsTextLS.german.LevelInfoShipParts = "Ship parts: (de)";
+            missions.missionsTextLS.german.LevelInfoBestTime = "Best time: (de)";
             return missions;
         }
 

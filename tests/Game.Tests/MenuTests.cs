@@ -92,7 +92,8 @@ namespace Game.Tests
         {
             GameRun run = AtTheMainMenu();
             // Quality to Fantastic, the third resolution, sound half, music off, fullscreen on; then Save.
-            run.Do("click Settings\nframes 60");
+            string settings = run.Do("click Settings\nframes 60\nscreen");
+            Assert.Contains("Label \"Fullscreen\" (132, 634, 230, 30)\nToggle (372, 634, 30, 30)", settings);
             run.Do(Slide(0, 0.99f) + Slide(1, 0.4f) + Slide(2, 0.5f) + Slide(3, 0.0f) + "click " + Center("Toggle") + "\nframes 1\nclick Save\nframes 2");
             Assert.Equal("Fantastic", PlayerPrefs.GetString("Quality"));
             Assert.Equal(1280, PlayerPrefs.GetInt("ScreenWidth"));
@@ -263,6 +264,9 @@ namespace Game.Tests
             Assert.Contains("Label \"Your best:\"", chapter1);
             Assert.Contains("Label \"0:50.00\\n1:00.00\\n1:30.00\"", chapter1);
             Assert.Equal(2, chapter1.Split('\n').Count(line => line.StartsWith("Box image=GoldMedal", StringComparison.Ordinal)));
+            Assert.Contains("Label \"Parts: 0/1\"", chapter1);
+            Assert.Contains("Box image=GoldMedal (652, 456, 16, 16)\nBox image=SilverMedal (652, 472, 16, 16)", chapter1);
+            Assert.DoesNotContain("Background", chapter1);
             Assert.Contains("Button \"Play\" (682, 614, 200, 40) disabled", run.Do("click \"Chapter 4\"\nframes 2\nscreen"));
             string chapter2 = run.Do("click \"Chapter 2\"\nframes 2\nscreen");
             Assert.Contains("Label \"Not yet completed!\"", chapter2);

@@ -109,11 +109,11 @@ namespace Game.Tests
             GameRun run = Start(true, Level4, 0, 45);
             string done = run.Do(ToVR + "screen");
             Assert.Contains("Label \"0:45.00\"", done);
-            Assert.Contains("Label \"Awarded medal\" image=SmallSilverMedal", done);
+            Assert.Contains("Label image=SmallSilverMedal (812, 334, 24, 24)", done);
             string notDone = run.Do("key DownArrow\nframes 3\nscreen");
             Assert.Contains("Label \"Not completed\"", notDone);
             Assert.DoesNotContain("0:45.00", notDone);
-            Assert.Contains("Label \"Awarded medal\" (", notDone);
+            Assert.Contains("Label (812, 334, 24, 24)", notDone);
             run.AssertNoErrors();
         }
 
