@@ -93,7 +93,8 @@ namespace Game.Tests
         {
             GameRun run = AtTheMainMenu();
             // Quality to Fantastic, the third resolution, sound half, music off, fullscreen on; then Save.
-            run.Do("click Settings\nframes 60");
+            string settings = run.Do("click Settings\nframes 60\nscreen");
+            Assert.Contains("Label \"Fullscreen\" (132, 634, 230, 30)\nToggle (372, 634, 30, 30)", settings);
             run.Do(Slide(0, 0.99f) + Slide(1, 0.4f) + Slide(2, 0.5f) + Slide(3, 0.0f) + "click " + Center("Toggle") + "\nframes 1\nclick Save\nframes 2");
             Assert.Equal("Fantastic", PlayerPrefs.GetString("Quality"));
             Assert.Equal(1280, PlayerPrefs.GetInt("ScreenWidth"));
@@ -161,6 +162,7 @@ namespace Game.Tests
             Assert.True(((GoToCredits)screen.GetComponent(typeof(GoToCredits))).CreditsSound.IsPlaying);
             Assert.Contains("Button \"Exit\"", run.Do("key Escape\nframes 5\nscreen"));
             Assert.Equal("BlackScreen", screen.material.mainTexture.name);
+            Assert.Contains("no object Screen2", run.Do("send Screen2 OnMouseDown"));
             run.AssertNoErrors();
         }
 
@@ -246,6 +248,8 @@ namespace Game.Tests
         {
             GameRun run = AtTheMainMenu();
             Assert.Contains("level 17 Level1Movie", run.Do(Signpost));
+            Assert.DoesNotContain("level 18", run.Do("frames 60"));
+            Assert.Contains("level 18 LevelIntroText", run.Do("key Space\nframes 2"));
             run.AssertNoErrors();
         }
 
@@ -261,6 +265,9 @@ namespace Game.Tests
             Assert.Contains("Label \"Your best:\"", chapter1);
             Assert.Contains("Label \"0:50.00\\n1:00.00\\n1:30.00\"", chapter1);
             Assert.Equal(2, chapter1.Split('\n').Count(line => line.StartsWith("Box image=GoldMedal", StringComparison.Ordinal)));
+            Assert.Contains("Label \"Parts: 0/1\"", chapter1);
+            Assert.Contains("Box image=GoldMedal (652, 456, 16, 16)\nBox image=SilverMedal (652, 472, 16, 16)", chapter1);
+            Assert.DoesNotContain("Background", chapter1);
             Assert.Contains("Button \"Play\" (682, 614, 200, 40) disabled", run.Do("click \"Chapter 4\"\nframes 2\nscreen"));
             string chapter2 = run.Do("click \"Chapter 2\"\nframes 2\nscreen");
             Assert.Contains("Label \"Not yet completed!\"", chapter2);
