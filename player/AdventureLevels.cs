@@ -88,11 +88,12 @@ namespace Player
             if (!vr)
             {
                 frame.Pickup = Pickup(Application.loadedLevel);
+                TutorialParts(Application.loadedLevel);
             }
             frame.ResetPoint = Trigger("ResetPoint", new Vector3(30, 0, 0)).AddComponent<ResetPoint>();
             frame.ResetPoint.Offset = new Vector3(0, 1, 0);
             BuilderSetup.Create();
-            frame.RepairPod = RepairPod();
+            frame.RepairPod = RepairPod(Application.loadedLevel);
             return frame;
         }
 
@@ -130,8 +131,11 @@ namespace Player
             return effect;
         }
 
-        /// <summary>A repair pod without a tutorial: entering it lights it up, EnterShipBuilder opens the builder.</summary>
-        static RepairPod RepairPod()
+        /// <summary>
+        /// A repair pod: entering it lights it up, EnterShipBuilder opens the builder. The tutorials are named after
+        /// their levels: the pod of "Level1" runs Tutorial1, the pod of "Level3" Tutorial3, the others none.
+        /// </summary>
+        static RepairPod RepairPod(int level)
         {
             GameObject go = Trigger("RepairPod", new Vector3(20, 0, 0));
             go.AddComponent<AudioSource>().playOnAwake = false;
@@ -141,7 +145,8 @@ namespace Player
             pod.anim = go.AddComponent<Animation>();
             pod.ParticleEffectEmitter = Child("Particles", go.transform, Vector3.zero).gameObject.AddComponent<ParticleEmitter>();
             pod.SpinningLight = Child("SpinningLight", go.transform, Vector3.zero).gameObject.AddComponent<MeshRenderer>();
-            pod.TutorialScriptLS = new ITutorialScript_LanguageSwitcher();
+            pod.TutorialScriptLS = level == Levels.FirstAdventureLevel ? BuilderSetup.Tutorial<Tutorial1>()
+                : level == Levels.FirstAdventureLevel + 2 ? BuilderSetup.Tutorial<Tutorial3>() : new ITutorialScript_LanguageSwitcher();
             return pod;
         }
 
@@ -213,19 +218,37 @@ namespace Player
         /// <summary>A pickup of the level: the first part the module table gives the level (4 to 14), else a ModuleI of its own.</summary>
         static Pickup Pickup(int level)
         {
-            Pickup pickup = Trigger("Pickup", new Vector3(10, 0, 0)).AddComponent<Pickup>();
             ModuleLevelTable.Initialize();
             if (level >= 4 && level <= 14)
             {
                 ModuleLevelTable.Item item = ModuleLevelTable.GetLevelModules(level - 4)[0];
-                pickup.part = ModuleLevelTable.GetModuleName(item.Module);
-                pickup.id = item.ID;
+                return Pickup("Pickup", ModuleLevelTable.GetModuleName(item.Module), item.ID, 10);
             }
-            else
+            return Pickup("Pickup", "ModuleI", level <= 3 ? 52 + level : 56, 10);
+        }
+
+        /// <summary>
+        /// The parts a tutorial pod's prebuilt ship and steps take from the profile lie before the pod: in "Level1" the
+        /// ModuleL and ModuleY that Tutorial1 uses besides the level's ModuleI, in "Level3" Tutorial3's RocketMedium.
+        /// </summary>
+        static void TutorialParts(int level)
+        {
+            if (level == Levels.FirstAdventureLevel)
             {
-                pickup.part = "ModuleI";
-                pickup.id = level <= 3 ? 52 + level : 56;
+                Pickup("PickupModuleL", "ModuleL", 57, 12);
+                Pickup("PickupModuleY", "ModuleY", 58, 14);
             }
+            else if (level == Levels.FirstAdventureLevel + 2)
+            {
+                Pickup("PickupRocketMedium", "RocketMedium", 59, 12);
+            }
+        }
+
+        static Pickup Pickup(string name, string part, int id, float x)
+        {
+            Pickup pickup = Trigger(name, new Vector3(x, 0, 0)).AddComponent<Pickup>();
+            pickup.part = part;
+            pickup.id = id;
             pickup.completedClip = Levels.Clip("PickupSound");
             pickup.SpawnOnCollide = Prefab("PickupEffect");
             pickup.FloatingText = Prefab("FloatingText");
@@ -321,6 +344,9 @@ namespace Player
                 data.ReplayButtonCampaign.Content.text = data.ReplayButtonVR.Content.text = "Replay" + de;
                 data.SmallGoldMedalTooltip = "Gold medal under" + de + " ";
                 data.SmallSilverMedalTooltip = "Silver medal under" + de + " ";
+                data.Window.Content.text = data.StatsBackground.Content.text = string.Empty;
+                data.CurrentTimeMedalCampaign.Content.text = data.CurrentTimeMedalVR.Content.text = string.Empty;
+                data.BestTimeMedalCampaign.Content.text = data.BestTimeMedalVR.Content.text = string.Empty;
             });
             results.mainCamera = camera;
             results.acceptSound = Levels.Sound("AcceptSound", go.transform);

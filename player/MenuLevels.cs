@@ -32,7 +32,7 @@ namespace Player
             menu.mTransitionSlowTime = 1.5f;
             menu.MusicFadeTime = 1.0f;
             menu.DoubleClickTime = 0.3f;
-            menu.PickupCount = new[] { 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1 };
+            menu.PickupCount = new[] { 3, 1, 2, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1 };
             menu.AcceptSound = Levels.Sound("AcceptSound", null, 0.3f);
             menu.BackSound = Levels.Sound("BackSound", null, 0.3f);
             menu.SelectSound = Levels.Sound("SelectSound", null, 0.3f);

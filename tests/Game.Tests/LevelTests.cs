@@ -129,8 +129,13 @@ namespace Game.Tests
         {
             GameRun run = Play("Level1");
             run.Do("frames 150\nsend Pickup OnTriggerEnter Ship\nframes 2\nscreen");
-            Assert.Equal("Part 0 1 / 0 1 Multiplier", Hud(run));
+            Assert.Equal("Part 0 1 / 0 3 Multiplier", Hud(run));
             Assert.Null(GameObject.Find("Pickup"));
+            // With the level's other two parts, the pod's Tutorial1 builds its prebuilt ship from them.
+            string tutorial = run.Do("send PickupModuleL OnTriggerEnter Ship\nsend PickupModuleY OnTriggerEnter Ship\nsend RepairPod OnTriggerEnter Ship\nframes 2\nkey E\nframes 3\nscreen");
+            Assert.Contains("Label \"Step1 message\"", tutorial);
+            Assert.Contains("Button tip=\"~Next Step\"", tutorial);
+            Assert.Contains("ModuleL", ((ShipBuilder)UnityEngine.Object.FindObjectOfType(typeof(ShipBuilder))).Controller.GetCurrentBlueprint().Cast<ShipBlueprint.ModuleBlueprint>().Select(m => m.Blueprint.Name));
             run.AssertNoErrors();
         }
 
@@ -139,7 +144,7 @@ namespace Game.Tests
             GameRun run = Play("Level1");
             Assert.True(Profiles.HasCollectedModule("Standard:ModuleI", 54));
             run.Do("frames 150\nscreen");
-            Assert.Equal("Part 0 1 / 0 1 Multiplier", Hud(run));
+            Assert.Equal("Part 0 3 / 0 3 Multiplier", Hud(run));
             Assert.NotNull(GameObject.Find("PickupGhost(Clone)"));
             run.AssertNoErrors();
         }
@@ -303,7 +308,7 @@ namespace Game.Tests
             Assert.True(Profiles.IsLevelUnlocked(3));
             string results = run.Do("screen");
             Assert.Contains("Label \"Chapter 1 complete\"", results);
-            Assert.Contains("Label \"0/1\\n0:00.", results);
+            Assert.Contains("Label \"0/3\\n0:00.", results);
             Assert.Contains("Toggle \"Gold medal\" (132, 498, 230, 30) on", results);
             Assert.Contains("Toggle \"Silver medal\" (132, 430, 230, 30) on", results);
             Assert.Contains("tip=\"~Gold medal under 1:00.00\" image=SmallGoldMedal", results);

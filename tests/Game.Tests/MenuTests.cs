@@ -265,7 +265,7 @@ namespace Game.Tests
             Assert.Contains("Label \"Your best:\"", chapter1);
             Assert.Contains("Label \"0:50.00\\n1:00.00\\n1:30.00\"", chapter1);
             Assert.Equal(2, chapter1.Split('\n').Count(line => line.StartsWith("Box image=GoldMedal", StringComparison.Ordinal)));
-            Assert.Contains("Label \"Parts: 0/1\"", chapter1);
+            Assert.Contains("Label \"Parts: 0/3\"", chapter1);
             Assert.Contains("Box image=GoldMedal (652, 456, 16, 16)\nBox image=SilverMedal (652, 472, 16, 16)", chapter1);
             Assert.DoesNotContain("Background", chapter1);
             Assert.Contains("Button \"Play\" (682, 614, 200, 40) disabled", run.Do("click \"Chapter 4\"\nframes 2\nscreen"));
