@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 
@@ -65,13 +66,37 @@ namespace Player
             return builder;
         }
 
-        /// <summary>A tutorial script as a repair pod holds it: its step messages from the field names, shown at the bottom right.</summary>
+        /// <summary>What each step of a tutorial asks of the player, by the tutorial's type and the step's message field.</summary>
+        static readonly Dictionary<string, string> TutorialMessages = new Dictionary<string, string>
+        {
+            { "Tutorial1.Step1Message", "This ship is not symmetrical: its top and bottom differ. So a part must be turned the right way before it goes on." },
+            { "Tutorial1.Step2aMessage", "Take the Y beam: click its highlighted button in the parts on the left." },
+            { "Tutorial1.Step2bMessage", "Turn the Y beam with the right mouse button until it lies like the outline on the grid." },
+            { "Tutorial1.Step2cMessage", "Now drop it on the outline with a left click, where it snaps to the ship." },
+            { "Tutorial1.Step3Message", "Well done. A part you add next to the ship turns itself to fit where it snaps." },
+            { "Tutorial1.Step4Message", "Take the straight beam (its button is highlighted) and drop it on the outline beside the Y beam." },
+            { "Tutorial1.Step5Message", "The beam snapped into place. A part snaps to the slot it fits nearest, even when that is the wrong one." },
+            { "Tutorial1.Step6Message", "When a part went on wrong, click Undo at the top to take your last change back." },
+            { "Tutorial1.Step7Message", "Your ship is ready. Click Exit at the top right to leave the Ship-O-Matic." },
+            { "Tutorial3.Step1Message", "Let's put a medium rocket on this ship, and give it a key." },
+            { "Tutorial3.Step2Message", "Take the medium rocket (its button is highlighted) and drop it on the outline under the ship." },
+            { "Tutorial3.Step3Message", "A rocket fires at its own key. Press the key you want for this rocket." },
+            { "Tutorial3.Step4Message", "In flight the rocket pushes while you hold its key down." },
+            { "Tutorial3.Step5Message", "Click Exit at the top right to fly your ship." },
+        };
+
+        /// <summary>A tutorial script as a repair pod holds it: what each step asks, shown at the bottom right.</summary>
         public static ITutorialScript_LanguageSwitcher Tutorial<T>() where T : ITutorialScript, new()
         {
             return Each(GuiData.Switcher<ITutorialScript_LanguageSwitcher, T>(), (T tutorial, string de) =>
             {
                 foreach (FieldInfo field in typeof(T).GetFields())
                 {
+                    string message;
+                    if (TutorialMessages.TryGetValue(typeof(T).Name + "." + field.Name, out message))
+                    {
+                        field.SetValue(tutorial, message + de);
+                    }
                     ITutorialScript.WindowPositions position = field.GetValue(tutorial) as ITutorialScript.WindowPositions;
                     if (position != null)
                     {

@@ -29,7 +29,8 @@ namespace Player
 
         /// <summary>
         /// Loads the level given by index or name; false, and nothing loaded, for a level the demo does not have
-        /// while the edition is the demo: a later adventure level, the campaign's end movie or a VR mission.
+        /// while the edition is the demo (a later adventure level, the campaign's end movie or a VR mission), for
+        /// a level that only follows another one, and for the adventure while the data folder holds no profile.
         /// </summary>
         public bool Start(string scene)
         {
@@ -48,6 +49,20 @@ namespace Player
             {
                 output.WriteLine("The level " + Engine.LevelName(index) + " is not in the demo");
                 return false;
+            }
+            if (index >= Levels.LevelIntroText && index <= Levels.EdLoader)
+            {
+                output.WriteLine("The level " + Engine.LevelName(index) + " only follows another level, which sets what it shows");
+                return false;
+            }
+            if (adventure || index == Levels.Level1Movie)
+            {
+                Profiles.Initialize();
+                if (Profiles.SelectedProfile == null)
+                {
+                    output.WriteLine("The level " + Engine.LevelName(index) + " needs a profile: create one from the main menu first");
+                    return false;
+                }
             }
             Engine.Start(index);
             return true;

@@ -241,26 +241,26 @@ namespace Game.Tests
         static void Tutorial1()
         {
             GameRun run = Enter(tutorial: BuilderSetup.Tutorial<Tutorial1>());
-            Assert.Contains("Label \"Step1 message\"", run.Do("screen"));
+            Assert.Contains("is not symmetrical", run.Do("screen"));
             Assert.Equal(Cabin + " ModuleL(1, 0)_180 ModuleJ(1, 1)_0", Ship());
 
             // Take the Y beam (its button is highlighted), turn it twice, put it where the ship asks for it
             string shown = run.Do("click Next Step\nframes 2\nscreen");
-            Assert.Contains("Label \"Step2a message\"", shown);
+            Assert.Contains("Take the Y beam", shown);
             Assert.Contains("Box (18, 316, 64, 64)", shown);
-            Assert.Contains("Step2b message", run.Do("click Y beam\nframes 2\nscreen"));
-            Assert.Contains("Step2c message", run.Do("key Mouse1\nframes 2\nkey Mouse1\nframes 2\nscreen"));
-            Assert.Contains("Step3 message", run.Do(Cell(12, 12) + "screen"));
+            Assert.Contains("Turn the Y beam", run.Do("click Y beam\nframes 2\nscreen"));
+            Assert.Contains("drop it on the outline with", run.Do("key Mouse1\nframes 2\nkey Mouse1\nframes 2\nscreen"));
+            Assert.Contains("turns itself", run.Do(Cell(12, 12) + "screen"));
             Assert.Equal(Cabin + " ModuleL(1, 0)_180 ModuleJ(1, 1)_0 ModuleY(2, 2)_90", Ship());
 
             // A straight beam at its place, then on to the end, where Exit is highlighted
-            Assert.Contains("Step4 message", run.Do("click Next Step\nframes 2\nscreen"));
-            Assert.Contains("Step5 message", run.Do("click Straight beam\nframes 2\n" + Cell(13, 12) + "screen"));
-            Assert.Contains("Step6 message", run.Do("click Next Step\nframes 2\nscreen"));
+            Assert.Contains("Take the straight beam", run.Do("click Next Step\nframes 2\nscreen"));
+            Assert.Contains("The beam snapped", run.Do("click Straight beam\nframes 2\n" + Cell(13, 12) + "screen"));
+            Assert.Contains("click Undo", run.Do("click Next Step\nframes 2\nscreen"));
             shown = run.Do("click Next Step\nframes 2\nscreen");
-            Assert.Contains("Step7 message", shown);
+            Assert.Contains("Your ship is ready", shown);
             Assert.Contains("Box (905, 10, 100, 40)", shown);
-            Assert.DoesNotContain("Step7 message", run.Do("click Exit\nframes 2\nscreen"));
+            Assert.DoesNotContain("Your ship is ready", run.Do("click Exit\nframes 2\nscreen"));
             Assert.Equal(Cabin + " ModuleL(1, 0)_180 ModuleJ(1, 1)_0 ModuleY(2, 2)_90 ModuleI(3, 2)_90", Ship(built));
             run.AssertNoErrors();
         }
@@ -268,21 +268,21 @@ namespace Game.Tests
         static void Tutorial3()
         {
             GameRun run = Enter(tutorial: BuilderSetup.Tutorial<Tutorial3>());
-            Assert.Contains("Label \"Step1 message\"", run.Do("screen"));
+            Assert.Contains("medium rocket on this ship", run.Do("screen"));
             Assert.Equal(Cabin + " ModuleI(0, -1)_0", Ship());
 
             // The rocket below the beam, then a key for it
-            Assert.Contains("Step2 message", run.Do("click Next Step\nframes 2\nscreen"));
+            Assert.Contains("Take the medium rocket", run.Do("click Next Step\nframes 2\nscreen"));
             string shown = run.Do("click Rocket. Pushes while\nframes 2\n" + Cell(10, 8) + "screen");
-            Assert.Contains("Step3 message", shown);
+            Assert.Contains("Press the key you want", shown);
             Assert.Contains("Press a key or a gamepad button", shown);
-            Assert.Contains("Step4 message", run.Do("key Space\nframes 2\nscreen"));
+            Assert.Contains("pushes while you hold", run.Do("key Space\nframes 2\nscreen"));
             Assert.Equal(KeyCode.Space, builder.Controller.Grid.cells[10, 8].Module.KeyBinding.GetKeyCode(0));
-            Assert.Contains("Step5 message", run.Do("click Next Step\nframes 2\nscreen"));
+            Assert.Contains("to fly your ship", run.Do("click Next Step\nframes 2\nscreen"));
 
             // Done: the builder is free again
             shown = run.Do("click Next Step\nframes 2\nscreen");
-            Assert.DoesNotContain("message", shown);
+            Assert.DoesNotContain("to fly your ship", shown);
             Assert.Contains("Button \"Save ship\" (95, 10, 80, 40)\n", shown);
             run.AssertNoErrors();
         }
@@ -373,19 +373,19 @@ namespace Game.Tests
         static void TutorialStepWaitsForItsAction()
         {
             GameRun run = Enter(tutorial: BuilderSetup.Tutorial<Tutorial1>());
-            Assert.Contains("Step1 message", run.Do("click Y beam\nframes 2\nscreen"));
+            Assert.Contains("is not symmetrical", run.Do("click Y beam\nframes 2\nscreen"));
             Assert.False(builder.Controller.HasModulesSelected);
 
             // Step 2a asks for the Y beam: another module is put back
             run.Do("click Next Step\nframes 2\nclick Straight beam\nframes 2");
-            Assert.Contains("Step2a message", run.Do("screen"));
+            Assert.Contains("Take the Y beam", run.Do("screen"));
             Assert.False(builder.Controller.HasModulesSelected);
 
             // Step 2c asks for the turned Y beam at its place: put elsewhere, it is undone and the tutorial goes back to 2a
             run.Do("click Y beam\nframes 2\nkey Mouse1\nframes 2\nkey Mouse1\nframes 2");
-            Assert.Contains("Step2c message", run.Do("screen"));
+            Assert.Contains("drop it on the outline with", run.Do("screen"));
             run.Do(Cell(9, 10));
-            Assert.Contains("Step2a message", run.Do("screen"));
+            Assert.Contains("Take the Y beam", run.Do("screen"));
             Assert.Equal(Cabin + " ModuleL(1, 0)_180 ModuleJ(1, 1)_0", Ship());
             run.AssertNoErrors();
         }
@@ -395,7 +395,7 @@ namespace Game.Tests
         {
             GameRun run = Enter(tutorial: BuilderSetup.Tutorial<Tutorial3>());
             string shown = run.Do("click Next Step\nframes 2\nclick Rocket. Pushes while\nframes 2\n" + Cell(9, 10) + "frames 2\nscreen");
-            Assert.Contains("Step2 message", shown);
+            Assert.Contains("Take the medium rocket", shown);
             Assert.DoesNotContain("Press a key or a gamepad button", shown);
             Assert.Equal(Cabin + " ModuleI(0, -1)_0", Ship());
             run.AssertNoErrors();

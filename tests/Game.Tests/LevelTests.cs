@@ -133,7 +133,7 @@ namespace Game.Tests
             Assert.Null(GameObject.Find("Pickup"));
             // With the level's other two parts, the pod's Tutorial1 builds its prebuilt ship from them.
             string tutorial = run.Do("send PickupModuleL OnTriggerEnter Ship\nsend PickupModuleY OnTriggerEnter Ship\nsend RepairPod OnTriggerEnter Ship\nframes 2\nkey E\nframes 3\nscreen");
-            Assert.Contains("Label \"Step1 message\"", tutorial);
+            Assert.Contains("is not symmetrical", tutorial);
             Assert.Contains("Button tip=\"~Next Step\"", tutorial);
             Assert.Contains("ModuleL", ((ShipBuilder)UnityEngine.Object.FindObjectOfType(typeof(ShipBuilder))).Controller.GetCurrentBlueprint().Cast<ShipBlueprint.ModuleBlueprint>().Select(m => m.Blueprint.Name));
             run.AssertNoErrors();

@@ -31,15 +31,25 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheDemoStartsNoLevelItDoesNotHave() => Fresh.Run(typeof(SplashTests), nameof(NotInTheDemo));
+        public void TheStartRefusesALevelTheGameNeverStartsThatWay() => Fresh.Run(typeof(SplashTests), nameof(Refused));
 
-        static void NotInTheDemo()
+        /// <summary>Levels the demo lacks, levels that only follow another one, and the adventure before any profile.</summary>
+        static void Refused()
         {
             foreach (string scene in new[] { "Level10", "LevelEndMovie", "VRTestFlight" })
             {
                 Assert.Equal("The level " + scene + " is not in the demo\n", new GameRun(scene).Output.ToString());
             }
-            Assert.Contains("level 4 Level3", new GameRun("Level3").Output.ToString());
+            foreach (string scene in new[] { "LevelIntroText", "ResultsScreen", "VRLoadingScreen", "EdLoader" })
+            {
+                Assert.Equal("The level " + scene + " only follows another level, which sets what it shows\n", new GameRun(scene).Output.ToString());
+            }
+            string data = GameRun.NewDataFolder();
+            Assert.Equal("The level Level3 needs a profile: create one from the main menu first\n", new GameRun("Level3", data).Output.ToString());
+            GameRun run = new GameRun("Level3", data, () => Profiles.CreateProfile("Ann", true));
+            run.Do("frames 10");
+            Assert.Contains("level 4 Level3", run.Output.ToString());
+            run.AssertNoErrors();
         }
     }
 }
