@@ -38,7 +38,7 @@ namespace Player
                 tooltip.name = "Tooltip";
                 tooltip.wordWrap = true;
                 tooltip.padding = new RectOffset(4, 4, 4, 4);
-                skin = new GUISkin();
+                skin = (GUISkin)Object.Instantiate(GUI.skin);
                 skin.name = "GameSkin";
                 skin.customStyles = new[] { tooltip };
             }

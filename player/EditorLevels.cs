@@ -76,8 +76,7 @@ namespace Player
             foreach (string language in new[] { "english", "german" })
             {
                 GUIWindowSetup window = ((SaveLoadSettingsEd)typeof(SaveLoadSettingsEd_LanguageSwitcher).GetField(language).GetValue(settings)).window;
-                Rect rect = new Rect(312.0f, 184.0f, 400.0f, 400.0f);
-                window.Position.Position_4_3 = window.Position.Position_16_10 = window.Position.Position_16_9 = rect;
+                window.Position = GuiData.Centered(400, 400);
                 window.Content = new GUIContent("Level");
             }
             return settings;

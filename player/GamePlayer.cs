@@ -107,19 +107,29 @@ namespace Player
             }
             string rest = words.Count > 1 ? string.Join(" ", words.GetRange(1, words.Count - 1)) : string.Empty;
             float x, y;
+            KeyCode key;
             switch (words[0])
             {
                 case "frames":
                     Frames(words.Count > 1 ? int.Parse(words[1], CultureInfo.InvariantCulture) : 1);
                     break;
                 case "key":
-                    Engine.Press(Key(rest));
+                    if (Key(rest, out key))
+                    {
+                        Engine.Press(key);
+                    }
                     break;
                 case "hold":
-                    Engine.Hold(Key(rest));
+                    if (Key(rest, out key))
+                    {
+                        Engine.Hold(key);
+                    }
                     break;
                 case "release":
-                    Engine.Release(Key(rest));
+                    if (Key(rest, out key))
+                    {
+                        Engine.Release(key);
+                    }
                     break;
                 case "click":
                     if (words.Count == 3 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out x) && float.TryParse(words[2], NumberStyles.Float, CultureInfo.InvariantCulture, out y))
@@ -143,6 +153,11 @@ namespace Player
                     Engine.Type(rest);
                     break;
                 case "send":
+                    if (words.Count < 3)
+                    {
+                        output.WriteLine("send needs an object and a message");
+                        break;
+                    }
                     string missing = Engine.FindAny(words[1]) == null ? words[1] : words.Count > 3 && Engine.FindAny(words[3]) == null ? words[3] : null;
                     if (missing != null)
                     {
@@ -168,9 +183,15 @@ namespace Player
             }
         }
 
-        static KeyCode Key(string name)
+        /// <summary>The KeyCode of that name; false, with a line saying so, when there is none.</summary>
+        bool Key(string name, out KeyCode key)
         {
-            return (KeyCode)Enum.Parse(typeof(KeyCode), name.Trim(), true);
+            if (Enum.TryParse(name.Trim(), true, out key))
+            {
+                return true;
+            }
+            output.WriteLine("no key '" + name + "'");
+            return false;
         }
 
         /// <summary>Words split on blanks; "double quotes" keep blanks inside a word.</summary>
