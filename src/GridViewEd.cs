@@ -133,11 +133,15 @@ public class GridViewEd : MonoBehaviour
             lines = new Line[5];
             lines[0] = horizontalLines;
             lines[1] = verticalLines;
+            lines[2] = rotatedHorizontalLines;
+            lines[3] = rotatedVerticalLines;
             lines[4] = areaDebugLines;
         } else {
             lines = new Line[4];
             lines[0] = horizontalLines;
             lines[1] = verticalLines;
+            lines[2] = rotatedHorizontalLines;
+            lines[3] = rotatedVerticalLines;
         }
 
         // Show the lines with the line drawers.

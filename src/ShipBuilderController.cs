@@ -1658,6 +1658,7 @@ public partial class ShipBuilderController : MonoBehaviour
             {
                 this.ModuleTracker.ChangeExpectedAvailable(node.Module, 1);
             }
+            this.ModuleTracker.ApplyChanges();
 
             this.RemoveNonSnappedModules(showEffects);
         }

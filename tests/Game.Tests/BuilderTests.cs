@@ -341,7 +341,8 @@ namespace Game.Tests
             run.AssertNoErrors();
         }
 
-        /// <summary>With the parts of a new profile (two bent beams, four small rockets) the builder counts them down and refuses more.</summary>
+        /// <summary>With the parts of a new profile (two bent beams, four small rockets) the builder counts them down, gives back
+        /// one taken and dropped, and refuses more.</summary>
         static void PartsBudget()
         {
             GameRun run = Enter(ShipParts.Unlocked, beforeEnter: () =>
@@ -355,7 +356,10 @@ namespace Game.Tests
             Assert.Contains("Label \"2\"", shown);
             Assert.Contains("Label \"4\"", shown);
 
-            run.Do("click Bent beam\nframes 2\n" + Cell(10, 11) + "click Bent beam\nframes 2\n" + Cell(9, 10));
+            // One placed, one taken and dropped (MenuCancel); moving the placed one keeps the dropped one available
+            run.Do("click Bent beam\nframes 2\n" + Cell(10, 11) + "click Bent beam\nframes 2\nkey Escape\nframes 2\n" + Cell(10, 11) + Cell(10, 11));
+            Assert.Contains("Label \"1\"", run.Do("screen"));
+            run.Do("click Bent beam\nframes 2\n" + Cell(9, 10));
             Assert.Equal(Cabin + " ModuleJ(-1, 0)_315 ModuleJ(0, 1)_0", Ship());
             Assert.Contains("Label \"0\"", run.Do("screen"));
             run.Do("click Bent beam\nframes 2");
