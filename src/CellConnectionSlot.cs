@@ -45,7 +45,7 @@ public class CellConnectionSlot
 
     public void ConnectModule(ShipModuleSB module, CellSnapPoint connector)
     {
-        if (connectedModules.Count >= 3)
+        if (connectedModules.Count >= 2 && !connectedModules.ContainsKey(module))
         {
             throw new System.Exception("Can't connect more than two modules to one connection slot");
         }
@@ -59,7 +59,7 @@ public class CellConnectionSlot
         }
         ResetColor();
 
-        if (connectedConnectors.Count >= 3)
+        if (connectedConnectors.Count >= 2 && !connectedConnectors.ContainsKey(connector))
         {
             throw new System.Exception("Can't connect more than two connectors to one connection slot");
         }

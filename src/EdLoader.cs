@@ -28,12 +28,12 @@ public class EdLoader : MonoBehaviour
         }
 
         // Open created world.
-        FileStream file = File.OpenRead(CustomLevelMetaData.LevelsFolder + LevelMetaData.CurrentMissionData.SceneName);
+        using (FileStream file = File.OpenRead(CustomLevelMetaData.LevelsFolder + LevelMetaData.CurrentMissionData.SceneName)) {
+            // Load world.
+            serializer.LoadWorldGame(file);
 
-        // Load world.
-        serializer.LoadWorldGame(file);
-
-        // Close file.
-        file.Close();
+            // Close file.
+            file.Close();
+        }
     }
 }

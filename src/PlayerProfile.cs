@@ -39,6 +39,7 @@ public class PlayerProfile {
 
     public PlayerProfile(PlayerProfile profileToCopy) {
         this.player = "Unnamed";
+        this.useTimer = profileToCopy.useTimer;
 
         this.acquiredModules = new Dictionary<string, List<int>>(profileToCopy.acquiredModules.Count);
         foreach (KeyValuePair<string, List<int>> pair in profileToCopy.acquiredModules) {

@@ -87,6 +87,10 @@ public struct Point
     /// <see cref="System.Object.Equals(object)"/>
     public override bool Equals(object obj)
     {
+        if (!(obj is Point))
+        {
+            return false;
+        }
         Point other = (Point)obj;
         return this == other;
     }

@@ -348,6 +348,11 @@ public class ShipBlueprint : IEnumerable, IEquatable<ShipBlueprint>
     /// <param name="shipName">Name of the ship to remove.</param>
     public static void DeleteShip(string shipName)
     {
+        if (IsReadOnly(shipName))
+        {
+            throw new UnauthorizedAccessException("Can't delete a read only file/asset.");
+        }
+
         if (availableShips == null)
         {
             availableShips = CloudLoadShips();
@@ -381,11 +386,13 @@ public class ShipBlueprint : IEnumerable, IEquatable<ShipBlueprint>
         List<ShipBlueprint> oldShips = new List<ShipBlueprint>();
         foreach (string path in shipPaths)
         {
-            System.IO.FileStream readerStream = System.IO.File.OpenRead(path);
-            ShipBlueprint blueprint = LoadFromOldStream(readerStream);
-            readerStream.Close();
+            using (System.IO.FileStream readerStream = System.IO.File.OpenRead(path))
+            {
+                ShipBlueprint blueprint = LoadFromOldStream(readerStream);
+                readerStream.Close();
 
-            oldShips.Add(blueprint);
+                oldShips.Add(blueprint);
+            }
         }
 
         List<ShipBlueprint> newShips = CloudLoadShips();
@@ -778,28 +785,30 @@ public class ShipBlueprint : IEnumerable, IEquatable<ShipBlueprint>
     /// <param name="fullFileName">Name of the ship, as well as its path.</param>
     public void SaveToFile(string fullFileName)
     {
-        System.IO.FileStream stream = System.IO.File.Create(fullFileName);
-        System.IO.BinaryWriter writer = new System.IO.BinaryWriter(stream);
-
-        writer.Write((int)latestFileFormat);
-
-        switch (latestFileFormat)
+        using (System.IO.FileStream stream = System.IO.File.Create(fullFileName))
         {
-            case FileFormat.V1:
-                throw new InvalidOperationException(
-                    string.Format("Can't save using version {0} anymore.", latestFileFormat));
-            case FileFormat.V2:
-                this.WriteBlueprint_2(writer);
-                break;
-            default:
-                throw new Exception("Can't save ships. Unknown file format. '" + latestFileFormat + "'");
+            System.IO.BinaryWriter writer = new System.IO.BinaryWriter(stream);
+
+            writer.Write((int)latestFileFormat);
+
+            switch (latestFileFormat)
+            {
+                case FileFormat.V1:
+                    throw new InvalidOperationException(
+                        string.Format("Can't save using version {0} anymore.", latestFileFormat));
+                case FileFormat.V2:
+                    this.WriteBlueprint_2(writer);
+                    break;
+                default:
+                    throw new Exception("Can't save ships. Unknown file format. '" + latestFileFormat + "'");
+            }
+
+            writer.Flush();
+            stream.Flush();
+
+            writer.Close();
+            stream.Close();
         }
-
-        writer.Flush();
-        stream.Flush();
-
-        writer.Close();
-        stream.Close();
     }
 
     /// <summary>

@@ -199,6 +199,9 @@ public class ShipModuleSB : MonoBehaviour {
     public void DestroyGhost () {
         if (this.ghost != null) {
             UnityEngine.Object.Destroy (this.ghost);
+            foreach (Material ghostMaterial in this.ghostMaterials) {
+                UnityEngine.Object.Destroy (ghostMaterial);
+            }
         }
     }
     
@@ -252,7 +255,7 @@ public class ShipModuleSB : MonoBehaviour {
         
         if (this.ghost != null) {
             position = this.ghost.transform.localPosition;
-            UnityEngine.Object.Destroy (this.ghost);
+            this.DestroyGhost ();
         }
         else {
             position = this.transform.localPosition;

@@ -133,16 +133,22 @@ public class ValueTransformer {
             throw new ArgumentOutOfRangeException("index");
         }
 
+        this.transformers[index].OnSizeChanged -= this.OnTransformerDataChanged;
         this.transformers.RemoveAt(index);
         this.OnTransformerDataChanged();
     }
 
     public void RemoveTransformer(ITransformer transformer) {
-        this.transformers.Remove(transformer);
+        if (this.transformers.Remove(transformer)) {
+            transformer.OnSizeChanged -= this.OnTransformerDataChanged;
+        }
         this.OnTransformerDataChanged();
     }
 
     public void Clear() {
+        foreach (ITransformer transformer in this.transformers) {
+            transformer.OnSizeChanged -= this.OnTransformerDataChanged;
+        }
         this.transformers.Clear();
         this.totalTransformSize = 0;
     }
