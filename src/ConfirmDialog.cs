@@ -184,11 +184,12 @@ public class ConfirmDialog
 		// Remove the window from the above (call back) managed system.
 		EvtWidgetManager.RemoveWidget(guiWindow);
 
-		// Fire off our result.
-		resultCallback(result);
-
-		// Clear out the callback.
+		// Clear out the callback before firing it, so that the callback may show the dialog again.
+		System.Action<Result> callback = resultCallback;
 		resultCallback = null;
+
+		// Fire off our result.
+		callback(result);
 	}
 
 	// Internal method which takes care of the input data
@@ -204,7 +205,7 @@ public class ConfirmDialog
 		}
 
 		// Auto-activate OK button if used in OK/Cancel mode
-		if (IsOKCancelMode && Input.GetButtonDown("MenuAccept")) {
+		else if (IsOKCancelMode && Input.GetButtonDown("MenuAccept")) {
 			Hide (Result.OK);
 		}
 	}

@@ -125,7 +125,7 @@ public class DropDownList : MonoBehaviour
 	{
 		// Remember to null out our position here, since we pass in the literal window
 		// coordinates.
-		Rect temp = new Rect(0,0,WindowRect.width,WindowRect.height);
+		Rect temp = new Rect(0,0,WindowRect.width,LineHeight);
 
 		if (GUI.Button(temp, ListItems[Selection], "OpenButton")) {
 			// Collapse the drop down.
@@ -160,8 +160,8 @@ public class DropDownList : MonoBehaviour
 			return;
 		}
 
-		// Cache what we're going to return.
-		float width = 0, height = 0;
+		// Cache what we're going to return (the height starts with the header row).
+		float width = 0, height = LineHeight;
 
 		// Calculate the needed width/height.
 		foreach (string holder in ListItems) {
@@ -216,8 +216,11 @@ public class DropDownList : MonoBehaviour
 	/// </param>
 	public void SetList(List<string> list)
 	{
-		// Set the new list.
+		// Set the new list, and keep the selection inside it.
 		ListItems = list;
+		if (Selection >= list.Count) {
+			Selection = 0;
+		}
 
 		// Recalc the size.
 		CalculateWindowSize();

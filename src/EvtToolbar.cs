@@ -41,7 +41,7 @@ public class EvtToolbar : BaseWidget
         GUIContent[] conts = contents.ToArray();
         int selected = Toolbar(conts);
 
-        if (GUI.changed)
+        if (selected != selectedIndex)
         {
             //send an event
             SendEvent(SelectedIndexChanged, selected);

@@ -95,7 +95,7 @@ public class EvtWidgetGrid : BaseWidget
             result.height = Mathf.Max(result.height, y + ItemHeight);
 
             x += ItemWidth + ItemSpacing;
-            if (x + ItemWidth >= position.width)
+            if (x + ItemWidth >= width)
             {
                 x = 0;
                 y += ItemHeight + ItemSpacing;

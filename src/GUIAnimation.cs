@@ -54,7 +54,7 @@ public class GUIAnimation
             currentFrame += FPS * Time.deltaTime;
             if(currentFrame >= Frames.Length)
             {
-                currentFrame -= Frames.Length;
+                currentFrame %= Frames.Length;
             }
         }
     }

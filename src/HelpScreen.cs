@@ -37,6 +37,7 @@ public class HelpScreen {
         this.currentImageIndex = 0;
         
         this.guiPreviousButton.buttonEnabled = false;
+        this.guiNextButton.buttonEnabled = true;
         
         this.ChangeImage ();
         

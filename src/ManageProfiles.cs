@@ -126,7 +126,7 @@ public class ManageProfiles
     {
         UpdateGUISettings();
         
-        if (disableHotkeysOneFrame == false && temporaryHidden == false && Input.GetButtonDown("MenuCancel"))
+        if (disableHotkeysOneFrame == false && temporaryHidden == false && disableInput == false && Input.GetButtonDown("MenuCancel"))
         {
             Hide();
         }

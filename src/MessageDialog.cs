@@ -96,8 +96,9 @@ public class MessageDialog
     {
         EvtWidgetManager.RemoveWidget(guiWindow);
 
-        resultCallback();
+        Action callback = resultCallback;
         resultCallback = null;
+        callback();
     }
 
     /// <summary> Creates the GUI objects. </summary>

@@ -75,6 +75,10 @@ public class TutorialMessage
 
         if (shownMessage != this)
         {
+            if (shownMessage != null)
+            {
+                shownMessage.Hide();
+            }
             EvtWidgetManager.AddWidget(guiWindow);
             shownMessage = this;
         }

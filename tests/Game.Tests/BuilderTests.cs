@@ -303,9 +303,11 @@ namespace Game.Tests
             Assert.Contains("Button tip=\"~Next\" (692, 559, 100, 30) disabled", shown);
             Assert.Contains("Button image=Help2", run.Do("click Previous\n" + Away + "screen"));
 
-            shown = run.Do("click Close\nframes 2\nscreen");
+            // Closed at the last picture and opened again, it starts at the first and Next pages on
+            shown = run.Do("click Next\n" + Away + "click Close\nframes 2\nscreen");
             Assert.DoesNotContain("Button image=Help", shown);
             Assert.Contains("Button \"Help\" (820, 10, 80, 40)\n", shown);
+            Assert.Contains("Button image=Help2", run.Do("click Help\nframes 2\nclick Next\n" + Away + "screen"));
             run.AssertNoErrors();
         }
 

@@ -75,7 +75,11 @@ namespace Game.Tests
             Assert.Contains("Toggle \"Bob 2\"", shown);
             Assert.Equal(new[] { "Bob", "Ann", "Cid", "Bob 2" }, Dialogs.Saved(run).Names);
 
+            // MenuCancel answers the confirmation only: the window stays
             Assert.Contains("Delete the profile Ann?", run.Do("click Ann\nframes 1\nclick Delete\nframes 2\nscreen"));
+            Assert.Contains("Toggle \"Ann\"", run.Do("key Escape\nframes 2\nscreen"));
+            Assert.False(Dialogs.Closed);
+            Assert.Contains("Delete the profile Ann?", run.Do("click Delete\nframes 2\nscreen"));
             Assert.DoesNotContain("Toggle \"Ann\"", run.Do("key Return\nframes 2\nscreen"));
             Assert.Equal(new[] { "Bob", "Cid", "Bob 2" }, Dialogs.Saved(run).Names);
 

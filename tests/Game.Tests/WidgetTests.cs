@@ -14,9 +14,12 @@ namespace Game.Tests
         [Fact] public void MessageDialogShowsItsTextAndOkCallsBackOnce() => Fresh.Run(typeof(WidgetTests), nameof(Message_));
         [Fact] public void ConfirmDialogAnswersTheButtonClicked() => Fresh.Run(typeof(WidgetTests), nameof(Confirm_));
         [Fact] public void DisabledButtonAndClickOutsideEveryControlRaiseNothing() => Fresh.Run(typeof(WidgetTests), nameof(NoControl_));
-        [Fact] public void ToggleAndSliderReportTheUsersChangeOnly() => Fresh.Run(typeof(WidgetTests), nameof(ToggleSlider_));
+        [Fact] public void ToggleSliderAndToolbarReportTheUsersChangeOnly() => Fresh.Run(typeof(WidgetTests), nameof(ToggleSlider_));
         [Fact] public void TextFieldKeepsToMaxLengthAndReadOnlyTakesNoTyping() => Fresh.Run(typeof(WidgetTests), nameof(TextField_));
         [Fact] public void DelayedTooltipShowsBesideTheCursorAndLeavesTheClick() => Fresh.Run(typeof(WidgetTests), nameof(Tooltip_));
+        [Fact] public void DropDownListSelectsTheItemClickedAndShowsEveryItem() => Fresh.Run(typeof(WidgetTests), nameof(DropDown_));
+        [Fact] public void GridsMeasureAtTheWidthAskedAndAnAnimationWrapsALongStep() => Fresh.Run(typeof(WidgetTests), nameof(GridAnimation_));
+        [Fact] public void TutorialMessageReplacesTheOneShown() => Fresh.Run(typeof(WidgetTests), nameof(TutorialMessage_));
 
         /// <summary>The level: the widget manager alone, whose Awake initializes GUIDialogs (and so the profiles).</summary>
         static GameRun Level()
@@ -65,6 +68,13 @@ namespace Game.Tests
             Assert.False(GUIDialogs.MessageDialog.DialogActive);
             Assert.Equal("no control 'OK'\n", run.Do("click OK\nframes 2").Replace("\r", ""));
             Assert.Equal(1, calls);
+
+            // OK may show the next message, whose OK then answers
+            GUIDialogs.MessageDialog.Show(() => GUIDialogs.MessageDialog.Show(() => calls++, "Saved again.", "OK"), "Your ship was saved.", "OK");
+            run.Do("frames 2\nclick OK\nframes 2");
+            Assert.True(GUIDialogs.MessageDialog.DialogActive);
+            run.Do("click OK\nframes 2");
+            Assert.Equal(2, calls);
             run.AssertNoErrors();
         }
 
@@ -96,6 +106,13 @@ namespace Game.Tests
             GUIDialogs.ConfirmDialog.Show(r => answer = r, "Delete the profile?", "Delete", "Keep");
             run.Do("frames 2\nkey Return\nframes 2");
             Assert.Equal(ConfirmDialog.Result.OK, answer);
+
+            // Yes may ask a second question, whose buttons then answer
+            GUIDialogs.ConfirmDialog.Show(r => GUIDialogs.ConfirmDialog.Show(r2 => answer = r2, "Really?", "Yes", "No", "Cancel"), "Quit?", "Yes", "No", "Cancel");
+            run.Do("frames 2\nclick Yes\nframes 2");
+            Assert.True(GUIDialogs.ConfirmDialog.DialogActive);
+            run.Do("click No\nframes 2");
+            Assert.Equal(ConfirmDialog.Result.No, answer);
             run.AssertNoErrors();
         }
 
@@ -130,9 +147,11 @@ namespace Game.Tests
             List<string> changes = new List<string>();
             EvtToggle toggle = new EvtToggle { content = new GUIContent("Fullscreen"), position = new Rect(20, 20, 200, 30) };
             EvtSlider slider = new EvtSlider { start = 0, end = 1, value = 0.5f, position = new Rect(20, 60, 200, 20) };
+            EvtToolbar toolbar = new EvtToolbar { contents = { new GUIContent("Low"), new GUIContent("High") }, position = new Rect(20, 100, 200, 30) };
             toggle.ValueChanged += (s, v) => changes.Add("toggle " + v);
             slider.ValueChanged += (s, v) => changes.Add("slider " + v);
-            Window(new Rect(100, 100, 400, 200), toggle, slider);
+            toolbar.SelectedIndexChanged += (s, v) => changes.Add("toolbar " + v);
+            Window(new Rect(100, 100, 400, 200), toggle, slider, toolbar);
 
             run.Do("frames 2");
             toggle.toggleValue = true;
@@ -142,8 +161,8 @@ namespace Game.Tests
             Assert.Contains("HorizontalSlider (120, 160, 200, 20) value=0.2", shown);
             Assert.Empty(changes);
 
-            run.Do("click Fullscreen\nframes 2\nclick 270 170\nframes 2");
-            Assert.Equal(new[] { "toggle False", "slider 0.75" }, changes);
+            run.Do("click Fullscreen\nframes 2\nclick 270 170\nframes 2\nclick High\nframes 2");
+            Assert.Equal(new[] { "toggle False", "slider 0.75", "toolbar 1" }, changes);
             Assert.False(toggle.toggleValue);
             Assert.Equal(0.75f, slider.value);
             run.AssertNoErrors();
@@ -188,6 +207,74 @@ namespace Game.Tests
             run.Do("click Delete\nframes 2");
             Assert.Equal(1, deleted);
             Assert.DoesNotContain("Box \"Delete the profile\"", run.Do("screen"));
+            run.AssertNoErrors();
+        }
+
+        /// <summary>Draws a drop down list, as a screen's OnGUI does.</summary>
+        class DropDownHost : MonoBehaviour
+        {
+            public DropDownList List;
+
+            void OnGUI()
+            {
+                List.DoGUI(new Rect(100, 100, 120, 20));
+            }
+        }
+
+        static void DropDown_()
+        {
+            GameRun run = Level();
+            GUISkin skin = ScriptableObject.CreateInstance<GUISkin>();
+            skin.customStyles = new[] { new GUIStyle { name = "ClosedButton" }, new GUIStyle { name = "OpenButton" }, new GUIStyle { name = "Item" } };
+            DropDownList list = new GameObject("DropDown").AddComponent<DropDownList>();
+            list.SetSkin(skin);
+            list.SetList(new List<string> { "Red", "Green", "Blue" });
+            new GameObject("Screen").AddComponent<DropDownHost>().List = list;
+
+            // open: the header and the three items, each a line high, inside the window
+            run.Do("frames 2\nclick Red\nframes 2");
+            GUIRecord window = GUIHost.LastFrame.Last(r => r.Kind == "Window");
+            GUIRecord blue = GUIHost.LastFrame.Single(r => r.Text == "Blue");
+            Assert.Equal(16, blue.Rect.height);
+            Assert.True(blue.Rect.yMax <= window.Rect.yMax, blue + " outside " + window);
+            Assert.Contains("Button \"Blue\" (100, 100, 120, 20)", run.Do("click Blue\nframes 2\nscreen"));
+
+            // a shorter list drops the selection that it no longer holds
+            list.SetList(new List<string> { "Red", "Green" });
+            Assert.Contains("Button \"Red\" (100, 100, 120, 20)", run.Do("frames 2\nscreen"));
+            run.AssertNoErrors();
+        }
+
+        static void GridAnimation_()
+        {
+            Level();
+            EvtWidgetGrid widgets = new EvtWidgetGrid { position = new Rect(0, 0, 1000, 300) };
+            EvtToolGrid tools = new EvtToolGrid { position = new Rect(0, 0, 1000, 300) };
+            for (int i = 0; i < 4; i++)
+            {
+                widgets.Items.Add(new EvtButton());
+                tools.Items.Add(null);
+            }
+            // at 150 wide two 64-pixel items with 8 between fit a row: two rows of two
+            Assert.Equal(new Rect(0, 0, 136, 136), widgets.GetClientSize(150));
+            Assert.Equal(new Rect(0, 0, 136, 136), tools.GetClientSize(150));
+
+            // a long frame that steps past the end twice over lands on a frame of the animation
+            Texture2D[] frames = { new Texture2D(1, 1), new Texture2D(1, 1) };
+            GUIAnimation animation = new GUIAnimation { Frames = frames, FPS = 250 };
+            animation.Update();
+            Assert.Same(frames[1], animation.CurrentFrame);
+        }
+
+        static void TutorialMessage_()
+        {
+            GameRun run = Level();
+            ITutorialScript.WindowPositions at = new ITutorialScript.WindowPositions { WindowPosition43 = new Rect(100, 100, 400, 130), WindowPosition1610 = new Rect(100, 100, 400, 130), WindowPosition169 = new Rect(100, 100, 400, 130) };
+            new TutorialMessage().Show(at, "Take the Y beam.");
+            new TutorialMessage().Show(at, "Turn the Y beam.");
+            string shown = run.Do("frames 2\nscreen");
+            Assert.Contains("Turn the Y beam.", shown);
+            Assert.DoesNotContain("Take the Y beam.", shown);
             run.AssertNoErrors();
         }
     }
