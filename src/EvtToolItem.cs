@@ -166,5 +166,6 @@ public class EvtToolItem : EvtRepeatButton
     {
         UnityEngine.Object.Destroy(obj);//destroys camera that was created
         renderTexture.Release();//destroy the rendertarget that we rendered into    
+        UnityEngine.Object.Destroy(renderTexture);
     }
 }

@@ -328,6 +328,7 @@ public class ModuleMapperWindow {
 
     private void SetBindingTarget(int bindingIndex) {
         bindingTarget = bindingIndex;
+        waitForRelease = false;
         guiMappingAnimation.enabled = true;
     }
 

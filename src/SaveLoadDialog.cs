@@ -466,6 +466,7 @@ public class SaveLoadDialog
             if (previewRenderTexture != null)
             {
                 previewRenderTexture.Release();
+                GameObject.Destroy(previewRenderTexture);
             }
             previewRenderTexture = new RenderTexture(textureWidth, textureHeight, 24);
 

@@ -119,6 +119,7 @@ public class ShipSelectionScreen : MonoBehaviour
     {
         inUse = false;
         ClearModules();
+        Destroy(previewCamera.gameObject);
 
         StopAllCoroutines();
 
@@ -253,6 +254,10 @@ public class ShipSelectionScreen : MonoBehaviour
         ShipPreview.RenderShipPreview(image, previewCamera, currentShip, shipRenderPosition.position);
         shipBuilder.RestoreLights();
 
+        if (guiShip.content.image != settings.Ship.Content.image)
+        {
+            Destroy(guiShip.content.image);
+        }
         guiShip.content = new GUIContent(image);
     }
 
@@ -443,6 +448,7 @@ public class ShipSelectionScreen : MonoBehaviour
         {
             parentWindow.RemoveWidget(guiPartImage);
             parentWindow.RemoveWidget(guiText);
+            Destroy(guiPartImage.content.image);
         }
     }
 }
