@@ -37,7 +37,8 @@ public class FixedCameraTrigger : MessageListener
 		nextTrigger = null;
 		isActive = false;
 		processing = false;
-		StopAllCoroutines();
+		foreach (FixedCameraTrigger trigger in FindObjectsOfType(typeof(FixedCameraTrigger)))
+			trigger.StopAllCoroutines();
 		SetCameraActive(ghostCamera, false);
 		SetCameraActive(mainCamera, true);
 	}

@@ -128,7 +128,7 @@ public class Goal : MonoBehaviour
         {
             sound.Play();
         }
-        yield return StartCoroutine(CoHelper.LerpMember(gameMusic.Volume, 0f, musicFadeDuration, gameMusic, "MaxVolume"));
+        yield return StartCoroutine(CoHelper.LerpMember(gameMusic.MaxVolume, 0f, musicFadeDuration, gameMusic, "MaxVolume"));
     }
 
     private IEnumerator SuckInShip(GameObject gameObject, float duration)

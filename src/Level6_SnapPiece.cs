@@ -32,6 +32,11 @@ public class Level6_SnapPiece : MonoBehaviour {
 				DoTransformation = false;
 				TransitionTimer = 0;
 				TriggerObject.rigidbody.isKinematic = false;
+				
+				if (DeactivateMe == true)
+				{
+					gameObject.active = false;
+				}
 			}
 		}
 	}
@@ -59,11 +64,6 @@ public class Level6_SnapPiece : MonoBehaviour {
 			if (ActivateObject != null)
 			{
 				ActivateObject.active = true;
-			}
-			
-			if (DeactivateMe == true)
-			{
-				gameObject.active = false;
 			}
 			
 			colliders.Add(other);

@@ -35,6 +35,11 @@ public class Level6_SnapPiece2 : MonoBehaviour {
 				TransitionTimer = 0;
 				TriggerObject.rigidbody.isKinematic = false;
 				Piece1.rigidbody.isKinematic = false;
+				
+				if (DeactivateMe == true)
+				{
+					gameObject.active = false;
+				}
 			}
 		}
 	}
@@ -63,11 +68,6 @@ public class Level6_SnapPiece2 : MonoBehaviour {
 			if (ActivateObject != null)
 			{
 				ActivateObject.active = true;
-			}
-			
-			if (DeactivateMe == true)
-			{
-				gameObject.active = false;
 			}
 			
 			colliders.Add(other);

@@ -90,6 +90,7 @@ public class MementoManager : MonoBehaviour
 		ApplyMementoToObject(typeof(ParticleEmitter), typeof(ParticleEmitterMemento), gameObject);
 		ApplyMementoToObject(typeof(LightTriggerByFire), typeof(LightTriggerByFireMemento), gameObject);
 		ApplyMementoToObject(typeof(SetFog), typeof(SetFogMemento), gameObject);
+		ApplyMementoToObject(typeof(IgnoreCollision), typeof(IgnoreCollisionMemento), gameObject);
 		ApplyMementoToObject(typeof(ConfigurableJoint), typeof(ConfigurableJointMemento), gameObject);
 		ApplyMementoToObject(typeof(Spawner), typeof(SpawnerMemento), gameObject);
 		ApplyMementoToObject(typeof(Trigger_ActiveSwitch), typeof(Trigger_ActiveSwitchMemento), gameObject);
@@ -196,7 +197,7 @@ public class MementoManager : MonoBehaviour
 			{
 				memento.LoadMemento();
 			}
-			catch { }
+			catch (Exception e) { Debug.LogError(e); }
 		}
 
 		Physics.gravity = gravityMemento;

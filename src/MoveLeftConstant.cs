@@ -13,9 +13,9 @@ public class MoveLeftConstant : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		this.transform.position += Vector3.left * Time.timeScale * Speed;
+		this.transform.position += Vector3.left * Time.deltaTime * Speed;
 
-		if (this.transform.position.x >= endX)
+		if (this.transform.position.x <= endX)
 			this.transform.position = new Vector3(startX, this.transform.position.y, this.transform.position.z);
 
 		Debug.DrawLine(new Vector3(startX, this.transform.position.y, this.transform.position.z), new Vector3(endX, this.transform.position.y, this.transform.position.z), Color.black);

@@ -18,6 +18,7 @@ public class SnapArea : MonoBehaviour {
 
     void OnTriggerStay(Collider other) {
         if (snapper != null) return;
+        if (other.attachedRigidbody == null) return;
         snapper = other.attachedRigidbody.GetComponent(typeof(Snapper)) as Snapper;
         if (snapper == null) return;
 

@@ -6,7 +6,7 @@ public class SpawnerMemento : Memento
 {
 	public override void Awake ()
 	{
-		target = GetComponent (typeof(SpawnerMemento)) as SpawnerMemento;
+		target = GetComponent (typeof(Spawner)) as Spawner;
 		base.Awake ();
 	}
 	
@@ -33,7 +33,7 @@ public class SpawnerMemento : Memento
 		base.SaveMemento ();
 	}
 	
-	SpawnerMemento target;
+	Spawner target;
 	
 	internal GameObject spawnPrefab;
 	 

@@ -8,7 +8,7 @@ public class Stomper : MonoBehaviour
     public Vector3 direction;
     public AudioSource CollisionSound;
 
-    private float cooldown = 0;
+    public float cooldown = 0;
     private float timer = 0;
 
     void FixedUpdate() {

@@ -41,7 +41,6 @@ public class TractorBeam : MonoBehaviour {
 
 	void Start() {
 		actualReach = Reach;
-		FindActualReach();
 		
 		// Ignore Raycast layer
 		gameObject.layer = 2;
@@ -79,14 +78,15 @@ public class TractorBeam : MonoBehaviour {
 		ShipModule shipModule = gameObject.GetComponent(typeof(ShipModule)) as ShipModule;
 		offsetRotation = shipModule.OffsetRotation;
 		keyBinding = shipModule.KeyBinding;
+		FindActualReach();
 	}
 
 	void FindActualReach() {
 		// find all colliders belonging to the object this module is mounted on
-		Component[] colliders = ((Rigidbody)transform.parent.rigidbody).transform.GetComponentsInChildren(typeof(Collider));
+		Component[] colliders = transform.parent.GetComponentsInChildren(typeof(Collider));
 		
 		foreach(Collider ignoredCollider in colliders) {
-			Ray colliderRay = new Ray(transform.position, transform.rotation * Vector3.down);
+			Ray colliderRay = new Ray(transform.position, transform.rotation * offsetRotation * Vector3.down);
 			RaycastHit hit;
 			if(ignoredCollider.Raycast(colliderRay, out hit, Reach)) {
 				actualReach = Mathf.Min(hit.distance, actualReach);

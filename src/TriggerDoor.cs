@@ -25,6 +25,7 @@ public class TriggerDoor : MonoBehaviour {
 			if (CurrentActiveTriggers >= Triggers)
 			{
 				PermantlyTriggered = true;
+				StopAllCoroutines();
 				StartCoroutine(Open());
 			}
 		}
@@ -46,6 +47,7 @@ public class TriggerDoor : MonoBehaviour {
 					ResetTimer = 0;
 					PermantlyTriggered = false;
 					TicToc.Stop();
+					StopAllCoroutines();
 					StartCoroutine(Close());
 				}
 			}

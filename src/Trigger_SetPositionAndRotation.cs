@@ -42,6 +42,7 @@ public class Trigger_SetPositionAndRotation : MonoBehaviour
 		}
 		if (DeactivateMe)
 		{
+			colliders.Clear();
 			gameObject.active = false;
 		}
 	}

@@ -75,6 +75,8 @@ public class Trigger_TutorialMemento : Memento
 		
 		if (Trigger_Tutorial.current == target)
 			current = Trigger_Tutorial.current;
+		else
+			current = null;
 		
 		base.SaveMemento ();
 	}

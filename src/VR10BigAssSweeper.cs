@@ -28,7 +28,7 @@ public class VR10BigAssSweeper : MonoBehaviour {
 		yValue = yLead;
 		zValue = zLead;
 		
-		initialPosition = transform.localPosition;
+		initialPosition = transform.position;
 	}
 	
 	// Update is called once per frame

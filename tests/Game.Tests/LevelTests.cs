@@ -110,6 +110,41 @@ namespace Game.Tests
             run.Do("release W\nhold UpArrow\nframes 2");
             Assert.False(w.Effect.emit);
             Assert.True(up.Effect.emit);
+
+            // A beam module mounted on an object without a body sets up all the same and beams while its key is held.
+            ShipModule beam = new ShipModuleBlueprint("Standard", "ToolTractorBeamPull", "t", Rotation45._0).CreateInGameModule(new GameObject("Crane").transform);
+            run.Do("frames 2\nhold T\nframes 2");
+            Assert.True(beam.GetComponent<TractorBeam>().Effect.enabled);
+            run.AssertNoErrors();
+        }
+
+        [Fact]
+        public void MovingPropsKeepToTheirPaths() => Fresh.Run(typeof(LevelTests), nameof(MovingProps));
+
+        static void MovingProps()
+        {
+            GameRun run = Play("Level2");
+            // A piece moving left from x 10 to 0 at 5 a second, and back at 10 once it passes 0.
+            MoveLeftConstant belt = new GameObject("Belt").AddComponent<MoveLeftConstant>();
+            belt.transform.position = new Vector3(10, 0, 0);
+            belt.Speed = 5;
+            belt.startX = 10;
+            // A sweeper hung 10 below an arm far from the origin swings about its own place.
+            Transform arm = new GameObject("Arm").transform;
+            arm.position = new Vector3(100, 50, 0);
+            GameObject sweeper = new GameObject("Sweeper");
+            sweeper.transform.parent = arm;
+            sweeper.transform.localPosition = new Vector3(0, -10, 0);
+            sweeper.AddComponent<Rigidbody>().isKinematic = true;
+            VR10BigAssSweeper swing = sweeper.AddComponent<VR10BigAssSweeper>();
+            swing.xStrength = 3;
+            swing.xSpeed = 2;
+            run.Do("frames 50");
+            Assert.Equal(5, belt.transform.position.x, 3);
+            Assert.InRange(sweeper.transform.position.x, 97, 103);
+            Assert.Equal(40, sweeper.transform.position.y, 3);
+            run.Do("frames 60");
+            Assert.InRange(belt.transform.position.x, 8.5f, 9.5f);
             run.AssertNoErrors();
         }
 

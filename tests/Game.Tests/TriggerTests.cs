@@ -288,6 +288,89 @@ namespace Game.Tests
                 Acts("send Torch OnParticleCollision Ship", () => torch.lightToTrigger.enabled),
             };
         });
+
+        [Fact] public void SnapPiecesSnapThenSwitchOff() => Fresh.Run(typeof(TriggerTests), nameof(Snap_));
+
+        static void Snap_() => ActsAndResets(() =>
+        {
+            Rigidbody piece = Body("Piece"), half = Body("Half"), other = Body("OtherHalf");
+            Level6_SnapPiece snap = Add<Level6_SnapPiece>("Snap");
+            snap.TriggerObject = piece.gameObject;
+            snap.Position = new Vector3(3, 4, 0);
+            snap.DeactivateMe = true;
+            Level6_SnapPiece2 pair = Add<Level6_SnapPiece2>("SnapPair");
+            pair.TriggerObject = half.gameObject;
+            pair.Piece1 = other.gameObject;
+            pair.Position = new Vector3(6, 4, 0);
+            pair.DeactivateMe = true;
+            return new[]
+            {
+                Acts("send Snap OnTriggerEnter Piece\nframes 20", () => piece.position == snap.Position && !piece.isKinematic && !snap.gameObject.active),
+                Acts("send SnapPair OnTriggerEnter Half\nframes 20", () => half.position == pair.Position && !half.isKinematic && !other.isKinematic && !pair.gameObject.active),
+            };
+        });
+
+        [Fact] public void DoorPressedAgainWhileClosingOpens() => Fresh.Run(typeof(TriggerTests), nameof(Door_));
+
+        static void Door_()
+        {
+            Rigidbody door = null;
+            Transform pad = null;
+            GameRun run = Level(() =>
+            {
+                door = Body("Door", kinematic: true);
+                TriggerDoor opener = door.gameObject.AddComponent<TriggerDoor>();
+                opener.Triggers = 1;
+                opener.Speed = new Vector3(0, 5, 0);
+                opener.OpenDistance = 4;
+                opener.ResetTime = 0.2f;
+                opener.TicToc = Levels.Sound("TicToc", door.transform);
+                PressurePad weighed = new GameObject("Pad").AddComponent<PressurePad>();
+                weighed.Door = opener;
+                weighed.TriggerDistance = 0.5f;
+                pad = weighed.transform;
+            });
+            // The ship weighs the pad down (no physics here: the test moves it), the door opens; off the pad, it closes.
+            run.Do("frames 150");
+            pad.position = Vector3.down;
+            run.Do("frames 60");
+            Assert.True(door.position.y >= 4);
+            pad.position = Vector3.zero;
+            run.Do("frames 20");
+            Assert.InRange(door.position.y, 1.5f, 3.5f);
+            pad.position = Vector3.down;
+            run.Do("frames 60");
+            Assert.True(door.position.y >= 4);
+            run.AssertNoErrors();
+        }
+
+        [Fact] public void AbortedCloseUpStopsItsCamera() => Fresh.Run(typeof(TriggerTests), nameof(CloseUp_));
+
+        static void CloseUp_()
+        {
+            Camera ghost = null;
+            GameRun run = Level(() =>
+            {
+                // The close-up the ship enters is the second: the first trigger's Update starts its animation.
+                foreach (string name in new[] { "CloseUpA", "CloseUpB" })
+                {
+                    ghost = new GameObject(name + "Camera").AddComponent<Camera>();
+                    ghost.transform.position = new Vector3(0, 0, -30);
+                    FixedCameraTrigger closeUp = Add<FixedCameraTrigger>(name);
+                    closeUp.mainCamera = Camera.main;
+                    closeUp.ghostCamera = ghost;
+                }
+            });
+            run.Do("frames 150\nsend CloseUpB OnTriggerEnter Ship\nframes 100");
+            Assert.True(ghost.enabled);
+            Assert.Equal(new Vector3(0, 0, -30), ghost.transform.position);
+            // The goal aborts the close-up: its camera is off and stays where it was.
+            run.Do("send Goal OnTriggerEnter Ship\nframes 20");
+            Assert.False(ghost.enabled);
+            Assert.Equal(new Vector3(0, 0, -30), ghost.transform.position);
+            run.AssertNoErrors();
+        }
+
         [Fact] public void MultiTriggerActsWhenAllOrAnyAreInside() => Fresh.Run(typeof(TriggerTests), nameof(Multi_));
 
         static void Multi_()
@@ -350,20 +433,24 @@ namespace Game.Tests
                 catapult.triggerObject = new GameObject("Arm");
                 catapult.triggerRotation = new Vector3(0, 0, 90);
                 arm = catapult.triggerObject.transform;
+                Spawner dropper = new GameObject("Dropper").AddComponent<Spawner>();
+                dropper.spawnPrefab = Prefab("Drop");
+                dropper.spawnRate = 5;
             });
-            Func<string> ammo = () => Count("Barrel(Clone)") + " " + Count("CannonBall(Clone)") + " " + Count("Stone(Clone)");
+            Func<string> ammo = () => Count("Barrel(Clone)") + " " + Count("CannonBall(Clone)") + " " + Count("Stone(Clone)") + " " + Count("Drop(Clone)");
             run.Do("frames 150");
-            Assert.Equal("0 1 1", ammo());
+            Assert.Equal("0 1 1 0", ammo());
             run.Do("send Dispenser OnTriggerEnter Crate\nsend Cannon OnTriggerExit CannonBall\nframes 2");
             arm.rotation = Quaternion.Euler(0, 0, 90);
             run.Do("frames 2");
             arm.rotation = Quaternion.identity;
             run.Do("frames 60");
-            Assert.Equal("1 2 2", ammo());
+            Assert.Equal("1 2 2 0", ammo());
             run.Do("key R\nframes 2");
-            Assert.Equal("0 0 0", ammo());
+            Assert.Equal("0 0 0 0", ammo());
+            // the dropper's timer is put back too: its first drop is five seconds after the reset, as after the start
             run.Do("frames 60\nsend Dispenser OnTriggerEnter Crate\nframes 2");
-            Assert.Equal("1 1 1", ammo());
+            Assert.Equal("1 1 1 0", ammo());
             run.AssertNoErrors();
         }
 
