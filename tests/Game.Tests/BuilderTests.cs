@@ -8,7 +8,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// J17-J21: the ship builder entered as the main menu's Ship-O-Matic enters it, on a small level of the tests' own
+    /// The ship builder entered as the main menu's Ship-O-Matic enters it, on a small level of the tests' own
     /// that holds the Player's builder set-up, driven by clicks on its buttons and grid cells and by keys.
     /// </summary>
     public class BuilderTests
@@ -312,7 +312,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void RulesTheJobsRestOn()
+        public void SnappingUndoThePartsBudgetAndTutorialStepsKeepTheirRules()
         {
             Fresh.Run(typeof(BuilderTests), nameof(SnapAndUndo));
             Fresh.Run(typeof(BuilderTests), nameof(PartsBudget));

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>J34: the developer tools, each in a small scene of the test's own or called as the editor calls it.</summary>
+    /// <summary>The developer tools, each in a small scene of the test's own or called as the editor calls it.</summary>
     public class DevToolTests
     {
         [Fact] public void PauseKeyAndToggleBreakCoroutinesAndTheSplineRunsThroughItsPoints() => Fresh.Run(typeof(DevToolTests), nameof(Debugger_));

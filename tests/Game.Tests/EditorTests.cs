@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>J28, J29: the level editor ("Ed") and its level files (J30, playing them: VRTests).</summary>
+    /// <summary>The level editor ("Ed") and its level files (playing them: VRTests).</summary>
     public class EditorTests
     {
         /// <summary>CubeSmall (the first pick) at world (12, 12), Cube1x1 at (0, 0), Goal at (48, -68) snapped to (48, -66).</summary>

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>J7, J10 to J16: the adventure from the intro movie through a level's frame to its goal.</summary>
+    /// <summary>The adventure from the intro movie through a level's frame to its goal.</summary>
     public class LevelTests
     {
         /// <summary>A level started with a profile (the first-run dialog's part); the ship is active after the start effect.</summary>
@@ -64,7 +64,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J7_MovieThenChapterTextThenTheFirstLevel() => Fresh.Run(typeof(LevelTests), nameof(MovieThenChapterText));
+        public void MovieThenChapterTextThenTheFirstLevel() => Fresh.Run(typeof(LevelTests), nameof(MovieThenChapterText));
 
         static void MovieThenChapterText()
         {
@@ -84,7 +84,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J10_StartEffectThenHudAndThrusters() => Fresh.Run(typeof(LevelTests), nameof(StartEffectThenHud));
+        public void StartEffectThenHudAndThrusters() => Fresh.Run(typeof(LevelTests), nameof(StartEffectThenHud));
 
         static void StartEffectThenHud()
         {
@@ -158,7 +158,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J11_PickupIsCountedSavedAndThenAGhost() => Share(nameof(PickUp), nameof(PickedUpBefore));
+        public void PickupIsCountedSavedAndThenAGhost() => Share(nameof(PickUp), nameof(PickedUpBefore));
 
         static void PickUp()
         {
@@ -185,7 +185,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J12_RepairPodOpensTheBuilderAndSpawnsTheRebuiltShip() => Fresh.Run(typeof(LevelTests), nameof(RepairPod));
+        public void RepairPodOpensTheBuilderAndSpawnsTheRebuiltShip() => Fresh.Run(typeof(LevelTests), nameof(RepairPod));
 
         static void RepairPod()
         {
@@ -216,7 +216,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J13_ResetReturnsMovedObjectsAndTheShipToTheLastResetPoint() => Fresh.Run(typeof(LevelTests), nameof(Reset));
+        public void ResetReturnsMovedObjectsAndTheShipToTheLastResetPoint() => Fresh.Run(typeof(LevelTests), nameof(Reset));
 
         static void Reset()
         {
@@ -266,7 +266,7 @@ namespace Game.Tests
         const int Resume = 0, Restart = 1, Settings = 2, MainMenu = 3, Quit = 4;
 
         [Fact]
-        public void J14_PauseMenu()
+        public void PauseMenuResumesRestartsOpensTheSettingsAndLeaves()
         {
             Fresh.Run(typeof(LevelTests), nameof(PauseResumeRestartSettings));
             Fresh.Run(typeof(LevelTests), nameof(PauseMainMenuAndQuit));
@@ -322,7 +322,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J15_GoalSavesUnlocksAndShowsTheResults()
+        public void GoalSavesUnlocksAndShowsTheResults()
         {
             Fresh.Run(typeof(LevelTests), nameof(GoalThenNext));
             Fresh.Run(typeof(LevelTests), nameof(GoalThenReplay));
@@ -423,7 +423,7 @@ namespace Game.Tests
         static void Faster() => FinishIn(20, true);
 
         [Fact]
-        public void J16_TheLastGoalEndsTheCampaignAndTheDemoEndsAfterLevel4()
+        public void TheLastGoalEndsTheCampaignAndTheDemoEndsAfterLevel4()
         {
             Fresh.Run(typeof(LevelTests), nameof(LastGoal));
             Fresh.Run(typeof(LevelTests), nameof(DemoEnd));

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The main menu (level 1) and its screens, each job run from the splash.</summary>
+    /// <summary>The main menu (level 1) and its screens, each played from the splash.</summary>
     public class MenuTests
     {
         const string ToMenu = "key Space\nframes 110\n";
@@ -38,9 +38,9 @@ namespace Game.Tests
         const string Signpost = "send Signpost OnMouseEnter\nsend Signpost OnMouseDown\nframes 60\n";
 
         [Fact]
-        public void J2_WelcomeAndNavigation() => Fresh.Run(typeof(MenuTests), nameof(J2_));
+        public void WelcomeAndNavigation() => Fresh.Run(typeof(MenuTests), nameof(Welcome_));
 
-        static void J2_()
+        static void Welcome_()
         {
             GameRun run = Start();
             string shown = run.Do(ToMenu + "key Return\nframes 5\nscreen");
@@ -57,14 +57,14 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J3_FirstRunCreatesTheProfileTheNextRunGoesStraightToTheMenu()
+        public void FirstRunCreatesTheProfileTheNextRunGoesStraightToTheMenu()
         {
             Environment.SetEnvironmentVariable("MENU_TESTS_DATA", GameRun.NewDataFolder());
-            Fresh.Run(typeof(MenuTests), nameof(J3_));
-            Fresh.Run(typeof(MenuTests), nameof(J3Again_));
+            Fresh.Run(typeof(MenuTests), nameof(FirstRun_));
+            Fresh.Run(typeof(MenuTests), nameof(NextRun_));
         }
 
-        static void J3Again_()
+        static void NextRun_()
         {
             GameRun run = new GameRun("0", Environment.GetEnvironmentVariable("MENU_TESTS_DATA"));
             Assert.Contains("Button \"Exit\"", run.Do(ToMenu + "click Welcome\nframes 5\nscreen"));
@@ -72,7 +72,7 @@ namespace Game.Tests
             run.AssertNoErrors();
         }
 
-        static void J3_()
+        static void FirstRun_()
         {
             GameRun run = new GameRun("0", Environment.GetEnvironmentVariable("MENU_TESTS_DATA"));
             string dialog = run.Do(ToMenu + "click Welcome\nframes 5\ntype \"   \"\nframes 2\nscreen");
@@ -87,9 +87,9 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J5_SettingsSaveApplyAndCancelRestores() => Fresh.Run(typeof(MenuTests), nameof(J5_));
+        public void SettingsSaveApplyAndCancelRestores() => Fresh.Run(typeof(MenuTests), nameof(Settings_));
 
-        static void J5_()
+        static void Settings_()
         {
             GameRun run = AtTheMainMenu();
             // Quality to Fantastic, the third resolution, sound half, music off, fullscreen on; then Save.
@@ -125,9 +125,9 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J5_ASavedResolutionTheScreenDoesNotOfferFallsBackToTheFirst() => Fresh.Run(typeof(MenuTests), nameof(J5Resolution_));
+        public void ASavedResolutionTheScreenDoesNotOfferFallsBackToTheFirst() => Fresh.Run(typeof(MenuTests), nameof(Resolution_));
 
-        static void J5Resolution_()
+        static void Resolution_()
         {
             GameRun run = new GameRun("0", null, () =>
             {
@@ -140,9 +140,9 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J6_ExitAndOKQuits() => Fresh.Run(typeof(MenuTests), nameof(J6_));
+        public void ExitAndOKQuits() => Fresh.Run(typeof(MenuTests), nameof(Exit_));
 
-        static void J6_()
+        static void Exit_()
         {
             GameRun run = AtTheMainMenu();
             Assert.Contains("Do you really want to quit?", run.Do("click Exit\nframes 5\nscreen"));
@@ -151,9 +151,9 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J23_TheCreditsScreenPlaysTheDemoTrailer() => Fresh.Run(typeof(MenuTests), nameof(J23_));
+        public void TheCreditsScreenPlaysTheDemoTrailer() => Fresh.Run(typeof(MenuTests), nameof(Credits_));
 
-        static void J23_()
+        static void Credits_()
         {
             GameRun run = AtTheMainMenu();
             Renderer screen = GameObject.Find("Screen1").renderer;
@@ -167,9 +167,9 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J25_BuyOpensTheStoreAndAMissingOpenerIsLogged() => Fresh.Run(typeof(MenuTests), nameof(J25_));
+        public void BuyOpensTheStoreAndAMissingOpenerIsLogged() => Fresh.Run(typeof(MenuTests), nameof(Buy_));
 
-        static void J25_()
+        static void Buy_()
         {
             GameRun run = AtTheMainMenu();
             Assert.Contains("Window \"Buy the full game\"", run.Do("click Buy\nframes 5\nscreen"));
@@ -189,9 +189,9 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J27_F1PausesAndResumesTheMusic() => Fresh.Run(typeof(MenuTests), nameof(J27_));
+        public void F1PausesAndResumesTheMusic() => Fresh.Run(typeof(MenuTests), nameof(Music_));
 
-        static void J27_()
+        static void Music_()
         {
             GameRun run = AtTheMainMenu();
             Sound music = GameObject.Find("Music").GetComponent<Sound>();
@@ -204,9 +204,9 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J31_TheSystemLanguageGermanPicksTheGermanData() => Fresh.Run(typeof(MenuTests), nameof(J31_));
+        public void TheSystemLanguageGermanPicksTheGermanData() => Fresh.Run(typeof(MenuTests), nameof(German_));
 
-        static void J31_()
+        static void German_()
         {
             string lang = Environment.GetEnvironmentVariable("LANG"), all = Environment.GetEnvironmentVariable("LC_ALL");
             Environment.SetEnvironmentVariable("LANG", "de_DE.UTF-8");
@@ -227,9 +227,9 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J4_ProfilesAreManagedFromTheSettings() => Fresh.Run(typeof(MenuTests), nameof(J4_));
+        public void ProfilesAreManagedFromTheSettings() => Fresh.Run(typeof(MenuTests), nameof(ManageProfiles_));
 
-        static void J4_()
+        static void ManageProfiles_()
         {
             GameRun run = AtTheMainMenu();
             Assert.Contains("Toggle \"Ann\"", run.Do("click Settings\nframes 5\nclick Profile\nframes 5\nscreen"));
@@ -242,9 +242,9 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J7_TheSignpostStartsANewAdventureWithTheIntroMovie() => Fresh.Run(typeof(MenuTests), nameof(J7_));
+        public void TheSignpostStartsANewAdventureWithTheIntroMovie() => Fresh.Run(typeof(MenuTests), nameof(NewAdventure_));
 
-        static void J7_()
+        static void NewAdventure_()
         {
             GameRun run = AtTheMainMenu();
             Assert.Contains("level 17 Level1Movie", run.Do(Signpost));
@@ -254,9 +254,9 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J8_TheAdventureListShowsLockedLevelsDetailsAndMedalsAndPlays() => Fresh.Run(typeof(MenuTests), nameof(J8_));
+        public void TheAdventureListShowsLockedLevelsDetailsAndMedalsAndPlays() => Fresh.Run(typeof(MenuTests), nameof(AdventureList_));
 
-        static void J8_()
+        static void AdventureList_()
         {
             GameRun run = AtTheMainMenu(3);
             Profiles.CompletedCampainLevel(2, TimeSpan.FromSeconds(50));
@@ -277,9 +277,9 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J9_TheShipIsChosenBeforeALevelAndCanBeEdited() => Fresh.Run(typeof(MenuTests), nameof(J9_));
+        public void TheShipIsChosenBeforeALevelAndCanBeEdited() => Fresh.Run(typeof(MenuTests), nameof(ShipSelection_));
 
-        static void J9_()
+        static void ShipSelection_()
         {
             GameRun run = AtTheMainMenu(3, 4);
             string selection = run.Do(Signpost + "click \"Chapter 3\"\nframes 2\nclick Play\nframes 5\nscreen");
@@ -294,19 +294,19 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J17_TheShipOMaticOpensWithLevel4AndBuildsAShip()
+        public void TheShipOMaticOpensWithLevel4AndBuildsAShip()
         {
-            Fresh.Run(typeof(MenuTests), nameof(J17Locked_));
-            Fresh.Run(typeof(MenuTests), nameof(J17_));
+            Fresh.Run(typeof(MenuTests), nameof(ShipOMaticLocked_));
+            Fresh.Run(typeof(MenuTests), nameof(ShipOMatic_));
         }
 
-        static void J17Locked_()
+        static void ShipOMaticLocked_()
         {
             AtTheMainMenu().Do("send ShipOMatic OnMouseEnter\nsend ShipOMatic OnMouseDown\nframes 5");
             Assert.Equal(NewMainMenu.MenuState.Main, Menu.CurrentState);
         }
 
-        static void J17_()
+        static void ShipOMatic_()
         {
             GameRun run = AtTheMainMenu(4);
             Assert.Contains("Button \"Build\"", run.Do("send ShipOMatic OnMouseDown\nframes 5\nscreen"));
@@ -325,9 +325,9 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J24_TheBlackboardInTheDemoSaysLeaderboardsAreNotInTheDemo() => Fresh.Run(typeof(MenuTests), nameof(J24_));
+        public void TheBlackboardInTheDemoSaysLeaderboardsAreNotInTheDemo() => Fresh.Run(typeof(MenuTests), nameof(Blackboard_));
 
-        static void J24_()
+        static void Blackboard_()
         {
             GameRun run = AtTheMainMenu();
             run.Do("send Blackboard OnMouseEnter\nsend Blackboard OnMouseOver\nsend Blackboard OnMouseDown\nframes 5");
@@ -340,9 +340,9 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J26_TheTimerToggleIsKeptAndShowsTheTimerInTheLevel() => Fresh.Run(typeof(MenuTests), nameof(J26_));
+        public void TheTimerToggleIsKeptAndShowsTheTimerInTheLevel() => Fresh.Run(typeof(MenuTests), nameof(Timer_));
 
-        static void J26_()
+        static void Timer_()
         {
             GameRun run = AtTheMainMenu(3);
             run.Do("key Return\nframes 60\nclick \"Use timer\"\nframes 2");

@@ -7,7 +7,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// The create dialog's refusals (J3), J4 manage profiles, J33 older profile files: through the profile dialogs,
+    /// The create dialog's refusals, the manage profiles dialog, older profile files: through the profile dialogs,
     /// opened as the main menu opens them, and Profiles.
     /// </summary>
     public class ProfileTests

@@ -8,8 +8,8 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// J18/J19: ship blueprints saved to, loaded from and deleted in Ships.data; J33: old ships converted;
-    /// J20: a key binding captured and applied by a rocket; the module prefabs on the builder's grid.
+    /// Ship blueprints saved to, loaded from and deleted in Ships.data; old ships converted;
+    /// a key binding captured and applied by a rocket; the module prefabs on the builder's grid.
     /// </summary>
     public class ShipDataTests
     {

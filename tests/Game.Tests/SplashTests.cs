@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>J1: the splash screen of level 0.</summary>
+    /// <summary>The splash screen of level 0.</summary>
     public class SplashTests
     {
         [Fact]

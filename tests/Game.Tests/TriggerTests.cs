@@ -7,7 +7,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// J10 and J13, the puzzle side: each kind of trigger acts when the ship (or the object it waits for) enters it,
+    /// The puzzle side of a level: each kind of trigger acts when the ship (or the object it waits for) enters it,
     /// the Reset key puts back what it changed, and it acts again after the reset. The puzzles are added to the
     /// level frame of level 3 by a level setup of the test's own, so the memento manager wakes with them.
     /// </summary>

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>J22 and J30: the VR screen of the main menu, a VR mission and its results, custom levels in the VR list.</summary>
+    /// <summary>The VR screen of the main menu, a VR mission and its results, custom levels in the VR list.</summary>
     public class VRTests
     {
         const string ToVR = "key Space\nframes 110\nclick Welcome\nframes 5\nsend VRDoor OnMouseDown\nframes 100\n";
@@ -43,7 +43,7 @@ namespace Game.Tests
         const string PlayDisabled = "Button \"Play\" \\([^)]*\\) disabled";
 
         [Fact]
-        public void J22_DemoDoorShowsTheNoticeAndNothingOpens() => Fresh.Run(typeof(VRTests), nameof(Demo_));
+        public void DemoDoorShowsTheNoticeAndNothingOpens() => Fresh.Run(typeof(VRTests), nameof(Demo_));
 
         static void Demo_()
         {
@@ -59,7 +59,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J22_MissionListPlayGoalResultsReplayAndMenu() => Fresh.Run(typeof(VRTests), nameof(Full_));
+        public void MissionListPlayGoalResultsReplayAndMenu() => Fresh.Run(typeof(VRTests), nameof(Full_));
 
         static void Full_()
         {
@@ -130,7 +130,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J30_LevelSavedInTheEditorPlaysToItsGoalAndKeepsItsBestTime() => Fresh.Run(typeof(VRTests), nameof(Custom_));
+        public void LevelSavedInTheEditorPlaysToItsGoalAndKeepsItsBestTime() => Fresh.Run(typeof(VRTests), nameof(Custom_));
 
         static void Custom_()
         {

@@ -6,7 +6,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// Issue 3: the dialogs every screen uses (GUIDialogs, filled from the Player's dialog assets) and the
+    /// The dialogs every screen uses (GUIDialogs, filled from the Player's dialog assets) and the
     /// Evt widgets, on a level of the test's own that holds only the widget manager (EvtWidgetManagerComponent).
     /// </summary>
     public class WidgetTests
