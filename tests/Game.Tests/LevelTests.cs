@@ -12,7 +12,7 @@ namespace Game.Tests
         /// <summary>A level started with a profile (the first-run dialog's part); the ship is active after the start effect.</summary>
         static GameRun Play(string scene, bool timer = false, Action before = null, Func<ShipBlueprint> ship = null)
         {
-            GameRun run = new GameRun(scene, Shared(), () =>
+            return new GameRun(scene, Shared(), () =>
             {
                 if (before != null)
                 {
@@ -27,7 +27,6 @@ namespace Game.Tests
                 Profiles.SelectProfile("Bob");
                 ShipBlueprint.CurrentCampainShip = ship != null ? ship() : null;
             });
-            return run;
         }
 
         /// <summary>The data folder the bodies of one test share (AppContext data outlives each fresh copy of the game).</summary>

@@ -45,8 +45,7 @@ namespace UnityEngine
         {
             get
             {
-                Resolution r = Mode(width, height);
-                return r;
+                return Mode(width, height);
             }
         }
 
