@@ -5,7 +5,7 @@ namespace Player
 {
     /// <summary>
     /// The data assets of the main menu's screens, english and german (GuiData fills them; the texts and
-    /// values the jobs go by are set here).
+    /// values that matter are set here).
     /// </summary>
     public static class MenuAssets
     {
