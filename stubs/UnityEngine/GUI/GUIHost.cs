@@ -385,11 +385,11 @@ namespace UnityEngine
             {
                 foreach (GUILayoutOption option in options)
                 {
-                    if (option != null && option.type == GUILayoutOption.Width)
+                    if (option != null && option.type == GUILayoutOption.fixedWidth)
                     {
                         size.x = option.value;
                     }
-                    else if (option != null && option.type == GUILayoutOption.Height)
+                    else if (option != null && option.type == GUILayoutOption.fixedHeight)
                     {
                         size.y = option.value;
                     }

@@ -22,15 +22,15 @@ namespace UnityEngine
             return GUI.Toggle(GUIHost.LayoutRect(GUI.skin.toggle, content, options), value, content, GUI.skin.toggle);
         }
 
-        public static GUILayoutOption Width(float width) { return new GUILayoutOption(GUILayoutOption.Width, width); }
-        public static GUILayoutOption Height(float height) { return new GUILayoutOption(GUILayoutOption.Height, height); }
+        public static GUILayoutOption Width(float width) { return new GUILayoutOption(GUILayoutOption.fixedWidth, width); }
+        public static GUILayoutOption Height(float height) { return new GUILayoutOption(GUILayoutOption.fixedHeight, height); }
     }
 
     /// <summary>A size given to a GUILayout control.</summary>
     public sealed class GUILayoutOption
     {
-        internal const int Width = 0;
-        internal const int Height = 1;
+        internal const int fixedWidth = 0;
+        internal const int fixedHeight = 1;
         internal readonly int type;
         internal readonly float value;
 
