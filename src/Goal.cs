@@ -208,8 +208,8 @@ public class Goal : MonoBehaviour
             {
                 elapsed += Time.deltaTime;
                 float remapped = Mathf.Clamp01(elapsed / duration);
-                float val = Mathf.Clamp01((1f - Mathf.Cos(remapped * Mathf.PI)) / 2f);
-                camera.transform.position = Vector3.Lerp(start, end, val);
+                float t = Mathf.Clamp01((1f - Mathf.Cos(remapped * Mathf.PI)) / 2f);
+                camera.transform.position = Vector3.Lerp(start, end, t);
                 rotation += Time.deltaTime * cameraRotationSpeed;
                 camera.transform.Rotate(Vector3.forward, rotation);
                 yield return null;
@@ -229,9 +229,9 @@ public class Goal : MonoBehaviour
         {
             elapsed += Time.deltaTime;
             float remapped = Mathf.Clamp01(elapsed / duration);
-            float val = Mathf.Clamp01((1f - Mathf.Cos(remapped * Mathf.PI)) / 2f);
-            tweenCamera.transform.position = Vector3.Lerp(startPosition, endPosition, val);
-            tweenCamera.transform.rotation = Quaternion.Lerp(startRotation, endRotation, val);
+            float t = Mathf.Clamp01((1f - Mathf.Cos(remapped * Mathf.PI)) / 2f);
+            tweenCamera.transform.position = Vector3.Lerp(startPosition, endPosition, t);
+            tweenCamera.transform.rotation = Quaternion.Lerp(startRotation, endRotation, t);
             yield return null;
         }
     }
