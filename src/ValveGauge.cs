@@ -38,8 +38,8 @@ public class ValveGauge : MonoBehaviour {
 	void Update () {
 		// The needle's local position.
 		Vector3 gauge = target.position - start.position;
-		Vector3 val = Vector3.Project(gauge, direction);
-		float positionOnAxis = val.magnitude * Mathf.Sign ( Vector3.Dot (val, direction) );
+		Vector3 projection = Vector3.Project(gauge, direction);
+		float positionOnAxis = projection.magnitude * Mathf.Sign ( Vector3.Dot (projection, direction) );
 		
 		// Multiply our magnitude with the sign of the dot product for the direction
 		float needle = positionOnAxis / distance;
