@@ -18,9 +18,9 @@ public class AudioEffectManagerComponent : MonoBehaviour {
     // Use this for initialization
     void Start () {
         if (AudioListener == null) {
-            AudioListener looper = UnityEngine.Object.FindObjectOfType(typeof(AudioListener)) as AudioListener;
-            if (looper != null) {
-                AudioEffectManager.AudioListener = looper;    
+            AudioListener listener = UnityEngine.Object.FindObjectOfType(typeof(AudioListener)) as AudioListener;
+            if (listener != null) {
+                AudioEffectManager.AudioListener = listener;    
             }
         } else {
             AudioEffectManager.AudioListener = AudioListener;
