@@ -50,7 +50,7 @@ public class VelocityToVolumeRev : MonoBehaviour
 			this.audioSource.AudioSource.Pause ();
 
 			// So setup the reverse sound.
-			selectedSound = ((Sound)this.audioSourceReverse);
+			selectedSound = this.audioSourceReverse;
 		} else {
 			// Ignore this Sound, we're not going in the right direction.
 			this.audioSourceReverse.Volume = 0f;
