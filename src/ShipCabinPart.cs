@@ -43,14 +43,14 @@ public class ShipCabinPart : MonoBehaviour
 	void EditorUpdate()
 	{
 		// Do some sanity checks
-		if (SnapDirections.Length > 8)
+		if (SnapDirections.Length > CellSnapPoint.MaxSnapDirections)
 		{
-			Debug.LogError("Max " + 8 + " snap points are supported");
+			Debug.LogError("Max " + CellSnapPoint.MaxSnapDirections + " snap points are supported");
 		}
 
-		if (ExtraConnectionsSlots.Length > 8)
+		if (ExtraConnectionsSlots.Length > CellConnectionSlot.MaxConnectionSlots)
 		{
-			Debug.LogError("Max " + 8 + " extra connections slots are supported");
+			Debug.LogError("Max " + CellConnectionSlot.MaxConnectionSlots + " extra connections slots are supported");
 		}
 
 		if (snapMarkerAsset == null)
@@ -60,7 +60,7 @@ public class ShipCabinPart : MonoBehaviour
 		
 		if (markers == null)
 		{
-			markers = new GameObject[8];
+			markers = new GameObject[CellSnapPoint.MaxSnapDirections];
 		}
 
 		if (cabinParent == null)
@@ -70,9 +70,9 @@ public class ShipCabinPart : MonoBehaviour
 
 		if (FillAllConnectionSlots)
 		{
-			if (ExtraConnectionsSlots.Length != 8)
+			if (ExtraConnectionsSlots.Length != CellConnectionSlot.MaxConnectionSlots)
 			{
-				ExtraConnectionsSlots = new SlotPosition[8];
+				ExtraConnectionsSlots = new SlotPosition[CellConnectionSlot.MaxConnectionSlots];
 			}
 
 			for(int i = 0; i < ExtraConnectionsSlots.Length; i++)
@@ -128,7 +128,7 @@ public class ShipCabinPart : MonoBehaviour
 		if (recreateMarkers)
 		{
 			ClearMarkers();
-			markers = new GameObject[8];
+			markers = new GameObject[CellSnapPoint.MaxSnapDirections];
 
 			foreach (SnapDirection direction in SnapDirections)
 			{
