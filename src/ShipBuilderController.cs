@@ -406,15 +406,15 @@ public partial class ShipBuilderController : MonoBehaviour
             this.disconnectedModules.Clear();
             this.hiddenModules.Clear();
 
-            CanAllModulesSnapPart1And2(gridPosition, setStatus, oldModules);
+            HideOldModules(gridPosition, setStatus, oldModules);
 
-            bool canAllModulesAttach = CanAllModulesSnapPart3(gridPosition, setStatus, oldModules);
+            bool canAllModulesAttach = AttachActiveModules(gridPosition, setStatus, oldModules);
 
-            bool canAllModulesSnap = CanAllModulesSnapPart4(gridPosition, setStatus, canAllModulesAttach);
+            bool canAllModulesSnap = CheckConnectedToRoot(gridPosition, setStatus, canAllModulesAttach);
 
-            List<ShipModuleSB> oldNeighbors = CanAllModulesSnapPart5(oldModules);
+            List<ShipModuleSB> oldNeighbors = GetOldNeighbors(oldModules);
 
-            CanAllModulesSnapPart6(setStatus, oldNeighbors, canAllModulesSnap, checkIfAfford);
+            MarkDisconnectedModules(setStatus, oldNeighbors, canAllModulesSnap, checkIfAfford);
 
             //
             // Calculates the result
@@ -428,18 +428,18 @@ public partial class ShipBuilderController : MonoBehaviour
                 snapPointCount = 0;
             }
 
-            CanAllModulesSnapPart7(gridPosition, oldModules, canAllModulesSnap, checkIfAfford);
+            RestoreOldModules(gridPosition, oldModules, canAllModulesSnap, checkIfAfford);
 
             bool moduleAffordChanged = true;
             if (checkIfAfford)
             {
-                moduleAffordChanged = CanAllModulesSnapPart8(canAllModulesSnap, setStatus);
+                moduleAffordChanged = CanAffordActiveModules(canAllModulesSnap, setStatus);
             }
 
             return canAllModulesSnap ? moduleAffordChanged : false;
         }
 
-        private Point CanAllModulesSnapPart1And2(Point gridPosition, bool setStatus, Dictionary<Point, ShipModuleSB> oldModules)
+        private Point HideOldModules(Point gridPosition, bool setStatus, Dictionary<Point, ShipModuleSB> oldModules)
         {
             foreach (ShipModuleCollection.Node node in this.activeModules)
             {
@@ -462,7 +462,7 @@ public partial class ShipBuilderController : MonoBehaviour
             return gridPosition;
         }
 
-        private bool CanAllModulesSnapPart3(Point gridPosition, bool setStatus, Dictionary<Point, ShipModuleSB> oldModules)
+        private bool AttachActiveModules(Point gridPosition, bool setStatus, Dictionary<Point, ShipModuleSB> oldModules)
         {
             // 
             // Check if all the modules can attach to the grid.
@@ -508,7 +508,7 @@ public partial class ShipBuilderController : MonoBehaviour
             return canAllModulesAttach;
         }
 
-        private bool CanAllModulesSnapPart4(Point gridPosition, bool setStatus, bool canAllModulesAttach)
+        private bool CheckConnectedToRoot(Point gridPosition, bool setStatus, bool canAllModulesAttach)
         {
             // This part is two-sided.
             // The replacing modules was attached to the grid in the above step.
@@ -537,7 +537,7 @@ public partial class ShipBuilderController : MonoBehaviour
             return canAllModulesSnap;
         }
 
-        private List<ShipModuleSB> CanAllModulesSnapPart5(Dictionary<Point, ShipModuleSB> oldModules)
+        private List<ShipModuleSB> GetOldNeighbors(Dictionary<Point, ShipModuleSB> oldModules)
         {
             // Save all other modules that are neighbors to the old modules
             // Their connection to root could have been cut off
@@ -562,7 +562,7 @@ public partial class ShipBuilderController : MonoBehaviour
             return oldNeighbors;
         }
 
-        private void CanAllModulesSnapPart6(bool setStatus, List<ShipModuleSB> oldNeighbors, bool canAllModulesSnap, bool checkIfAfford)
+        private void MarkDisconnectedModules(bool setStatus, List<ShipModuleSB> oldNeighbors, bool canAllModulesSnap, bool checkIfAfford)
         {
             // Check if all the modules are connected to the root.
             foreach (var node in oldNeighbors)
@@ -590,7 +590,7 @@ public partial class ShipBuilderController : MonoBehaviour
             }
         }
 
-        private void CanAllModulesSnapPart7(Point gridPosition, Dictionary<Point, ShipModuleSB> oldModules, bool canAllModulesSnap, bool checkIfAfford)
+        private void RestoreOldModules(Point gridPosition, Dictionary<Point, ShipModuleSB> oldModules, bool canAllModulesSnap, bool checkIfAfford)
         {
             // Restore all modules back onto the grid.
             foreach (ShipModuleCollection.Node node in this.activeModules)
@@ -609,7 +609,7 @@ public partial class ShipBuilderController : MonoBehaviour
             }
         }
 
-        private bool CanAllModulesSnapPart8(bool canAllModulesSnap, bool setStatus)
+        private bool CanAffordActiveModules(bool canAllModulesSnap, bool setStatus)
         {
             bool moduleAffordChanged = true;
             // Check if we have expectancy available for the replacing modules
