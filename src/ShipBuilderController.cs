@@ -239,7 +239,7 @@ public partial class ShipBuilderController : MonoBehaviour
 
             // Calculate the rotation
             int rotation = this.activeModules.Count == 1 ? 1 : 2;
-            int loopCount = 8 / rotation;
+            int loopCount = CellSnapPoint.MaxSnapDirections / rotation;
 
             for (int i = 0; i < loopCount; i++)
             {
@@ -702,7 +702,7 @@ public partial class ShipBuilderController : MonoBehaviour
         {
             var result = new List<GridCell>();
 
-            for (int i = 0; i < 8; i += 2)
+            for (int i = 0; i < CellSnapPoint.MaxSnapDirections; i += 2)
             {
                 Point p = gridPosition + Point.GetOffset((SnapDirection)i);
 
@@ -927,7 +927,7 @@ public partial class ShipBuilderController : MonoBehaviour
 
             // Calculate the rotation
             int rotation = this.activeModules.Count == 1 ? 1 : 2;
-            int loopCount = 8 / rotation;
+            int loopCount = CellSnapPoint.MaxSnapDirections / rotation;
 
             for (int i = 0; i < loopCount; i++)
             {
