@@ -246,11 +246,11 @@ public class PlayerProfile {
         this.useTimer = use;
     }
 
-    public ModuleCollectedData GetCollectedParts(int p) {
-        if(!this.collectedModules.ContainsKey(p)) {
-            return new ModuleCollectedData(p, 0);
+    public ModuleCollectedData GetCollectedParts(int levelId) {
+        if(!this.collectedModules.ContainsKey(levelId)) {
+            return new ModuleCollectedData(levelId, 0);
         } else {
-            return this.collectedModules[p];
+            return this.collectedModules[levelId];
         }
     }
 
@@ -532,10 +532,10 @@ public class PlayerProfile {
 
         int noOfModules = reader.ReadInt32();
         for(int i = 0; i < noOfModules; i++) {
-            int unused = reader.ReadInt32();
+            int key = reader.ReadInt32();
             int levelId = reader.ReadInt32();
             int parts = reader.ReadInt32();
-            profile.collectedModules[unused] = new ModuleCollectedData(levelId, parts);
+            profile.collectedModules[key] = new ModuleCollectedData(levelId, parts);
         }
     }
 
@@ -600,10 +600,10 @@ public class PlayerProfile {
 
         int noOfModules = reader.ReadInt32();
         for(int i = 0; i < noOfModules; i++) {
-            int unused = reader.ReadInt32();
+            int key = reader.ReadInt32();
             int levelId = reader.ReadInt32();
             int collected = reader.ReadInt32();
-            profile.collectedModules[unused] = new ModuleCollectedData(levelId, collected);
+            profile.collectedModules[key] = new ModuleCollectedData(levelId, collected);
         }
 
         int noOfVRLevels = reader.ReadInt32();
@@ -614,14 +614,14 @@ public class PlayerProfile {
             profile.completedVRLevels.Add(levelIndex, new TimeSpan(ticks));
         }
 
-        noOfCampain = reader.ReadInt32();
-        for(int i = 0; i < noOfCampain; i++) {
+        int noOfSavedCampain = reader.ReadInt32();
+        for(int i = 0; i < noOfSavedCampain; i++) {
             int levelId = reader.ReadInt32();
             profile.campainResultsSaved.Add(levelId, 0);
         }
 
-        noOfCampain = reader.ReadInt32();
-        for(int i = 0; i < noOfCampain; i++) {
+        int noOfSavedVR = reader.ReadInt32();
+        for(int i = 0; i < noOfSavedVR; i++) {
             int levelId = reader.ReadInt32();
             profile.vrResultsSaved.Add(levelId, 0);
         }

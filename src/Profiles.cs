@@ -419,9 +419,9 @@ public static class Profiles
         currentProfile.PartsCollectedOnLevel(levelId, parts);
     }
 
-    public static PlayerProfile.ModuleCollectedData GetCollectedParts(int p)
+    public static PlayerProfile.ModuleCollectedData GetCollectedParts(int levelId)
     {
-        return currentProfile.GetCollectedParts(p);
+        return currentProfile.GetCollectedParts(levelId);
     }
 
 	#endregion Helper methods
