@@ -400,18 +400,18 @@ public class ShipBlueprint : IEnumerable, IEquatable<ShipBlueprint>
 
         foreach (ShipBlueprint oldShip in oldShips)
         {
-            bool found = true;
+            bool isNewName = true;
 
             foreach (ShipBlueprint newShip in newShips)
             {
                 if (String.Compare(oldShip.Name, newShip.Name, true) == 0)
                 {
-                    found = false;
+                    isNewName = false;
                     break;
                 }
             }
 
-            if (found)
+            if (isNewName)
             {
                 availableShips.Add(oldShip);
             }
