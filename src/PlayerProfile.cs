@@ -43,8 +43,7 @@ public class PlayerProfile {
 
         this.acquiredModules = new Dictionary<string, List<int>>(profileToCopy.acquiredModules.Count);
         foreach (KeyValuePair<string, List<int>> pair in profileToCopy.acquiredModules) {
-            var ids = new List<int>(pair.Value);
-            this.acquiredModules[pair.Key] = ids;
+            this.acquiredModules[pair.Key] = new List<int>(pair.Value);
         }
         this.completedCampainLevels = new Dictionary<int, TimeSpan>(profileToCopy.completedCampainLevels);
         this.campainResultsSaved = new Dictionary<int, int>(profileToCopy.campainResultsSaved);

@@ -697,14 +697,12 @@ public static class Profiles
 
     private static MemoryStream CloudOpenProfilesFileRead()
     {
-        MemoryStream result = new MemoryStream(CloudFile.ReadFromFile(fileName));
-        return result;
+        return new MemoryStream(CloudFile.ReadFromFile(fileName));
     }
 
     private static MemoryStream CloudOpenProfilesFileWrite()
     {
-        MemoryStream result = new MemoryStream();
-        return result;
+        return new MemoryStream();
     }
 
     #endregion Cloud

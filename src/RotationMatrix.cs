@@ -14,20 +14,18 @@ public struct RotationMatrix
 
     public Vector3 ToRotatedCoordinates(Vector3 v)
     {
-        Vector3 rotatedCoordinates = new Vector3(
+        return new Vector3(
             v.x * a + v.y * c,
             v.x * b + v.y * d,
             v.z);
-        return rotatedCoordinates;
     }
 
     public Vector3 FromRotatedCoordinates(Vector3 v)
     {
-        Vector3 rotatedCoordinates = new Vector3(
+        return new Vector3(
             v.x * d + v.y * -c,
             v.x * -b + v.y * a,
             v.z);
-        return rotatedCoordinates;
     }
 
 

@@ -93,7 +93,6 @@ public class ShipAssembler
         UnityEngine.Object resourceObj = Resources.Load(ResourcePath);
 
         GameObject shipObj = UnityEngine.Object.Instantiate(resourceObj, Vector3.zero, Quaternion.identity) as GameObject;
-        CompositeBuilder behaviour = shipObj.GetComponent(typeof(CompositeBuilder)) as CompositeBuilder;
-        return behaviour;
+        return shipObj.GetComponent(typeof(CompositeBuilder)) as CompositeBuilder;
     }
 }

@@ -72,13 +72,11 @@ public class ShipBlueprint : IEnumerable, IEquatable<ShipBlueprint>
         /// <returns>A reference to the cloned module blueprint.</returns>
         public ModuleBlueprint Clone()
         {
-            ModuleBlueprint clone = new ModuleBlueprint
+            return new ModuleBlueprint
             {
                 Offset = Offset,
                 Blueprint = Blueprint.Clone()
             };
-
-            return clone;
         }
 
         #endregion
@@ -542,9 +540,7 @@ public class ShipBlueprint : IEnumerable, IEquatable<ShipBlueprint>
     /// <returns>A stream to the file containing ships.</returns>
     private static System.IO.MemoryStream CloudOpenShipsFileRead()
     {
-        System.IO.MemoryStream ms = new System.IO.MemoryStream(CloudFile.ReadFromFile(shipFileName));
-
-        return ms;
+        return new System.IO.MemoryStream(CloudFile.ReadFromFile(shipFileName));
     }
 
     /// <summary>
@@ -553,9 +549,7 @@ public class ShipBlueprint : IEnumerable, IEquatable<ShipBlueprint>
     /// <returns>A stream to the file containing ships.</returns>
     private static System.IO.MemoryStream CloudOpenShipsFileWrite()
     {
-        System.IO.MemoryStream ms = new System.IO.MemoryStream();
-
-        return ms;
+        return new System.IO.MemoryStream();
     }
 
     /// <summary>
