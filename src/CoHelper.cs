@@ -16,8 +16,8 @@ public static class CoHelper
 	public static IEnumerator Lerp<T>(float from, float to, float duration, UpdateValue<T, float> callback, T host) {
 		for (float time = 0f; time < duration; ) {
 			time += Time.deltaTime;
-			float val = Mathf.Clamp01(time / duration);
-			if (!callback(host, Mathf.Lerp(from, to, val))) {
+			float progress = Mathf.Clamp01(time / duration);
+			if (!callback(host, Mathf.Lerp(from, to, progress))) {
 				yield break;
 			}
 			yield return 0;
@@ -27,8 +27,8 @@ public static class CoHelper
 	public static IEnumerator Lerp<T>(Color from, Color to, float duration, UpdateValue<T, Color> callback, T host) {
 		for (float time = 0f; time < duration; ) {
 			time += Time.deltaTime;
-			float val = Mathf.Clamp01(time / duration);
-			if (!callback(host, Color.Lerp(from, to, val))) {
+			float progress = Mathf.Clamp01(time / duration);
+			if (!callback(host, Color.Lerp(from, to, progress))) {
 				yield break;
 			}
 			yield return 0;
@@ -38,8 +38,8 @@ public static class CoHelper
 	public static IEnumerator Lerp<T>(Vector2 from, Vector2 to, float duration, UpdateValue<T, Vector2> callback, T host) {
 		for (float time = 0f; time < duration; ) {
 			time += Time.deltaTime;
-			float val = Mathf.Clamp01(time / duration);
-			if (!callback(host, new Vector2(Mathf.Lerp(from.x, to.x, val), Mathf.Lerp(from.y, to.y, val)))) {
+			float progress = Mathf.Clamp01(time / duration);
+			if (!callback(host, new Vector2(Mathf.Lerp(from.x, to.x, progress), Mathf.Lerp(from.y, to.y, progress)))) {
 				yield break;
 			}
 			yield return 0;
@@ -49,8 +49,8 @@ public static class CoHelper
 	public static IEnumerator Lerp<T>(Vector3 from, Vector3 to, float duration, UpdateValue<T, Vector3> callback, T host) {
 		for (float time = 0f; time < duration; ) {
 			time += Time.deltaTime;
-			float val = Mathf.Clamp01(time / duration);
-			if (!callback(host, Vector3.Lerp(from, to, val))) {
+			float progress = Mathf.Clamp01(time / duration);
+			if (!callback(host, Vector3.Lerp(from, to, progress))) {
 				yield break;
 			}
 			yield return 0;
@@ -65,17 +65,15 @@ public static class CoHelper
 		if (field != null) {
 			for (float time = 0f; time < duration; ) {
 				time += Time.deltaTime;
-				float val = Mathf.Clamp01(time / duration);
-				var v = Mathf.Lerp(from, to, val);
-				field.SetValue(host, v);
+				float progress = Mathf.Clamp01(time / duration);
+				field.SetValue(host, Mathf.Lerp(from, to, progress));
 				yield return 0;
 			}
 		} else if (prop != null) {
 			for (float time = 0f; time < duration; ) {
 				time += Time.deltaTime;
-				float val = Mathf.Clamp01(time / duration);
-				var v = Mathf.Lerp(from, to, val);
-				prop.SetValue(host, v, null);
+				float progress = Mathf.Clamp01(time / duration);
+				prop.SetValue(host, Mathf.Lerp(from, to, progress), null);
 				yield return 0;
 			}
 		} else {
@@ -91,17 +89,15 @@ public static class CoHelper
 		if (field != null) {
 			for (float time = 0f; time < duration; ) {
 				time += Time.deltaTime;
-				float val = Mathf.Clamp01(time / duration);
-				var v = Color.Lerp(from, to, val);
-				field.SetValue(host, v);
+				float progress = Mathf.Clamp01(time / duration);
+				field.SetValue(host, Color.Lerp(from, to, progress));
 				yield return 0;
 			}
 		} else if (prop != null) {
 			for (float time = 0f; time < duration; ) {
 				time += Time.deltaTime;
-				float val = Mathf.Clamp01(time / duration);
-				var v = Color.Lerp(from, to, val);
-				prop.SetValue(host, v, null);
+				float progress = Mathf.Clamp01(time / duration);
+				prop.SetValue(host, Color.Lerp(from, to, progress), null);
 				yield return 0;
 			}
 		} else {
@@ -117,17 +113,15 @@ public static class CoHelper
 		if (field != null) {
 			for (float time = 0f; time < duration; ) {
 				time += Time.deltaTime;
-				float val = Mathf.Clamp01(time / duration);
-				var v = Vector2.Lerp(from, to, val);
-				field.SetValue(host, v);
+				float progress = Mathf.Clamp01(time / duration);
+				field.SetValue(host, Vector2.Lerp(from, to, progress));
 				yield return 0;
 			}
 		} else if (prop != null) {
 			for (float time = 0f; time < duration; ) {
 				time += Time.deltaTime;
-				float val = Mathf.Clamp01(time / duration);
-				var v = Vector2.Lerp(from, to, val);
-				prop.SetValue(host, v, null);
+				float progress = Mathf.Clamp01(time / duration);
+				prop.SetValue(host, Vector2.Lerp(from, to, progress), null);
 				yield return 0;
 			}
 		} else {
@@ -143,17 +137,15 @@ public static class CoHelper
 		if (field != null) {
 			for (float time = 0f; time < duration; ) {
 				time += Time.deltaTime;
-				float val = Mathf.Clamp01(time / duration);
-				var v = Vector3.Lerp(from, to, val);
-				field.SetValue(host, v);
+				float progress = Mathf.Clamp01(time / duration);
+				field.SetValue(host, Vector3.Lerp(from, to, progress));
 				yield return 0;
 			}
 		} else if (prop != null) {
 			for (float time = 0f; time < duration; ) {
 				time += Time.deltaTime;
-				float val = Mathf.Clamp01(time / duration);
-				var v = Vector3.Lerp(from, to, val);
-				prop.SetValue(host, v, null);
+				float progress = Mathf.Clamp01(time / duration);
+				prop.SetValue(host, Vector3.Lerp(from, to, progress), null);
 				yield return 0;
 			}
 		} else {
