@@ -245,9 +245,9 @@ public class GridCell
 		if (obj == null)
 			return false;
 		
-		GridCell o = (GridCell) obj;
+		GridCell other = (GridCell) obj;
 		
-		return gridPosition.Equals(o.gridPosition);
+		return gridPosition.Equals(other.gridPosition);
 	}
 	
 	
