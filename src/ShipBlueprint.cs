@@ -72,13 +72,11 @@ public class ShipBlueprint : IEnumerable, IEquatable<ShipBlueprint>
         /// <returns>A reference to the cloned module blueprint.</returns>
         public ModuleBlueprint Clone()
         {
-            ModuleBlueprint clone = new ModuleBlueprint
+            return new ModuleBlueprint
             {
                 Offset = Offset,
                 Blueprint = Blueprint.Clone()
             };
-
-            return clone;
         }
 
         #endregion
@@ -400,18 +398,18 @@ public class ShipBlueprint : IEnumerable, IEquatable<ShipBlueprint>
 
         foreach (ShipBlueprint oldShip in oldShips)
         {
-            bool found = true;
+            bool isNewName = true;
 
             foreach (ShipBlueprint newShip in newShips)
             {
                 if (String.Compare(oldShip.Name, newShip.Name, true) == 0)
                 {
-                    found = false;
+                    isNewName = false;
                     break;
                 }
             }
 
-            if (found)
+            if (isNewName)
             {
                 availableShips.Add(oldShip);
             }
@@ -542,9 +540,7 @@ public class ShipBlueprint : IEnumerable, IEquatable<ShipBlueprint>
     /// <returns>A stream to the file containing ships.</returns>
     private static System.IO.MemoryStream CloudOpenShipsFileRead()
     {
-        System.IO.MemoryStream ms = new System.IO.MemoryStream(CloudFile.ReadFromFile(shipFileName));
-
-        return ms;
+        return new System.IO.MemoryStream(CloudFile.ReadFromFile(shipFileName));
     }
 
     /// <summary>
@@ -553,9 +549,7 @@ public class ShipBlueprint : IEnumerable, IEquatable<ShipBlueprint>
     /// <returns>A stream to the file containing ships.</returns>
     private static System.IO.MemoryStream CloudOpenShipsFileWrite()
     {
-        System.IO.MemoryStream ms = new System.IO.MemoryStream();
-
-        return ms;
+        return new System.IO.MemoryStream();
     }
 
     /// <summary>
