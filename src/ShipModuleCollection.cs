@@ -157,7 +157,7 @@ public class ShipModuleCollection : IEnumerable {
             Node[] newNeighbors = new Node[this.Neighbors.Length];
             
             for (int i = 0; i < this.Neighbors.Length; i++) {
-                SnapDirection newDirection = CellSnapPoint.Clamp ((SnapDirection)((int)i - rotationAmount));
+                SnapDirection newDirection = CellSnapPoint.Clamp ((SnapDirection)(i - rotationAmount));
                 
                 newNeighbors [i] = this.Neighbors [(int)newDirection];
             }
