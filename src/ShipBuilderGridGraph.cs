@@ -103,12 +103,12 @@ public class ShipBuilderGridGraph : MonoBehaviour
                 return GetGridNeighbors(module, gridPosition);
         }
 
-        return new GridCell[8];
+        return new GridCell[CellSnapPoint.MaxSnapDirections];
     }
 
     public GridCell[] GetGridNeighbors(ShipModuleSB module, Point gridPosition)
     {
-        var neighbors = new GridCell[8];
+        var neighbors = new GridCell[CellSnapPoint.MaxSnapDirections];
 
         for (var i = 0; i < module.SnapDirections.Length; i++)
         {
@@ -130,7 +130,7 @@ public class ShipBuilderGridGraph : MonoBehaviour
 
     public ShipModuleSB[] GetModuleNeighbors(ShipModuleSB module, Point gridPosition)
     {
-        var neighbors = new ShipModuleSB[8];
+        var neighbors = new ShipModuleSB[CellSnapPoint.MaxSnapDirections];
 
         for (var i = 0; i < module.SnapDirections.Length; i++)
         {

@@ -130,7 +130,7 @@ public class ShipModuleCollection : IEnumerable {
     
     public class Node {
         public ShipModuleSB Module;
-        public Node[] Neighbors = new Node[8];
+        public Node[] Neighbors = new Node[CellSnapPoint.MaxSnapDirections];
         
         public Point Offset;
         

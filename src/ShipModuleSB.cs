@@ -218,8 +218,8 @@ public class ShipModuleSB : MonoBehaviour {
             return;
         }
         
-        if (this.SnapDirections.Length > 8) {
-            throw new Exception ("Can't have more than " + 8 + " snap directions.");
+        if (this.SnapDirections.Length > CellSnapPoint.MaxSnapDirections) {
+            throw new Exception ("Can't have more than " + CellSnapPoint.MaxSnapDirections + " snap directions.");
         }
         
         for (int i = 0; i < this.SnapDirections.Length; i++) {
