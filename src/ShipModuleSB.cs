@@ -363,8 +363,8 @@ public class ShipModuleSB : MonoBehaviour {
             }
             
             case Status.TutorialGhost: {
-                Color badColor = new Color (0, 1, 0, a);
-                this.SetGhostColor (badColor);
+                Color goodColor = new Color (0, 1, 0, a);
+                this.SetGhostColor (goodColor);
                 this.ghost.SetActiveRecursively (true);
                 this.activeModel.SetActiveRecursively (false);
                 break;
