@@ -130,7 +130,7 @@ public class ShipModuleCollection : IEnumerable {
     
     public class Node {
         public ShipModuleSB Module;
-        public Node[] Neighbors = new Node[8];
+        public Node[] Neighbors = new Node[CellSnapPoint.MaxSnapDirections];
         
         public Point Offset;
         
@@ -157,7 +157,7 @@ public class ShipModuleCollection : IEnumerable {
             Node[] newNeighbors = new Node[this.Neighbors.Length];
             
             for (int i = 0; i < this.Neighbors.Length; i++) {
-                SnapDirection newDirection = CellSnapPoint.Clamp ((SnapDirection)((int)i - rotationAmount));
+                SnapDirection newDirection = CellSnapPoint.Clamp ((SnapDirection)(i - rotationAmount));
                 
                 newNeighbors [i] = this.Neighbors [(int)newDirection];
             }
