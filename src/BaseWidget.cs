@@ -97,8 +97,8 @@ public abstract class BaseWidget : IEvtWidget
         }
         set
         {
-            Rect value2 = new Rect(value, prcPosition.y, prcPosition.width, prcPosition.height);
-            SendEvent(value2);
+            Rect newPosition = new Rect(value, prcPosition.y, prcPosition.width, prcPosition.height);
+            SendEvent(newPosition);
             prcPosition.x = value;
 
         }
@@ -115,8 +115,8 @@ public abstract class BaseWidget : IEvtWidget
         }
         set
         {
-            Rect value2 = new Rect(prcPosition.x, value, prcPosition.width, prcPosition.height);
-            SendEvent(value2);
+            Rect newPosition = new Rect(prcPosition.x, value, prcPosition.width, prcPosition.height);
+            SendEvent(newPosition);
             prcPosition.y = value;
         }
     }
@@ -132,8 +132,8 @@ public abstract class BaseWidget : IEvtWidget
         }
         set
         {
-            Rect value2 = new Rect(prcPosition.x, prcPosition.y, value, prcPosition.height);
-            SendEvent(value2);
+            Rect newPosition = new Rect(prcPosition.x, prcPosition.y, value, prcPosition.height);
+            SendEvent(newPosition);
             prcPosition.width = value;
         }
     }
@@ -149,8 +149,8 @@ public abstract class BaseWidget : IEvtWidget
         }
         set
         {
-            Rect value2 = new Rect(prcPosition.x, prcPosition.y, prcPosition.width, value);
-            SendEvent(value2);
+            Rect newPosition = new Rect(prcPosition.x, prcPosition.y, prcPosition.width, value);
+            SendEvent(newPosition);
             prcPosition.height = value;
         }
     }
