@@ -44,7 +44,7 @@ public class EvtToolItem : EvtRepeatButton
     /// dimensions.
     /// </summary>
     public float CameraCabinOrthographicSize = 2;
-    private GameObject obj;//gameobject container
+    private GameObject cameraObject;//gameobject container
 
     /// <summary>
     /// Constructor
@@ -54,8 +54,8 @@ public class EvtToolItem : EvtRepeatButton
     {
         Module = module;
         //create a camera just like we do in the BinocularCamera class
-        obj = new GameObject("GUICameraToolTip");
-        guiCamera = obj.AddComponent(typeof(Camera)) as Camera;
+        cameraObject = new GameObject("GUICameraToolTip");
+        guiCamera = cameraObject.AddComponent(typeof(Camera)) as Camera;
         guiCamera.enabled = false;
         guiCamera.orthographic = true;
         guiCamera.clearFlags = CameraClearFlags.SolidColor;
@@ -164,7 +164,7 @@ public class EvtToolItem : EvtRepeatButton
     /// </summary>
     public void Cleanup()
     {
-        UnityEngine.Object.Destroy(obj);//destroys camera that was created
+        UnityEngine.Object.Destroy(cameraObject);//destroys camera that was created
         renderTexture.Release();//destroy the rendertarget that we rendered into    
         UnityEngine.Object.Destroy(renderTexture);
     }
