@@ -25,11 +25,11 @@ public class GoToLeaderboard : MonoBehaviour
             {
                 if (transform.localScale.magnitude < mGrowScale.magnitude)
                 {
-                    Vector3 pos = transform.localScale;
+                    Vector3 scale = transform.localScale;
 
-                    pos.y += mGrowSpeed * Time.deltaTime;
+                    scale.y += mGrowSpeed * Time.deltaTime;
 
-                    transform.localScale = pos;
+                    transform.localScale = scale;
                 }
                 else
                 {
@@ -41,11 +41,11 @@ public class GoToLeaderboard : MonoBehaviour
             {
                 if (transform.localScale.magnitude > mStartScale.magnitude)
                 {
-                    Vector3 pos = transform.localScale;
+                    Vector3 scale = transform.localScale;
 
-                    pos.y -= mGrowSpeed * Time.deltaTime;
+                    scale.y -= mGrowSpeed * Time.deltaTime;
 
-                    transform.localScale = pos;
+                    transform.localScale = scale;
                 }
                 else
                 {
