@@ -199,9 +199,9 @@ class IngameGui : MonoBehaviour
         }
     }
     
-    private List<int> ToDigits(int digits)
+    private List<int> ToDigits(int number)
     {
-        return ToDigits(digits.ToString());
+        return ToDigits(number.ToString());
     }
 
     private List<int> ToDigits(string str)
@@ -218,14 +218,14 @@ class IngameGui : MonoBehaviour
         return result;
     }
     
-    private List<int> ToDigits(int requiredDigits, int digit)
+    private List<int> ToDigits(int requiredDigits, int number)
     {
-        return ToDigits(requiredDigits, digit.ToString());
+        return ToDigits(requiredDigits, number.ToString());
     }
     
-    private List<int> ToDigits(int requiredDigits, string digit)
+    private List<int> ToDigits(int requiredDigits, string number)
     {
-        var result = ToDigits(digit);
+        var result = ToDigits(number);
         if(result.Count < requiredDigits)
         {
             int remaining = requiredDigits - result.Count;
