@@ -524,11 +524,11 @@ public class ModuleMapperWindow {
 
         Vector3 wp = grid.GetWorldPosition(gridPosition);
 
-        Vector3 screenPoint1 = wp + new Vector3(cellSize, cellSize);
-        Vector3 screenPoint2 = wp - new Vector3(cellSize, cellSize);
+        Vector3 worldPoint1 = wp + new Vector3(cellSize, cellSize);
+        Vector3 worldPoint2 = wp - new Vector3(cellSize, cellSize);
 
-        Point point1 = ToGUISpace(screenPoint1);
-        Point point2 = ToGUISpace(screenPoint2);
+        Point point1 = ToGUISpace(worldPoint1);
+        Point point2 = ToGUISpace(worldPoint2);
 
         // Test if the window goes outside the screen boundaries.
         if(point1.x + guiWindow.width >= EvtWidgetManager.Width) {
