@@ -79,11 +79,11 @@ public static class EvtWidgetManager
         return result;
     }
     
-    public static Rect TranslateToGlobal(Rect localPoint)
+    public static Rect TranslateToGlobal(Rect localRect)
     {
-        var localVec = new Vector2(localPoint.x, localPoint.y);
+        var localVec = new Vector2(localRect.x, localRect.y);
         var globalVec = TranslateToGlobal(localVec);
-        var result = new Rect(globalVec.x, globalVec.y, localPoint.width, localPoint.height);
+        var result = new Rect(globalVec.x, globalVec.y, localRect.width, localRect.height);
         return result;
     }
 
