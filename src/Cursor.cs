@@ -123,7 +123,7 @@ public class Cursor : MonoBehaviour
 
     private void OnGUI()
     {
-        GUI.depth = int.MinValue;
+        GUI.depth = (int)GUIUpdateOrder.Cursor;
         Position = new Point(Input.mousePosition);
         DrawCursor();
     }

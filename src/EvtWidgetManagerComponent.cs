@@ -19,7 +19,7 @@ public class EvtWidgetManagerComponent : MonoBehaviour
     
     void OnGUI()
     {
-        GUI.depth = 10;
+        GUI.depth = (int)GUIUpdateOrder.WidgetManager;
         EvtWidgetManager.UpdateGUI();
     }
 }
