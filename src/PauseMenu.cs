@@ -224,19 +224,19 @@ public class PauseMenu : MonoBehaviour
     resolution.width = PlayerPrefs.GetInt("ScreenWidth");
     resolution.height = PlayerPrefs.GetInt("ScreenHeight");
     resolution.refreshRate = PlayerPrefs.GetInt("Refresh");
-    int num = 0;
+    int resolutionIndex = 0;
     for (int i = 0; i < resolutions.Length; i++)
     {
       if (resolutions[i].width == resolution.width && resolutions[i].height == resolution.height)
       {
-        num = i;
+        resolutionIndex = i;
         if (resolutions[i].refreshRate == resolution.refreshRate)
         {
           break;
         }
       }
     }
-    settingsScreenSlider.value = num;
+    settingsScreenSlider.value = resolutionIndex;
     settingsSoundSlider.value = PlayerPrefs.GetFloat("SoundLevel");
     settingsMusicSlider.value = PlayerPrefs.GetFloat("MusicLevel");
     settingsFullscreenCheckbox.toggleValue = PlayerPrefs.GetInt("Fullscreen") != 0;
@@ -384,16 +384,16 @@ public class PauseMenu : MonoBehaviour
       guiConfirmOk.position = Position(pauseConfirmQuitGame.OkButton.Position);
       guiConfirmCancel.position = Position(pauseConfirmQuitGame.CancelButton.Position);
     }
-    float a = Mathf.Max(Skin.GetStyle("ButtonQuit").normal.background.width, Skin.GetStyle("ButtonMainMenu").normal.background.width);
-    float b = Mathf.Max(Skin.GetStyle("ButtonRestart").normal.background.width, Skin.GetStyle("ButtonResume").normal.background.width);
-    float num = Mathf.Max(a, b);
-    float num2 = num / 2f;
+    float widestQuitOrMainMenu = Mathf.Max(Skin.GetStyle("ButtonQuit").normal.background.width, Skin.GetStyle("ButtonMainMenu").normal.background.width);
+    float widestRestartOrResume = Mathf.Max(Skin.GetStyle("ButtonRestart").normal.background.width, Skin.GetStyle("ButtonResume").normal.background.width);
+    float widestButton = Mathf.Max(widestQuitOrMainMenu, widestRestartOrResume);
+    float centerX = widestButton / 2f;
     guiFrame.position = new Rect(0f, 0f, guiFrame.style.normal.background.width, guiFrame.style.normal.background.height);
-    guiResume.position = new Rect(num2 - (float)(guiResume.enabledStyle.normal.background.width / 2), 150f, guiResume.enabledStyle.normal.background.width, guiResume.enabledStyle.normal.background.height);
-    guiRestart.position = new Rect(num2 - (float)(guiRestart.enabledStyle.normal.background.width / 2), 220f, guiRestart.enabledStyle.normal.background.width, guiRestart.enabledStyle.normal.background.height);
-    guiSettings.position = new Rect(num2 - (float)(guiSettings.enabledStyle.normal.background.width / 2), 290f, guiSettings.enabledStyle.normal.background.width, guiSettings.enabledStyle.normal.background.height);
-    guiMainMenu.position = new Rect(num2 - (float)(guiMainMenu.enabledStyle.normal.background.width / 2), 360f, guiMainMenu.enabledStyle.normal.background.width, guiMainMenu.enabledStyle.normal.background.height);
-    guiQuit.position = new Rect(num2 - (float)(guiQuit.enabledStyle.normal.background.width / 2), 430f, guiQuit.enabledStyle.normal.background.width, guiQuit.enabledStyle.normal.background.height);
+    guiResume.position = new Rect(centerX - (float)(guiResume.enabledStyle.normal.background.width / 2), 150f, guiResume.enabledStyle.normal.background.width, guiResume.enabledStyle.normal.background.height);
+    guiRestart.position = new Rect(centerX - (float)(guiRestart.enabledStyle.normal.background.width / 2), 220f, guiRestart.enabledStyle.normal.background.width, guiRestart.enabledStyle.normal.background.height);
+    guiSettings.position = new Rect(centerX - (float)(guiSettings.enabledStyle.normal.background.width / 2), 290f, guiSettings.enabledStyle.normal.background.width, guiSettings.enabledStyle.normal.background.height);
+    guiMainMenu.position = new Rect(centerX - (float)(guiMainMenu.enabledStyle.normal.background.width / 2), 360f, guiMainMenu.enabledStyle.normal.background.width, guiMainMenu.enabledStyle.normal.background.height);
+    guiQuit.position = new Rect(centerX - (float)(guiQuit.enabledStyle.normal.background.width / 2), 430f, guiQuit.enabledStyle.normal.background.width, guiQuit.enabledStyle.normal.background.height);
     guiAlign.position = new Rect(0f, 0f, EvtWidgetManager.Width, EvtWidgetManager.Height);
   }
 
@@ -462,12 +462,12 @@ public class PauseMenu : MonoBehaviour
 
   private GUIContent Content(GUIContent src)
   {
-    GUIContent gUIContent = new GUIContent(src);
-    if (!string.IsNullOrEmpty(gUIContent.tooltip) && gUIContent.tooltip[0] != TimedTooltip.TooltipPrefix)
+    GUIContent guiContent = new GUIContent(src);
+    if (!string.IsNullOrEmpty(guiContent.tooltip) && guiContent.tooltip[0] != TimedTooltip.TooltipPrefix)
     {
-      gUIContent.tooltip = TimedTooltip.TooltipPrefix + gUIContent.tooltip;
+      guiContent.tooltip = TimedTooltip.TooltipPrefix + guiContent.tooltip;
     }
-    return gUIContent;
+    return guiContent;
   }
 
   private static Rect Position(AspectRatioPosition pos)
@@ -551,45 +551,45 @@ public class PauseMenu : MonoBehaviour
 
   private void CreatePauseMenuGUI()
   {
-    float a = Mathf.Max(Skin.GetStyle("ButtonQuit").normal.background.width, Skin.GetStyle("ButtonMainMenu").normal.background.width);
-    float b = Mathf.Max(Skin.GetStyle("ButtonRestart").normal.background.width, Skin.GetStyle("ButtonResume").normal.background.width);
-    float num = Mathf.Max(a, b);
-    float num2 = num / 2f;
-    float num3 = 0f;
+    float widestQuitOrMainMenu = Mathf.Max(Skin.GetStyle("ButtonQuit").normal.background.width, Skin.GetStyle("ButtonMainMenu").normal.background.width);
+    float widestRestartOrResume = Mathf.Max(Skin.GetStyle("ButtonRestart").normal.background.width, Skin.GetStyle("ButtonResume").normal.background.width);
+    float widestButton = Mathf.Max(widestQuitOrMainMenu, widestRestartOrResume);
+    float centerX = widestButton / 2f;
+    float y = 0f;
     guiFrame = new EvtBox();
     guiFrame.content = new GUIContent();
     guiFrame.style = Skin.GetStyle("PauseTitle");
-    guiFrame.position = new Rect(0f, num3, guiFrame.style.normal.background.width, guiFrame.style.normal.background.height);
-    num3 += (float)guiFrame.style.normal.background.height + 20f;
+    guiFrame.position = new Rect(0f, y, guiFrame.style.normal.background.width, guiFrame.style.normal.background.height);
+    y += (float)guiFrame.style.normal.background.height + 20f;
     guiResume = new EvtButton();
     guiResume.enabledStyle = Skin.GetStyle("ButtonResume");
     guiResume.content = new GUIContent();
-    guiResume.position = new Rect(num2 - (float)(guiResume.enabledStyle.normal.background.width / 2), 150f, guiResume.enabledStyle.normal.background.width, guiResume.enabledStyle.normal.background.height);
+    guiResume.position = new Rect(centerX - (float)(guiResume.enabledStyle.normal.background.width / 2), 150f, guiResume.enabledStyle.normal.background.width, guiResume.enabledStyle.normal.background.height);
     guiResume.Pressed += OnResumeGame;
-    num3 += (float)guiResume.enabledStyle.normal.background.height + 10f;
+    y += (float)guiResume.enabledStyle.normal.background.height + 10f;
     guiRestart = new EvtButton();
     guiRestart.enabledStyle = Skin.GetStyle("ButtonRestart");
     guiRestart.content = new GUIContent();
-    guiRestart.position = new Rect(num2 - (float)(guiRestart.enabledStyle.normal.background.width / 2), 220f, guiRestart.enabledStyle.normal.background.width, guiRestart.enabledStyle.normal.background.height);
+    guiRestart.position = new Rect(centerX - (float)(guiRestart.enabledStyle.normal.background.width / 2), 220f, guiRestart.enabledStyle.normal.background.width, guiRestart.enabledStyle.normal.background.height);
     guiRestart.Pressed += OnRestartLevel;
-    num3 += (float)guiRestart.enabledStyle.normal.background.height + 10f;
+    y += (float)guiRestart.enabledStyle.normal.background.height + 10f;
     guiSettings = new EvtButton();
     guiSettings.enabledStyle = Skin.GetStyle("ButtonSettings");
     guiSettings.content = new GUIContent();
-    guiSettings.position = new Rect(num2 - (float)(guiSettings.enabledStyle.normal.background.width / 2), 290f, guiSettings.enabledStyle.normal.background.width, guiSettings.enabledStyle.normal.background.height);
+    guiSettings.position = new Rect(centerX - (float)(guiSettings.enabledStyle.normal.background.width / 2), 290f, guiSettings.enabledStyle.normal.background.width, guiSettings.enabledStyle.normal.background.height);
     guiSettings.Pressed += OnSettings;
     guiSettings.Pressed += PlayAcceptSound;
-    num3 += (float)guiSettings.enabledStyle.normal.background.height + 10f;
+    y += (float)guiSettings.enabledStyle.normal.background.height + 10f;
     guiMainMenu = new EvtButton();
     guiMainMenu.enabledStyle = Skin.GetStyle("ButtonMainMenu");
     guiMainMenu.content = new GUIContent();
-    guiMainMenu.position = new Rect(num2 - (float)(guiMainMenu.enabledStyle.normal.background.width / 2), 360f, guiMainMenu.enabledStyle.normal.background.width, guiMainMenu.enabledStyle.normal.background.height);
+    guiMainMenu.position = new Rect(centerX - (float)(guiMainMenu.enabledStyle.normal.background.width / 2), 360f, guiMainMenu.enabledStyle.normal.background.width, guiMainMenu.enabledStyle.normal.background.height);
     guiMainMenu.Pressed += OnMainMenu;
-    num3 += (float)guiMainMenu.enabledStyle.normal.background.height + 10f;
+    y += (float)guiMainMenu.enabledStyle.normal.background.height + 10f;
     guiQuit = new EvtButton();
     guiQuit.enabledStyle = Skin.GetStyle("ButtonQuit");
     guiQuit.content = new GUIContent();
-    guiQuit.position = new Rect(num2 - (float)(guiQuit.enabledStyle.normal.background.width / 2), 430f, guiQuit.enabledStyle.normal.background.width, guiQuit.enabledStyle.normal.background.height);
+    guiQuit.position = new Rect(centerX - (float)(guiQuit.enabledStyle.normal.background.width / 2), 430f, guiQuit.enabledStyle.normal.background.width, guiQuit.enabledStyle.normal.background.height);
     guiQuit.Pressed += OnQuit;
     guiAlign = new EvtCenterWidgets();
     guiAlign.position = new Rect(0f, 0f, EvtWidgetManager.Width, EvtWidgetManager.Height);
@@ -740,14 +740,14 @@ public class PauseMenu : MonoBehaviour
 
   private bool GameToPause()
   {
-    bool flag = Input.GetButtonDown("Pause") && !paused && AllowPause && !RepairPod.ConsumedInput;
-    if (flag)
+    bool pause = Input.GetButtonDown("Pause") && !paused && AllowPause && !RepairPod.ConsumedInput;
+    if (pause)
     {
       paused = true;
       BlurEffect blurEffect = FindCamera().gameObject.AddComponent("BlurEffect") as BlurEffect;
       effect = blurEffect;
     }
-    return flag;
+    return pause;
   }
 
   private Camera FindCamera()
@@ -770,8 +770,8 @@ public class PauseMenu : MonoBehaviour
 
   private bool PauseToGame() 
   {
-    bool flag = Input.GetButtonDown("Pause") && paused == true;
-    if (flag)
+    bool resume = Input.GetButtonDown("Pause") && paused == true;
+    if (resume)
     {
       paused = false;
       if (effect != null)
@@ -779,7 +779,7 @@ public class PauseMenu : MonoBehaviour
         UnityEngine.Object.Destroy(effect);
       }
     }
-    return flag;
+    return resume;
   }
 
   private void PauseGame()
