@@ -133,11 +133,11 @@ public class PauseMenu : MonoBehaviour
 
   private void Start()
   {
-    settingsScreen = (GUISSettings) settingsScreenLS;
-    pauseConfirmRestart = (GUISPauseConfirm) pauseConfirmRestartLS;
-    pauseConfirmQuitGame = (GUISPauseConfirm) pauseConfirmQuitGameLS;
-    pauseConfirmMainMenu = (GUISPauseConfirm) pauseConfirmMainMenuLS;
-    pauseMenu = (GUISPauseMenu) pauseMenuLS;
+    settingsScreen = settingsScreenLS;
+    pauseConfirmRestart = pauseConfirmRestartLS;
+    pauseConfirmQuitGame = pauseConfirmQuitGameLS;
+    pauseConfirmMainMenu = pauseConfirmMainMenuLS;
+    pauseMenu = pauseMenuLS;
     Skin = pauseMenu.Skin;
     resolutions = Screen.resolutions;
     paused = false;
@@ -389,11 +389,11 @@ public class PauseMenu : MonoBehaviour
     float widestButton = Mathf.Max(widestQuitOrMainMenu, widestRestartOrResume);
     float centerX = widestButton / 2f;
     guiFrame.position = new Rect(0f, 0f, guiFrame.style.normal.background.width, guiFrame.style.normal.background.height);
-    guiResume.position = new Rect(centerX - (float)(guiResume.enabledStyle.normal.background.width / 2), 150f, guiResume.enabledStyle.normal.background.width, guiResume.enabledStyle.normal.background.height);
-    guiRestart.position = new Rect(centerX - (float)(guiRestart.enabledStyle.normal.background.width / 2), 220f, guiRestart.enabledStyle.normal.background.width, guiRestart.enabledStyle.normal.background.height);
-    guiSettings.position = new Rect(centerX - (float)(guiSettings.enabledStyle.normal.background.width / 2), 290f, guiSettings.enabledStyle.normal.background.width, guiSettings.enabledStyle.normal.background.height);
-    guiMainMenu.position = new Rect(centerX - (float)(guiMainMenu.enabledStyle.normal.background.width / 2), 360f, guiMainMenu.enabledStyle.normal.background.width, guiMainMenu.enabledStyle.normal.background.height);
-    guiQuit.position = new Rect(centerX - (float)(guiQuit.enabledStyle.normal.background.width / 2), 430f, guiQuit.enabledStyle.normal.background.width, guiQuit.enabledStyle.normal.background.height);
+    guiResume.position = new Rect(centerX - guiResume.enabledStyle.normal.background.width / 2, 150f, guiResume.enabledStyle.normal.background.width, guiResume.enabledStyle.normal.background.height);
+    guiRestart.position = new Rect(centerX - guiRestart.enabledStyle.normal.background.width / 2, 220f, guiRestart.enabledStyle.normal.background.width, guiRestart.enabledStyle.normal.background.height);
+    guiSettings.position = new Rect(centerX - guiSettings.enabledStyle.normal.background.width / 2, 290f, guiSettings.enabledStyle.normal.background.width, guiSettings.enabledStyle.normal.background.height);
+    guiMainMenu.position = new Rect(centerX - guiMainMenu.enabledStyle.normal.background.width / 2, 360f, guiMainMenu.enabledStyle.normal.background.width, guiMainMenu.enabledStyle.normal.background.height);
+    guiQuit.position = new Rect(centerX - guiQuit.enabledStyle.normal.background.width / 2, 430f, guiQuit.enabledStyle.normal.background.width, guiQuit.enabledStyle.normal.background.height);
     guiAlign.position = new Rect(0f, 0f, EvtWidgetManager.Width, EvtWidgetManager.Height);
   }
 
@@ -560,36 +560,36 @@ public class PauseMenu : MonoBehaviour
     guiFrame.content = new GUIContent();
     guiFrame.style = Skin.GetStyle("PauseTitle");
     guiFrame.position = new Rect(0f, y, guiFrame.style.normal.background.width, guiFrame.style.normal.background.height);
-    y += (float)guiFrame.style.normal.background.height + 20f;
+    y += guiFrame.style.normal.background.height + 20f;
     guiResume = new EvtButton();
     guiResume.enabledStyle = Skin.GetStyle("ButtonResume");
     guiResume.content = new GUIContent();
-    guiResume.position = new Rect(centerX - (float)(guiResume.enabledStyle.normal.background.width / 2), 150f, guiResume.enabledStyle.normal.background.width, guiResume.enabledStyle.normal.background.height);
+    guiResume.position = new Rect(centerX - guiResume.enabledStyle.normal.background.width / 2, 150f, guiResume.enabledStyle.normal.background.width, guiResume.enabledStyle.normal.background.height);
     guiResume.Pressed += OnResumeGame;
-    y += (float)guiResume.enabledStyle.normal.background.height + 10f;
+    y += guiResume.enabledStyle.normal.background.height + 10f;
     guiRestart = new EvtButton();
     guiRestart.enabledStyle = Skin.GetStyle("ButtonRestart");
     guiRestart.content = new GUIContent();
-    guiRestart.position = new Rect(centerX - (float)(guiRestart.enabledStyle.normal.background.width / 2), 220f, guiRestart.enabledStyle.normal.background.width, guiRestart.enabledStyle.normal.background.height);
+    guiRestart.position = new Rect(centerX - guiRestart.enabledStyle.normal.background.width / 2, 220f, guiRestart.enabledStyle.normal.background.width, guiRestart.enabledStyle.normal.background.height);
     guiRestart.Pressed += OnRestartLevel;
-    y += (float)guiRestart.enabledStyle.normal.background.height + 10f;
+    y += guiRestart.enabledStyle.normal.background.height + 10f;
     guiSettings = new EvtButton();
     guiSettings.enabledStyle = Skin.GetStyle("ButtonSettings");
     guiSettings.content = new GUIContent();
-    guiSettings.position = new Rect(centerX - (float)(guiSettings.enabledStyle.normal.background.width / 2), 290f, guiSettings.enabledStyle.normal.background.width, guiSettings.enabledStyle.normal.background.height);
+    guiSettings.position = new Rect(centerX - guiSettings.enabledStyle.normal.background.width / 2, 290f, guiSettings.enabledStyle.normal.background.width, guiSettings.enabledStyle.normal.background.height);
     guiSettings.Pressed += OnSettings;
     guiSettings.Pressed += PlayAcceptSound;
-    y += (float)guiSettings.enabledStyle.normal.background.height + 10f;
+    y += guiSettings.enabledStyle.normal.background.height + 10f;
     guiMainMenu = new EvtButton();
     guiMainMenu.enabledStyle = Skin.GetStyle("ButtonMainMenu");
     guiMainMenu.content = new GUIContent();
-    guiMainMenu.position = new Rect(centerX - (float)(guiMainMenu.enabledStyle.normal.background.width / 2), 360f, guiMainMenu.enabledStyle.normal.background.width, guiMainMenu.enabledStyle.normal.background.height);
+    guiMainMenu.position = new Rect(centerX - guiMainMenu.enabledStyle.normal.background.width / 2, 360f, guiMainMenu.enabledStyle.normal.background.width, guiMainMenu.enabledStyle.normal.background.height);
     guiMainMenu.Pressed += OnMainMenu;
-    y += (float)guiMainMenu.enabledStyle.normal.background.height + 10f;
+    y += guiMainMenu.enabledStyle.normal.background.height + 10f;
     guiQuit = new EvtButton();
     guiQuit.enabledStyle = Skin.GetStyle("ButtonQuit");
     guiQuit.content = new GUIContent();
-    guiQuit.position = new Rect(centerX - (float)(guiQuit.enabledStyle.normal.background.width / 2), 430f, guiQuit.enabledStyle.normal.background.width, guiQuit.enabledStyle.normal.background.height);
+    guiQuit.position = new Rect(centerX - guiQuit.enabledStyle.normal.background.width / 2, 430f, guiQuit.enabledStyle.normal.background.width, guiQuit.enabledStyle.normal.background.height);
     guiQuit.Pressed += OnQuit;
     guiAlign = new EvtCenterWidgets();
     guiAlign.position = new Rect(0f, 0f, EvtWidgetManager.Width, EvtWidgetManager.Height);
