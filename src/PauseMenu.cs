@@ -515,8 +515,7 @@ public class PauseMenu : MonoBehaviour
     setup.End = resolutions.Length;
     setup.Size = 1;
     setup.Value = GetResolutionId();
-    EvtDiscreteSlider evtDiscreteSlider = DiscreteSlider(setup);
-    return evtDiscreteSlider;
+    return DiscreteSlider(setup);
   }
 
   private int GetResolutionId()
@@ -744,8 +743,7 @@ public class PauseMenu : MonoBehaviour
     if (pause)
     {
       paused = true;
-      BlurEffect blurEffect = FindCamera().gameObject.AddComponent("BlurEffect") as BlurEffect;
-      effect = blurEffect;
+      effect = FindCamera().gameObject.AddComponent("BlurEffect") as BlurEffect;
     }
     return pause;
   }
