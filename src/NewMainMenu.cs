@@ -1198,7 +1198,7 @@ public class NewMainMenu : MonoBehaviour
 
         adventureScrollGrid.Items.Clear();
 
-        for (int i = 0; i < 14; i++)
+        for (int i = 0; i < Profiles.TotalLevelCount; i++)
         {
             var item = LevelItem(adventureScreen.ScrollViewItem);
 

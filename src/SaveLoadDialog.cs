@@ -773,7 +773,7 @@ public class SaveLoadDialog
         guiCancelButton.Pressed += CancelButtonPressed;
         guiDeleteButton.Pressed += DeleteButtonPressed;
         guiShipNameField.controlName = "SaveLoadShipName";
-        guiShipNameField.maxLength = 25;
+        guiShipNameField.maxLength = ShipBlueprint.MaxShipNameLength;
 
         guiSetFocus = new SetFocusHelper();
         guiSetFocus.TargetControl = guiShipNameField.controlName;
