@@ -32,7 +32,7 @@ public class RepairPod : MonoBehaviour {
     private float activationVolume;
 
     void Awake() {
-        TutorialScript = (ITutorialScript) TutorialScriptLS;
+        TutorialScript = TutorialScriptLS;
         lastVisited = null;
         ShipInRange = false;
 

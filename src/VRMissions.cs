@@ -24,6 +24,6 @@ public class VRMissions : ScriptableObject
     /// </remarks>
     public void Initialize()
     {
-        missionsText = (GUISVRMissions)missionsTextLS;
+        missionsText = missionsTextLS;
     }
 }
