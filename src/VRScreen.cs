@@ -116,7 +116,7 @@ public class VRScreen : MonoBehaviour
     {
         get
         {
-            return (GUISVR)mainMenu.vrScreenDataLS;
+            return mainMenu.vrScreenDataLS;
         }
     }
     
@@ -159,7 +159,7 @@ public class VRScreen : MonoBehaviour
 
         if (DisableVRMenu)
         {
-            DisabledNotice.Settings = (GUISVRNotice)DisabledNoticeSettingsLS;
+            DisabledNotice.Settings = DisabledNoticeSettingsLS;
             DisabledNotice.Show();
         }
 
